@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace FENRELIO
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    public class EditorCompareMgr
+    {
+        public EditorCompareMgr() { }
+    }
+}

@@ -1,0 +1,12 @@
+using ClientLogger.OutputChannelEx;
+using DG.Tweening;
+using UnityEngine;
+
+public class UIHelper : MonoBehaviour
+{
+	private void Awake()
+	{
+		// Keeps this object alive across scene loads.
+		Object.DontDestroyOnLoad(gameObject);		
+	}
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WorldDanceSelectNode : MonoBehaviour
+{
+    public UILabel m_labName;
+    public UILabel m_labNum;
+    public List<GameObject> m_objStar;
+    public UITexture m_texIcon;
+    public GameObject m_objSel;
+    private List<GameObject> DanceSelectList;
+
+    /// <summary>
+    /// Shows the first star entries; star above m_objStar.Count throws, zero shows none.
+    /// </summary>
+    public void init(int star, bool isSel, List<GameObject> SelList)
+    {
+        DanceSelectList = SelList;
+        m_labName.text = "我爱我的祖国";
+        m_labNum.text = "140000000";
+
+        // Stars are cleared first so a reused node drops earlier stars.
+        for (int i = 0; i < m_objStar.Count; ++i)
+        {
+            m_objStar[i].SetActive(false);
+        }
+
+        for (int i = 0; i < star; ++i)
+        {
+            m_objStar[i].SetActive(true);
+        }
+
+        m_objSel.SetActive(false);
+        if (isSel == true)
+        {
+            m_objSel.SetActive(true);
+        }
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+
+}
