@@ -1,9 +1,7 @@
 using System;
 using DG.Tweening;
 using HjStream;
-using ImiFramework.BaseType;
 using UnityEngine;
-using IMISDK;
 
 /// <summary>
 /// Keeps the parent transform on a tracked player's joint and scales m_ScaleTran by the joint's

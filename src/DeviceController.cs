@@ -1,7 +1,3 @@
-using ClientLogger;
-using com.vallanix.bagu;
-using HuaweiDJ;
-using vallanix;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using HjClient;
 using HjSDK;
 using HjStream;
 using System;

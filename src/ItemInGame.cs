@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using At.Table;
 using DG.Tweening;
-using EllerixMedia;
-using EllerixMediaIo;
 using UnityEngine;
 
 /// <summary>

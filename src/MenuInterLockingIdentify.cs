@@ -1,6 +1,5 @@
 using At.Networking;
 using DG.Tweening;
-using HighlightingSystem;
 using IMI;
 using System;
 using System.Collections;

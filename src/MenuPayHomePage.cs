@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using AtSchool.Utils;
 using UnityEngine.Networking;
 using LitJson;
-using CnControls;
 public class MenuPayHomePage : BaseUI
 {
     public GameObject m_ScrollView;

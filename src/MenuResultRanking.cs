@@ -1,5 +1,4 @@
 using ELLERIX.WSFramework;
-using IMIER;
 using System;
 using At.Networking;
 using UnityEngine;

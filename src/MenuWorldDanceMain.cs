@@ -1,6 +1,4 @@
 using DRABETRO.StaticData;
-using Spine;
-using Spine.Unity;
 using DG.Tweening;
 using UnityEngine;
 using System.Collections;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using DRABETRO.StaticData;
 using DG.Tweening;
-using Spine.Unity;
 
 /// <summary>
 /// Screen with an input layout; here it only loads the avatar.

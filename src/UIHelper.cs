@@ -1,4 +1,3 @@
-using ClientLogger.OutputChannelEx;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,0 +1,80 @@
+// The Unity player's part for the host and the tests: data folder, scene builders, remote keys, screen dump.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public class Player
+    {
+        readonly Action pace;
+
+        public Player(Action pace = null) { this.pace = pace; }
+
+        public static string RepoRoot()
+        {
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                    if (File.Exists(Path.Combine(dir.FullName, "Game.csproj"))) return dir.FullName;
+            return Directory.GetCurrentDirectory();
+        }
+
+        /// <summary>Data folder and resources, then the scene builders.</summary>
+        public static void Setup(string dataFolder)
+        {
+            Directory.CreateDirectory(dataFolder);
+            Application.DataFolder = dataFolder;
+            Application.ResourcesFolder = Path.Combine(RepoRoot(), "Resources");
+            Scenes.Register();
+        }
+
+        public void Start() => SceneManager.LoadScene(Scenes.Launch);
+
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+            {
+                EngineHost.Step();
+                pace?.Invoke();
+            }
+        }
+
+        public void Seconds(float s) => Frames(Math.Max(1, (int)Math.Round(s / EngineHost.FrameTime)));
+
+        static readonly Dictionary<string, KeyCode> Keys = new Dictionary<string, KeyCode>
+        {
+            ["up"] = KeyCode.UpArrow, ["down"] = KeyCode.DownArrow, ["left"] = KeyCode.LeftArrow,
+            ["right"] = KeyCode.RightArrow, ["ok"] = KeyCode.Return, ["back"] = KeyCode.Escape, ["menu"] = KeyCode.Menu,
+        };
+
+        /// <summary>One remote-control press: down, held for two frames, up, then two frames to settle.</summary>
+        public void Press(string key)
+        {
+            var code = Keys[key];
+            EngineHost.KeyDown(code);
+            Frames(3);
+            EngineHost.KeyUp(code);
+            Frames(3);
+        }
+
+        /// <summary>Runs one command line; false ends the run.</summary>
+        public bool Command(string line, TextWriter output)
+        {
+            var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            switch (parts[0])
+            {
+                case "quit": EngineHost.Quit(); return false;
+                case "wait": Seconds(parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) ? s : 1f); return true;
+                case "dump": output.Write(ScreenDump.Dump()); output.Flush(); return true;
+                default:
+                    if (Keys.ContainsKey(parts[0])) Press(parts[0]);
+                    else output.WriteLine("unknown command: " + parts[0] + " (up down left right ok back menu, wait N, dump, quit)");
+                    return true;
+            }
+        }
+    }
+}

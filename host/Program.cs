@@ -1,0 +1,48 @@
+// The start: does the Unity player's part. Sets the data folder, registers the scene builders,
+// loads the launch scene and runs the frame loop, taking remote-control presses from standard input.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Player.Setup(Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Player.RepoRoot(), "data"));
+            var lines = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+            var clock = Stopwatch.StartNew();
+            long frames = 0;
+            var player = new Player(() =>
+            {
+                frames++;
+                var ahead = frames * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds;
+                if (ahead > 0) Thread.Sleep((int)ahead);
+            });
+            player.Start();
+            while (!EngineHost.QuitRequested)
+            {
+                if (lines.TryTake(out var cmd, (int)(EngineHost.FrameTime * 1000)))
+                {
+                    if (!player.Command(cmd, Console.Out)) break;
+                }
+                else if (lines.IsCompleted) break;
+                else player.Frames(1);
+            }
+            if (!EngineHost.QuitRequested) EngineHost.Quit();
+            return 0;
+        }
+    }
+}
