@@ -19,9 +19,9 @@ public class ApplicationQuit
         {
             EllerixNetSpeedTest.Instance.Destroy();
         }
-        if (EllerixMediaView.IsInstance)
+        if (ImiMediaView.IsInstance)
         {
-            EllerixMediaView.Instance.Destroy();
+            ImiMediaView.Instance.Destroy();
         }
         //如果已在游戏中
         if (GameManager.IsInited)
@@ -84,9 +84,9 @@ public class ApplicationQuit
         {
             EllerixNetSpeedTest.Instance.Destroy();
         }
-        if (EllerixMediaView.IsInstance)
+        if (ImiMediaView.IsInstance)
         {
-            EllerixMediaView.Instance.Destroy();
+            ImiMediaView.Instance.Destroy();
         }
         //如果已在游戏中
         if (GameManager.IsInited)
@@ -134,9 +134,9 @@ public class ApplicationQuit
         {
             EllerixNetSpeedTest.Instance.Destroy();
         }
-        if (EllerixMediaView.IsInstance)
+        if (ImiMediaView.IsInstance)
         {
-            EllerixMediaView.Instance.Destroy();
+            ImiMediaView.Instance.Destroy();
         }
 
         //如果已在游戏中

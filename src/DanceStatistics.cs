@@ -1,4 +1,4 @@
-using ConstGame;
+using static ConstGame;
 using UnityEngine;
 
 /// <summary>

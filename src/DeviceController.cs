@@ -109,7 +109,7 @@ public class DeviceController : MonoBehaviour
                 {
                     Debug.Log($"未得到相机权限   初始化酷玩");
                     curDeviceType = DeviceType.Mobile;
-                    deviceIns = ImiDecive_KW.Instance;
+                    deviceIns = EllerixDecive_KW.Instance;
                     PlayerPrefs.SetInt("DeviceChooseKey", (int)curDeviceType);
                     PlayerPrefs.Save();
                 }
@@ -117,7 +117,7 @@ public class DeviceController : MonoBehaviour
                 {
                     GlobalGameConfig.Ins.IsOnlyKuwan = true;
                     curDeviceType = DeviceType.Mobile;
-                    deviceIns = ImiDecive_KW.Instance;
+                    deviceIns = EllerixDecive_KW.Instance;
                     PlayerPrefs.SetInt("DeviceChooseKey", (int)curDeviceType);
                     PlayerPrefs.Save();
                 }
@@ -153,7 +153,7 @@ public class DeviceController : MonoBehaviour
                         case DeviceType.Mobile:
                         default:
                             curDeviceType = DeviceType.Mobile;
-                            deviceIns = ImiDecive_KW.Instance;
+                            deviceIns = EllerixDecive_KW.Instance;
                             break;
                     }
                     My_Umeng.MyUmeng.Instance.Point_ChoosePlayMode();
@@ -186,7 +186,7 @@ public class DeviceController : MonoBehaviour
                     else
                     {
                         curDeviceType = DeviceType.Mobile;
-                        deviceIns = ImiDecive_KW.Instance;
+                        deviceIns = EllerixDecive_KW.Instance;
                     }
                     PlayerPrefs.SetInt("DeviceChooseKey", (int)curDeviceType);
                     PlayerPrefs.Save();

@@ -10,5 +10,10 @@ public enum DeviceType
     Mobile, //手机端
     TvCamera,//电视摄像头
     WatchMode,//手表
-    YDMode//YD模式
+    YDMode,//YD模式
+    Normal,
+    PC,
+    Pro,
+    IxdanexMode,
+    KWHelloStudio,
 }

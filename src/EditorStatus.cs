@@ -12,4 +12,5 @@ public enum EditorStatus
     /// </summary>
     Editor,//编辑中, 
     BoneEditor,//骨骼编辑
+    Idle = UnReady,
 }

@@ -71,13 +71,13 @@ public class EllerixDecive_KW:DeviceBase
             if (width != value)
             {
                 width = value;
-                ELLERIXCustom.Ins.ResolutionWidth = width;
+                IMICustom.Ins.ResolutionWidth = width;
                 // With rotation 0 or 2 the image is upright, so the skeleton width follows the
                 // camera width. The Height setter covers rotations 1 and 3, where the axes are
                 // swapped.
                 if (Rotation == 0 || Rotation == 2)
                 {
-                    ELLERIXCustom.Ins.SkeletonWidth = value;
+                    IMICustom.Ins.SkeletonWidth = value;
                 }
                 
                 SkeletonWidth = width;
@@ -94,10 +94,10 @@ public class EllerixDecive_KW:DeviceBase
             if (height != value)
             {
                 height = value;
-                ELLERIXCustom.Ins.ResolutionHigh = height;
+                IMICustom.Ins.ResolutionHigh = height;
                 if (Rotation == 1 || Rotation == 3)
                 {
-                    ELLERIXCustom.Ins.SkeletonWidth = value;
+                    IMICustom.Ins.SkeletonWidth = value;
                 }
 
                 SkeletonHeight = height;
@@ -114,16 +114,16 @@ public class EllerixDecive_KW:DeviceBase
             if (rotation != value)
             {
                 rotation = value;
-                ELLERIXCustom.Ins.rotation = Rotation;
+                IMICustom.Ins.rotation = Rotation;
                 // On rotations 1 and 3 width and height trade places, so the stored skeleton
                 // height is used as the width.
                 if (rotation == 1 || rotation == 3)
                 {
-                    ELLERIXCustom.Ins.SkeletonWidth = SkeletonHeight;
+                    IMICustom.Ins.SkeletonWidth = SkeletonHeight;
                 }
                 else
                 {
-                    ELLERIXCustom.Ins.SkeletonWidth = SkeletonWidth;
+                    IMICustom.Ins.SkeletonWidth = SkeletonWidth;
                 }
     
                 Messenger.Broadcast(MessageId.Device_CameraRotationChanged.ToString(), value);
@@ -140,7 +140,7 @@ public class EllerixDecive_KW:DeviceBase
     {
         // Launch adds the frame handler again every time it runs. ReLaunch calls Stop first so the
         // handler is removed before it is added back.
-        FrameDepthEvent += ELLERIXPlayerManager.Instance.SetSkeletonFrame;
+        FrameDepthEvent += IMIPlayerManager.Instance.SetSkeletonFrame;
         using (var unityPlayer =
             new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
@@ -168,9 +168,9 @@ public class EllerixDecive_KW:DeviceBase
             skeletonTool.Call("Stop");
         }
 
-        if (ELLERIXPlayerManager.Instance != null)
+        if (IMIPlayerManager.Instance != null)
         {
-            FrameDepthEvent -= ELLERIXPlayerManager.Instance.SetSkeletonFrame;
+            FrameDepthEvent -= IMIPlayerManager.Instance.SetSkeletonFrame;
         }
     }
 
@@ -187,11 +187,11 @@ public class EllerixDecive_KW:DeviceBase
         yield return new WaitForSeconds(1f);
         if (Rotation == 1 || Rotation == 3)
         {
-            ELLERIXCustom.Ins.SkeletonWidth = SkeletonHeight;
+            IMICustom.Ins.SkeletonWidth = SkeletonHeight;
         }
         else
         {
-            ELLERIXCustom.Ins.SkeletonWidth = SkeletonWidth;
+            IMICustom.Ins.SkeletonWidth = SkeletonWidth;
         }
 
         GlobalGameConfig.IsCalculateSkeleton = true;
@@ -278,19 +278,19 @@ public class EllerixDecive_KW:DeviceBase
         if (!firstInit)
         {
             streamData = new StreamData();
-            streamData.skeletonFrame = new EllerixSkeletonFrame();
-            streamData.skeletonFrame.skeletonData = new EllerixSkeletonData[2];
+            streamData.skeletonFrame = new ImiSkeletonFrame();
+            streamData.skeletonFrame.skeletonData = new ImiSkeletonData[2];
             for (int i = 0; i < 2; i++)
             {
                 // Each player has 20 joint slots, and clearSkeletonData loops over exactly 20, so
                 // the two counts must stay equal.
-                streamData.skeletonFrame.skeletonData[i].skeletonPositions = new EllerixVector4[20];
+                streamData.skeletonFrame.skeletonData[i].skeletonPositions = new ImiVector4[20];
                 streamData.skeletonFrame.skeletonData[i].trackingID = -1;
-                streamData.skeletonFrame.skeletonData[i].trackingState = EllerixSkeletonTrackingState.NotTracked;
-                streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState = new EllerixSkeletonPositionTrackingState[20];
+                streamData.skeletonFrame.skeletonData[i].trackingState = ImiSkeletonTrackingState.NotTracked;
+                streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState = new ImiSkeletonPositionTrackingState[20];
                 for (int j = 0; j <streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState.Length; j++)
                 {
-                    streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState[j]=EllerixSkeletonPositionTrackingState.NotTracked;
+                    streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState[j]=ImiSkeletonPositionTrackingState.NotTracked;
                 }
             }
             firstInit = true;
@@ -334,7 +334,7 @@ public class EllerixDecive_KW:DeviceBase
                 // the service, so the IDs follow whatever order the native side lists the players
                 // in.
                 streamData.skeletonFrame.skeletonData[n].trackingID = n + 1;
-                streamData.skeletonFrame.skeletonData[n].trackingState = EllerixSkeletonTrackingState.Tracked;
+                streamData.skeletonFrame.skeletonData[n].trackingState = ImiSkeletonTrackingState.Tracked;
 
 
 
@@ -350,7 +350,7 @@ public class EllerixDecive_KW:DeviceBase
                     // stays present. A joint goes back to NotTracked only when clearSkeletonData
                     // runs for that slot.
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[2] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[4].x = kw_point.shouler_left_x;
@@ -358,7 +358,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.shouler_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[4] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[5].x = kw_point.elbow_left_x;
@@ -366,7 +366,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.elbow_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[5] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[6].x = kw_point.wrist_left_x;
@@ -374,7 +374,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.wrist_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[6] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 // Slot 7 repeats the left wrist, since no separate left hand point comes from the
@@ -385,7 +385,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.wrist_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[7] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[8].x = kw_point.shouler_right_x;
@@ -393,7 +393,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.shouler_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[8] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[9].x = kw_point.elbow_right_x;
@@ -401,7 +401,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.elbow_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[9] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[10].x = kw_point.wrist_right_x;
@@ -409,7 +409,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.wrist_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[10] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[11].x = kw_point.wrist_right_x;
@@ -417,7 +417,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.wrist_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[11] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[3].x = kw_point.head_x;
@@ -425,7 +425,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.head_is_detect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[3] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[12].x = kw_point.hip_left_x;
@@ -433,7 +433,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.hip_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[12] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[13].x = kw_point.knee_left_x;
@@ -441,7 +441,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.knee_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[13] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[14].x = kw_point.ankle_left_x;
@@ -449,7 +449,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.ankle_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[14] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[15].x = kw_point.ankle_left_x;
@@ -457,7 +457,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.ankle_left_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[15] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
 
@@ -466,7 +466,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.hip_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[16] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[17].x = kw_point.knee_right_x;
@@ -474,7 +474,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.knee_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[17] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[18].x = kw_point.ankle_right_x;
@@ -482,7 +482,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.ankle_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[18] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 streamData.skeletonFrame.skeletonData[n].skeletonPositions[19].x = kw_point.ankle_right_x;
@@ -490,7 +490,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (kw_point.ankle_right_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[19] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
                 // The hip center is the midpoint of both hips, for example hips at x 100 and 140
                 // give 120. It counts as tracked only when both hips are detected.
@@ -502,7 +502,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (hip_center_t)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[0] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
                 // Slot 1 is halfway between the shoulder center and the hip center; with shoulder
                 // y 200 and hip center y 400 it gets y 300.
@@ -511,7 +511,7 @@ public class EllerixDecive_KW:DeviceBase
                 if (hip_center_t && kw_point.shouler_center_isdetect)
                 {
                     streamData.skeletonFrame.skeletonData[n].skeletonPositionTrackingState[1] =
-                        EllerixSkeletonPositionTrackingState.Tracked;
+                        ImiSkeletonPositionTrackingState.Tracked;
                 }
 
                 // The body position follows slot 1 horizontally, while y and z are set to constant
@@ -609,14 +609,14 @@ public class EllerixDecive_KW:DeviceBase
             return;
         }
         streamData.skeletonFrame.skeletonData[index].trackingID = -1;
-        streamData.skeletonFrame.skeletonData[index].trackingState = EllerixSkeletonTrackingState.NotTracked;
+        streamData.skeletonFrame.skeletonData[index].trackingState = ImiSkeletonTrackingState.NotTracked;
         for (int k = 0; k <20; k++)
         {
             streamData.skeletonFrame.skeletonData[index].skeletonPositions[k].x = 0;
             streamData.skeletonFrame.skeletonData[index].skeletonPositions[k].y = 0;
             streamData.skeletonFrame.skeletonData[index].skeletonPositions[k].z = 0;
             streamData.skeletonFrame.skeletonData[index].skeletonPositions[k].w = 0;
-            streamData.skeletonFrame.skeletonData[index].skeletonPositionTrackingState[k] = EllerixSkeletonPositionTrackingState.NotTracked;
+            streamData.skeletonFrame.skeletonData[index].skeletonPositionTrackingState[k] = ImiSkeletonPositionTrackingState.NotTracked;
         }
     }
 

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class EllerixMediaVExample : MonoBehaviour {
 
-    private EllerixMediaView.PLAY_STATE playerState;
+    private ImiMediaView.PLAY_STATE playerState;
     private float preCacheRatio = 0.1f;
 
     // Use this for initialization
     void Start () {
         // Playback starts with the given pre-cache ratio; 0.1 means 10%.
-        EllerixMediaView.Instance.StartPlay("https://media.example/prod/201907/mp4/sample.mp4",preCacheRatio);
+        ImiMediaView.Instance.StartPlay("https://media.example/prod/201907/mp4/sample.mp4",preCacheRatio);
 	}
 	
 	// Update is called once per frame
@@ -16,7 +16,7 @@ public class EllerixMediaVExample : MonoBehaviour {
         
     }
 
-    private void OnMediaEvent(EllerixMediaView.PLAY_STATE state)
+    private void OnMediaEvent(ImiMediaView.PLAY_STATE state)
     {
         this.playerState = state;
         Debug.Log("PLAY_STATE : " + state);

@@ -76,7 +76,7 @@ public class EllerixUnityUserExample : MonoBehaviour {
         ellerixPayResultCallBack = new EllerixPayResultCallBack();
         // The payment flow starts at once in Start; the result arrives on the proxy, possibly on a
         // Java thread.
-        LibEllerixUnityUser.Instance.Pay(payUrl, channelID, playerId, productNo, mchId, ellerixPayResultCallBack);
+        LibImiUnityUser.Instance.Pay(payUrl, channelID, playerId, productNo, mchId, ellerixPayResultCallBack);
     }
 
     // Update is called once per frame

@@ -44,20 +44,20 @@ public class GameCaloriesMgr
     public void SetPlayer()
     {
         int playerid = -1;
-        if (ELLERIXCustom.Ins.GameAreas != null
-            && ELLERIXCustom.Ins.GameAreas.Count > 0)
+        if (IMICustom.Ins.GameAreas != null
+            && IMICustom.Ins.GameAreas.Count > 0)
         {
-            for (int index = 0; index < ELLERIXCustom.Ins.GameAreas.Count; index++)
+            for (int index = 0; index < IMICustom.Ins.GameAreas.Count; index++)
             {
-                if (ELLERIXCustom.Ins.GameAreas[index].User_Id > 0)
+                if (IMICustom.Ins.GameAreas[index].User_Id > 0)
                 {
-                    playerid = ELLERIXCustom.Ins.GameAreas[index].User_Id;
+                    playerid = IMICustom.Ins.GameAreas[index].User_Id;
                     break;
                 }
             }
         }
         if (playerid <= 0)
-            playerid = ELLERIXPlayerManager.Instance.GetMainPlayerId();
+            playerid = IMIPlayerManager.Instance.GetMainPlayerId();
 
         EllerixUnityUserCalManager.Instance.setPlayId(playerid);
     }

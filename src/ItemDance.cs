@@ -272,7 +272,7 @@ public class ItemDance : ItemBase
             m_ObjDownIcon.SetActive(true);
 
         }
-        if (EllerixMediaView.Instance.IsVideoCached(_data.mv2kUrl)||EllerixMediaView.Instance.IsVideoCached(_data.mvCommonUrl)||EllerixMediaView.Instance.IsVideoCached(_data.mv6kUrl)||EllerixMediaView.Instance.IsVideoCached(_data.mv8kUrl))
+        if (ImiMediaView.Instance.IsVideoCached(_data.mv2kUrl)||ImiMediaView.Instance.IsVideoCached(_data.mvCommonUrl)||ImiMediaView.Instance.IsVideoCached(_data.mv6kUrl)||ImiMediaView.Instance.IsVideoCached(_data.mv8kUrl))
         {
             m_ObjDownIcon.SetActive(false);
             m_ObjDownIconChildren.SetActive(false);

@@ -54,11 +54,11 @@ public class ItemInGame : MonoBehaviour
 		m_P2.Show(false);
 		// A value of 2 selects the two-player layout; any other value falls through to single
 		// player.
-		if (ELLERIXPlayerManager.Instance.isDoublePlayer == 2)
+		if (IMIPlayerManager.Instance.isDoublePlayer == 2)
 		{
 			My_Umeng.MyUmeng.Instance.Point_DanceClick("双人");
 			calLabel.text = "双人消耗          kcal";
-			ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance010);
+			IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance010);
 			m_P1.Show(true);
 			m_P2.Show(true);
 			m_ScoreRanks.Show(true, true);
@@ -67,7 +67,7 @@ public class ItemInGame : MonoBehaviour
 		{
 			My_Umeng.MyUmeng.Instance.Point_DanceClick("单人");
 			calLabel.text = "消耗          kcal";
-			ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance009);
+			IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance009);
 			m_P1.Show(true);
 			m_ScoreRanks.Show(true, false);
 			// This sub-channel hides the player panel and ranks even in single-player mode,
@@ -201,14 +201,14 @@ public class ItemInGame : MonoBehaviour
 	{
 		if (GlobalGameConfig.Ins.UseAVProVideo)
 		{
-			while (!EllerixMediaView.Instance.IsAVProPlaying)
+			while (!ImiMediaView.Instance.IsAVProPlaying)
 			{
 				yield return null;
 			}
 		}
 		else
 		{
-			while (GameManager.VideoMgr.VideoState != EllerixMediaView.PLAY_STATE.PLAYING)
+			while (GameManager.VideoMgr.VideoState != ImiMediaView.PLAY_STATE.PLAYING)
 			{
 				yield return null;
 			}

@@ -67,7 +67,7 @@ public class ItemPlayerInGame : MonoBehaviour
         // the sleeping face.
         if (AreaId == 0)
         {
-            if (IMIER.ELLERIXPlayerManager.Instance.GetMainPlayerId() >= 0)
+            if (IMIPlayerManager.Instance.GetMainPlayerId() >= 0)
             {
                 DanceFace.SetActive(true);
                 SleepFace.SetActive(false);
@@ -80,7 +80,7 @@ public class ItemPlayerInGame : MonoBehaviour
         }
         else if (AreaId == 1)
         {
-            if (IMIER.ELLERIXPlayerManager.Instance.GetSubPlayerId() >= 0)
+            if (IMIPlayerManager.Instance.GetSubPlayerId() >= 0)
             {
                 DanceFace.SetActive(true);
                 SleepFace.SetActive(false);

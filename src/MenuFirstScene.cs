@@ -35,7 +35,7 @@ public class MenuFirstScene : BaseUI
 		this.FirstClearAccount();
         AudioBg.Inst.PlayMusic("loginBGM", true);
 		base.Invoke("FirstuiRun", 0.2f);
-		ELLERIXCustom.Ins.InitDanceLogic(3, 2);
+		IMICustom.Ins.InitDanceLogic(3, 2);
 		// Wires the buttons and focuses button 1 before CheckTreaty sets unFirst; the agreement
 		// guard in SelectBtn does not affect that index.
 		this.InitBtnState();
@@ -129,7 +129,7 @@ public class MenuFirstScene : BaseUI
 				PlayerPrefs.DeleteKey("PlayerIdKey");
 			}
 			PlayerPrefs.Save();
-			LibEllerixUnityUser.Instance.Logout();
+			LibImiUnityUser.Instance.Logout();
 		}
 	}
 

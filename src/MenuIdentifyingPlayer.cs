@@ -16,11 +16,11 @@ public class MenuIdentifyingPlayer : BaseUI
         this.m_songItem.Set(GameManager.m_DanceSelect);
 		// Must run before InitDanceLogic, which takes the AreaNum computed here.
 		this.GetConfigData();
-		ELLERIXCustom.Ins.InitDanceLogic(3, this.AreaNum);
-		ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance005);
+		IMICustom.Ins.InitDanceLogic(3, this.AreaNum);
+		IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
 		this.m_dancer = ItemIdentifyDancer.OpenIt(GameManager.StaticDataMgr.CurBgConfig, base.gameObject);
 		this.m_dancer.Init(GameManager.m_DanceSelect);
-		ELLERIXMainDepthTex.Open(true).ShowBackTip(true);
+		IMIMainDepthTex.Open(true).ShowBackTip(true);
 		this.m_BtnNext.gameObject.SetActive(true);
 		this.m_BtnNext.eventTrigger.onClick.Add(new EventDelegate(new EventDelegate.Callback(this.EnterGame)));
 		this.m_BtnNext.OnHoverOver();
@@ -156,7 +156,7 @@ public class MenuIdentifyingPlayer : BaseUI
         AudioTip.Open(AudioTip.Audio_Click_BRTW, 2f);
 		AudioBg.Inst.StopMusic();
 		GameManager.VideoMgr.Reset();
-		ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance005);
+		IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
 		// Unity defers Destroy to the end of the frame, so the rest of this method still runs.
 		UnityEngine.Object.Destroy(GameManager.UIMgr.Get<MenuIdentifyingPlayer>());
 		Resources.UnloadUnusedAssets();
@@ -290,7 +290,7 @@ public class MenuIdentifyingPlayer : BaseUI
         }
         if (isUsbDance && !isUninstallUsb)
         {
-            if (!EllerixMediaView.Instance.UsbStateListener.IsMountedUsb)
+            if (!ImiMediaView.Instance.UsbStateListener.IsMountedUsb)
             {
                 // Set before the popup so it opens once and every input handler here stops.
                 isUninstallUsb = true;

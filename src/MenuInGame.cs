@@ -17,11 +17,11 @@ public class MenuInGame : BaseUI
     /// <summary>
     /// 骨骼
     /// </summary>
-    public EllerixSkeletonCom SkeCom;
+    public ImiSkeletonCom SkeCom;
     /// <summary>
     /// 用于对比的
     /// </summary>
-    public EllerixSkeletonCom SkeCompare;
+    public ImiSkeletonCom SkeCompare;
     /// <summary>
     /// 炫舞动作
     /// </summary>
@@ -410,27 +410,27 @@ public class MenuInGame : BaseUI
         {
             if (GlobalGameConfig.Ins.UseAVProVideo)
             {
-                yield return new WaitUntil(() => EllerixMediaView.Instance.IsAVProPlaying && isGotMotionRes);
+                yield return new WaitUntil(() => ImiMediaView.Instance.IsAVProPlaying && isGotMotionRes);
             }
             else
             {
                 if (GlobalGameConfig.Ins.IsOnlinePlay)
                 {
                     //在线播放无需等待
-                    EllerixMediaView.Instance.StartPlay(EllerixMediaView.Instance.cacheUrl, 0);
+                    ImiMediaView.Instance.StartPlay(ImiMediaView.Instance.cacheUrl, 0);
                 }
                 else
                 {
-                    while (!EllerixMediaView.Instance.hasCacheCompleted || !isGotMotionRes)
+                    while (!ImiMediaView.Instance.hasCacheCompleted || !isGotMotionRes)
                     {
-                        itemReadyLoading.ShowNetError(EllerixMediaView.Instance.IsPoorNetwork);
-                        itemReadyLoading.SetCacheValue(EllerixMediaView.Instance.percentsAvailable);
-                        itemReadyLoading.SetNetInfo(EllerixMediaView.Instance.downloadSpeed, (float)EllerixMediaView.Instance.remainingTime);
+                        itemReadyLoading.ShowNetError(ImiMediaView.Instance.IsPoorNetwork);
+                        itemReadyLoading.SetCacheValue(ImiMediaView.Instance.percentsAvailable);
+                        itemReadyLoading.SetNetInfo(ImiMediaView.Instance.downloadSpeed, (float)ImiMediaView.Instance.remainingTime);
                         // 当加载视频低于速度或时间过长时 准备完毕转圈消失
                         canBack = Time.time - cacheStartTime > CanBackTime;
                         yield return null;
                     }
-                    EllerixMediaView.Instance.StartLocalPlay(EllerixMediaView.Instance.cacheUrl);
+                    ImiMediaView.Instance.StartLocalPlay(ImiMediaView.Instance.cacheUrl);
                 }
             }
         }
@@ -534,7 +534,7 @@ public class MenuInGame : BaseUI
         }
         if (GameManager.ProcessMgr.m_CurStatus == GameStatus.Playing)
         {
-            m_LoadingInGame.SetActive(GameManager.VideoMgr.VideoState == EllerixMediaView.PLAY_STATE.LOADING);
+            m_LoadingInGame.SetActive(GameManager.VideoMgr.VideoState == ImiMediaView.PLAY_STATE.LOADING);
         }
         CheckUsbUpdate();
     }
@@ -560,7 +560,7 @@ public class MenuInGame : BaseUI
         {
             return;
         }
-        if (isUsbDance && !isUninstallUsb && !EllerixMediaView.Instance.UsbStateListener.IsMountedUsb)
+        if (isUsbDance && !isUninstallUsb && !ImiMediaView.Instance.UsbStateListener.IsMountedUsb)
         {
             GameManager.Ins.ChangeState(GameStatus.Paused);
             isUninstallUsb = true;
@@ -704,7 +704,7 @@ public class MenuInGame : BaseUI
         //取消缓存
         if (GameManager.Ins.IsCached2Play)
         {
-            EllerixMediaView.Instance.StopCachePlay();
+            ImiMediaView.Instance.StopCachePlay();
         }
         GameManager.Ins.ChangeState(GameStatus.Break);
         GameManager.LoadScene(GameManager.SceneID.S_InMenu);

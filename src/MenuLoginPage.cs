@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using LibImiUnityUser;
+using static LibImiUnityUser;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;

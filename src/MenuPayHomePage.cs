@@ -100,8 +100,8 @@ public class MenuPayHomePage : BaseUI
     {
         GameManager.UIMgr.Close<MenuPayHomePage>(true);
         MenuMainPage _MenuMainPage = GameManager.UIMgr.Add<MenuMainPage>();
-        Debug.Log("LibEllerixUnityUser.Instance.StopPay()");
-        LibEllerixUnityUser.Instance.StopPay();
+        Debug.Log("LibImiUnityUser.Instance.StopPay()");
+        LibImiUnityUser.Instance.StopPay();
     }
 
     public override void PrePage()
@@ -109,8 +109,8 @@ public class MenuPayHomePage : BaseUI
         GameManager.UIMgr.Close<MenuPayHomePage>(true);
         MenuMainPage _MenuMainPage = GameManager.UIMgr.Add<MenuMainPage>();
         At.Networking.BuryingPointMgr.BuryingPointMenu("PayEvent", "UiPayCancel");
-        Debug.Log("LibEllerixUnityUser.Instance.StopPay()");
-        LibEllerixUnityUser.Instance.StopPay();
+        Debug.Log("LibImiUnityUser.Instance.StopPay()");
+        LibImiUnityUser.Instance.StopPay();
     }
 
     protected override void Ins_LeftBtnEvent(object sender, EventArgs e)
@@ -190,7 +190,7 @@ public class MenuPayHomePage : BaseUI
         // A new proxy is made for every Pay call, so only the most recent callback's log is shown
         // by Update.
         ellerixPayResultCallBack = new EllerixPayResultCallBack();
-        LibEllerixUnityUser.Instance.Pay(payUrl, GameManager.Ins.PlatformData, GameManager.Ins.AccountMgr.userData.id + string.Empty, productNo, mchId, ellerixPayResultCallBack);
+        LibImiUnityUser.Instance.Pay(payUrl, GameManager.Ins.PlatformData, GameManager.Ins.AccountMgr.userData.id + string.Empty, productNo, mchId, ellerixPayResultCallBack);
     }
     public static int Vipstatus = 0;
     public void Update()
@@ -210,8 +210,8 @@ public class MenuPayHomePage : BaseUI
         // once.
         if (Vipstatus != 0)
         {
-            Debug.Log("LibEllerixUnityUser.Instance.StopPay()");
-            LibEllerixUnityUser.Instance.StopPay();
+            Debug.Log("LibImiUnityUser.Instance.StopPay()");
+            LibImiUnityUser.Instance.StopPay();
             switch (Vipstatus)
             {
                 // Status 3 only stops the payment and keeps this page open.

@@ -39,9 +39,9 @@ public class MenuResultRanking : BaseUI
         isNext = false;
         BuryingPointMgr.BuryingPointMenu("UiEvent", "UiDEndA");
         Debug.LogWarning("有数据结算开始设置控制规则！！！！！！！！！！！！！");
-        ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance005);
+        IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
         Debug.LogWarning("有数据结算开始设置控制规则！！！！！！！！！！！！！");
-        ELLERIXMainDepthTex.Open(true).ShowBackTip(false);
+        IMIMainDepthTex.Open(true).ShowBackTip(false);
         m_BtnNext.gameObject.SetActive(true);
         // The countdown and the button both call NextPage, which does nothing while isNext is
         // false.
@@ -57,9 +57,9 @@ public class MenuResultRanking : BaseUI
     private void RecvCaloriesResult(Recv_CalUpdateData CalUpdateData)
     {
         Debug.LogWarning("有数据结算开始设置控制规则！！！！！！！！！！！！！");
-        ELLERIXCustom.Ins.SetCustomMode(ELLERIXCustom.CustomIndex.CustomDance005);
+        IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
         Debug.LogWarning("有数据结算开始设置控制规则！！！！！！！！！！！！！");
-        ELLERIXMainDepthTex.Open(true).ShowBackTip(false);
+        IMIMainDepthTex.Open(true).ShowBackTip(false);
         GameManager.CaloriesMgr.m_Recv_CalUpdateData = CalUpdateData;
         // Each request is wrapped in InitHttp(tag) ... SendServer(); the post must be queued
         // between the two calls.

@@ -22,4 +22,11 @@ public enum PlatformType
     jimi,
     liantong,
     yun_mo_bai,
+    evdatro,
+    weltenia,
+    teltafen,
+    bratelix,
+    selneza,
+    zentevik,
+    pelnelin,
 }

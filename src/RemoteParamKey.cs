@@ -41,5 +41,6 @@ public enum RemoteParamKey
 	#region 新添加
 	Switch_UseAvPro,					//是否使用AvPro播放器
     TestData,                           //测试数据
+    KuwanQrAddress = IxdanexQrAddress,
     #endregion
 }

@@ -35,4 +35,13 @@ public enum SubChannel
     vallanix_YDAI,
 
     vallanix_mobile,//JXHY手机端
+    ValdeNor,
+    privivia,
+    privivia_update,
+    gartatia_evtevan,
+    ixridex,
+    ixridex_ali,
+    ixridex_huan,
+    selneza_damai,
+    torretix,
 }

@@ -353,7 +353,7 @@ public class WebCamPlayer : MonoBehaviour
         }
 
 
-        ELLERIXCustom.Ins.SkeletonWidth = handleWidth;
+        IMICustom.Ins.SkeletonWidth = handleWidth;
     }
 
     private bool hasNewData = false;
@@ -489,7 +489,7 @@ public class WebCamPlayer : MonoBehaviour
         }
 
 
-        ELLERIXCustom.Ins.SkeletonWidth = handleWidth;
+        IMICustom.Ins.SkeletonWidth = handleWidth;
     }
     
     void OnFrame()

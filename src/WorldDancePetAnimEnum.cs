@@ -2,6 +2,7 @@ public enum VipType
 {
     Level_0,
     Level_1,//会议模式
+    None = Level_0,
 }
 
 /// <summary>

@@ -86,7 +86,9 @@ namespace VeltaNix
 		{
 			Complete,
 			Cancel,
-			Checking
+			Checking,
+			EnterChecking,
+			Success = Complete
 		}
 		
 		public delegate void OnGestureEvent(CustomGesture gesture, IPlayerInfo player, CustomGesture.GestureEvent gevent);

@@ -152,7 +152,7 @@ namespace VeltaNix
 		/// in the player table is skipped.
 		/// </summary>
 		private void CheckGestures() {
-			Dictionary<int, IPlayerInfo> players = ELLERIXPlayerManager.Instance.GetAllPlayerInfo ();
+			Dictionary<int, IPlayerInfo> players = IMIPlayerManager.Instance.GetAllPlayerInfo ();
 
 			foreach (int key in players.Keys) {
 				IPlayerInfo player = players [key];
@@ -160,7 +160,7 @@ namespace VeltaNix
 				if (player == null || !player.GetPlayerTracked())
 					continue;
 
-				if (player.GetUserId() != ELLERIXPlayerManager.Instance.GetMainPlayerId() && player.GetUserId() != ELLERIXPlayerManager.Instance.GetSubPlayerId())
+				if (player.GetUserId() != IMIPlayerManager.Instance.GetMainPlayerId() && player.GetUserId() != IMIPlayerManager.Instance.GetSubPlayerId())
 					continue;
 
 				// The keys are copied first because a listener notified inside checkGesture may
@@ -180,7 +180,7 @@ namespace VeltaNix
 		}
 
 		private void CheckGesturesFixed() {
-			Dictionary<int, IPlayerInfo> players = ELLERIXPlayerManager.Instance.GetAllPlayerInfo ();
+			Dictionary<int, IPlayerInfo> players = IMIPlayerManager.Instance.GetAllPlayerInfo ();
 
 			foreach (int key in players.Keys) {
 				IPlayerInfo player = players [key];
@@ -188,7 +188,7 @@ namespace VeltaNix
 				if (player == null || !player.GetPlayerTracked())
 					continue;
 
-				if (player.GetUserId() != ELLERIXPlayerManager.Instance.GetMainPlayerId() && player.GetUserId() != ELLERIXPlayerManager.Instance.GetSubPlayerId())
+				if (player.GetUserId() != IMIPlayerManager.Instance.GetMainPlayerId() && player.GetUserId() != IMIPlayerManager.Instance.GetSubPlayerId())
 					continue;
 
 				Type[] Gestures = new Type[mMainPlayerGesturesFixed.Count];
@@ -210,9 +210,9 @@ namespace VeltaNix
 				return;
 
 			CustomGesture gestureInstance = null;
-			if (player.GetUserId() == ELLERIXPlayerManager.Instance.GetMainPlayerId()) {
+			if (player.GetUserId() == IMIPlayerManager.Instance.GetMainPlayerId()) {
 				gestureInstance = mMainPlayerGestures [gestureType];
-			} else if (player.GetUserId() == ELLERIXPlayerManager.Instance.GetSubPlayerId()) {
+			} else if (player.GetUserId() == IMIPlayerManager.Instance.GetSubPlayerId()) {
 				gestureInstance = mSubPlayerGestures [gestureType];
 			}
 
@@ -246,9 +246,9 @@ namespace VeltaNix
 				return;
 
 			CustomGesture gestureInstance = null;
-			if (player.GetUserId() == ELLERIXPlayerManager.Instance.GetMainPlayerId()) {
+			if (player.GetUserId() == IMIPlayerManager.Instance.GetMainPlayerId()) {
 				gestureInstance = mMainPlayerGesturesFixed [gestureType];
-			} else if (player.GetUserId() == ELLERIXPlayerManager.Instance.GetSubPlayerId()) {
+			} else if (player.GetUserId() == IMIPlayerManager.Instance.GetSubPlayerId()) {
 				gestureInstance = mSubPlayerGesturesFixed [gestureType];
 			}
 
