@@ -15,6 +15,9 @@ namespace Host
         public static int Main(string[] args)
         {
             Player.Setup(Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Player.RepoRoot(), "data"));
+            // The game's server stand-in runs in-process unless GAME_SERVER already names one.
+            var server = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")) ? GameServer.Start() : null;
+            if (server != null) UnityEngine.Networking.UnityWebRequest.ServerOverride = server.Url;
             var lines = new BlockingCollection<string>();
             var reader = new Thread(() =>
             {
@@ -42,6 +45,7 @@ namespace Host
                 else player.Frames(1);
             }
             if (!EngineHost.QuitRequested) EngineHost.Quit();
+            server?.Stop();
             return 0;
         }
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
-    public static void StartShake(GameObject go,ShakeStyle style,Action finishCallback)
+    public static void StartShake(GameObject go,ShakeStyle style,Action finishCallback = null)
     {
         // The component is added on first use and reused afterwards.
         CameraShake c = go.GetComponent<CameraShake>();

@@ -789,9 +789,9 @@ public class DanceComparer : MonoBehaviour
 
     public string GetEdBaseScore()
     {
-        if (curBoneIndex >= 0 && curBoneIndex < data.m_DanceLogicList.Count)
+        if (m_CurIndex >= 0 && m_CurIndex < data.m_DanceLogicList.Count)
         {
-            return data.m_DanceLogicList[curBoneIndex].m_BaseScore;
+            return data.m_DanceLogicList[m_CurIndex].m_BaseScore;
         }
         return "0";
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Windows.Kinect;
 using UnityEngine;
-using Debugger;
 
 /// <summary>
 /// Holds scene references: the tracked-id label and the skeleton bone transforms.

@@ -113,7 +113,7 @@ public class DeviceController : MonoBehaviour
                     PlayerPrefs.SetInt("DeviceChooseKey", (int)curDeviceType);
                     PlayerPrefs.Save();
                 }
-                else if ((GlobalGameConfig.Ins.PlatformMode == PlatformType.sa && GlobalGameConfig.Ins.CurSubChannel != SubChannel.hj) || (GlobalGameConfig.Ins.IsJmgoChannel && !GlobalGameConfig.Ins.IsOpenCamera_Jianguo))
+                else if ((GlobalGameConfig.Ins.PlatformMode == PlatformType.sa && GlobalGameConfig.Ins.CurSubChannel != SubChannel.hj) || (GlobalGameConfig.Ins.IsFenriliaChannel && !GlobalGameConfig.Ins.IsOpenCamera_Weltenia))
                 {
                     GlobalGameConfig.Ins.IsOnlyKuwan = true;
                     curDeviceType = DeviceType.Mobile;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Table.ConfigStruct;
-using DBDefine;
 
 /// <summary>
 /// Holds the static song library, its tags and settings, and each player's best scores.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DBDefine;
 
 /// <summary>
 /// Keeps at most one live screen per exact type.
@@ -50,6 +49,11 @@ public class GameUIMgr {
         }
 
         return ui;
+    }
+
+    // Lists a screen opened outside Add (BaseUI.add calls this); a listed screen is kept once.
+    public void Register(BaseUI ui) {
+        if (!m_UICollect.Contains(ui)) m_UICollect.Add(ui);
     }
 
     public void Close<T>(bool force = true) where T : BaseUI {

@@ -1845,4 +1845,12 @@ public class GlobalGameConfig : MonoBehaviour
     {
         get { return PlatformMode == PlatformType.weltenia; }
     }
+    public bool IsXiaoDuChannel
+    {
+        get { return CurSubChannel == SubChannel.XiaoDu; }
+    }
+    public bool IsSkyworthChannel
+    {
+        get { return PlatformMode == PlatformType.chuangwei; }
+    }
 }

@@ -113,7 +113,7 @@ public class ImiDecive : DeviceBase
             if (value != height)
             {
                 height = value;
-                IMICustom.Ins.ResolutionHigh = getHeight();
+                IMICustom.Ins.ResolutionHigh = value;
                 Messenger.Broadcast<int>(MessageId.Device_CameraHeightChanged.ToString(), value);
             }
             SkeletonHeight = height;

@@ -1,5 +1,3 @@
-using GameSetting;
-using Networking;
 using UnityEngine;
 using RenderHeads.Media.AVProVideo;
 using System.Collections.Generic;

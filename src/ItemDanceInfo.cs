@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.Networking;
 using LitJson;
-using Debugger;
 using System;
 
 public class ItemDanceInfo:MonoBehaviour {

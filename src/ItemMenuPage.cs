@@ -1,4 +1,3 @@
-using EG;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using EG;
 using System.Collections.Generic;
 using UnityEngine;
 

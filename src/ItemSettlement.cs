@@ -333,7 +333,7 @@ public class ItemSettlement : MonoBehaviour
         // The check on this detects a results screen destroyed during the wait. The hint appears
         // only for the TV camera device and outside the two excluded channels.
         if (this != null && GameManager.Ins.CurDeviceType == DeviceType.TvCamera
-            && !GlobalGameConfig.Ins.IsGalvoRioChannel && !GlobalGameConfig.Ins.IsBrasatorChannel)
+            && !GlobalGameConfig.Ins.IsSharpChannel && !GlobalGameConfig.Ins.IsBrasatorChannel)
         {
             MenuCameraVerify.OpenIt("舞曲无得分，请您确定[FFFF00FF]摄像机[-]是否正常运行" );
         }

@@ -1,4 +1,3 @@
-using EG;
 using System;
 using UnityEngine;
 

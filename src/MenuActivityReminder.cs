@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SelneRo.Earlier;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;

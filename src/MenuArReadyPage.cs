@@ -1,5 +1,4 @@
 using System.Collections;
-using SelneRo.Earlier;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
@@ -35,17 +34,17 @@ public class MenuArReadyPage : BaseUI
 
     private void InitPageInfo()
     {
-        ArController.Ins.curDiff = GameManager.Ins.GetLocalArDifficulty(GameManager.m_RhythmSelect.materialNo);
-        SelectDiff(ArController.Ins.curDiff);
+        InterlockingMgr.Ins.curDiff = GameManager.Ins.GetLocalArDifficulty(GameManager.m_RhythmSelect.materialNo);
+        SelectDiff(InterlockingMgr.Ins.curDiff);
         IMICustom.Ins.InitDanceLogic(3, 2);
         if (PlayerPrefs.HasKey(GameManager.Ins.KEY_AR_MODE))
         {
             // The saved mode is restored. It defaults to 0 on first use.
-            ArController.Ins.curMode = PlayerPrefs.GetInt(GameManager.Ins.KEY_AR_MODE);
+            InterlockingMgr.Ins.curMode = PlayerPrefs.GetInt(GameManager.Ins.KEY_AR_MODE);
         }
         else
         {
-            ArController.Ins.curMode = 0;
+            InterlockingMgr.Ins.curMode = 0;
         }
         IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance009);
     }
@@ -72,11 +71,11 @@ public class MenuArReadyPage : BaseUI
     public void BtnStart()
     {
         GameManager.Ins.VideoQualityAr = VideoQuality.Common;
-        PlayerPrefs.SetInt(GameManager.Ins.KEY_AR_MODE, ArController.Ins.curMode);
+        PlayerPrefs.SetInt(GameManager.Ins.KEY_AR_MODE, InterlockingMgr.Ins.curMode);
         PlayerPrefs.Save();
         // The mode and difficulty are saved before the page changes so they stay for the next
         // visit.
-        GameManager.Ins.SetLoaclArDifficulty(GameManager.m_RhythmSelect.materialNo, ArController.Ins.curDiff);
+        GameManager.Ins.SetLoaclArDifficulty(GameManager.m_RhythmSelect.materialNo, InterlockingMgr.Ins.curDiff);
         GameManager.UIMgr.Add<MenuArInGame>();
         GameManager.UIMgr.Close<MenuArReadyPage>(true);
     }

@@ -173,7 +173,7 @@ public class MenuDetectConnect : BaseUI
         if (index >= 0 && index < btnList.Count)
         {
             btnList[curSelectIndex].Select(false);
-            btnList[curSelectIndex = index].Select();
+            btnList[curSelectIndex = index].Select(true);
         }
     }
     void ClosePage()

@@ -250,7 +250,7 @@ public class MenuInGame : BaseUI
         {
             return;
         }
-        ItemScreenComboEff.Show(judge, gameObject, showType);
+        ItemScreenComboEff.Show(judge, gameObject, showType, 1f);
     }
 
     private void InitMotionList()

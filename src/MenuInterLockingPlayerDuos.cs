@@ -422,12 +422,12 @@ public class MenuInterLockingPlayerDuos : BaseUI
     {
         // A pause flag of true on resume and false on pause is what the calorie counter expects
         // here.
-        GameManager.CaloriesMgr.PauseCountCalories(true);
+        GameManager.CaloriesMgr.PauseCountCalories(false);
     }
 
     void InterlockingMgr_OnPause()
     {
-        GameManager.CaloriesMgr.PauseCountCalories(false);
+        GameManager.CaloriesMgr.PauseCountCalories(true);
     }
 
     void InterlockingMgr_OnStart()

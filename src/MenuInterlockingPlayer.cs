@@ -276,7 +276,7 @@ public class MenuInterLockingPlayer : BaseUI
 
     private void PreparePicture()
     {
-        PICTURE_TYPE type = InterlockingMgr.Ins.curPicType;
+        PICTURE_TYPE type = (PICTURE_TYPE)InterlockingMgr.Ins.curPicType;
         switch (type)
         {
             case PICTURE_TYPE.COLOR:
@@ -326,12 +326,12 @@ public class MenuInterLockingPlayer : BaseUI
 
     private void InterlockingMgr_OnResume()
     {
-        GameManager.CaloriesMgr.PauseCountCalories(true);
+        GameManager.CaloriesMgr.PauseCountCalories(false);
     }
 
     private void InterlockingMgr_OnPause()
     {
-        GameManager.CaloriesMgr.PauseCountCalories(false);
+        GameManager.CaloriesMgr.PauseCountCalories(true);
     }
 
     private void InterlockingMgr_OnStart()

@@ -1,9 +1,6 @@
 using UnityEngine;
-using AtSchool.Common;
 using System;
-using Msg;
 using System.Collections.Generic;
-using AtSchool.Utils;
 using UnityEngine.Networking;
 using LitJson;
 public class MenuPayHomePage : BaseUI

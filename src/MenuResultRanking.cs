@@ -1,4 +1,3 @@
-using ELLERIX.WSFramework;
 using System;
 using At.Networking;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using TALTETRA;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using DRABETRO.StaticData;
 using DG.Tweening;
 using UnityEngine;
 using System.Collections;

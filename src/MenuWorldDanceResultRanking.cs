@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using DRABETRO.StaticData;
 using DG.Tweening;
 
 /// <summary>

@@ -35,7 +35,7 @@ public class ScreenshootManager : MonoBehaviour {
                     if (info != null)
                     {
                         ImiSkeleton[] skeletons = info.GetSkeletons();
-                        vec = skeletons[(int)PlayerInfo.EImiSkeletonPosition.HEAD].position;
+                        vec = skeletons[(int)JointIndex.Head].position;
                     }
                     // A zero head position (no player, or no tracked head) crops the image centre
                     // instead.
@@ -50,7 +50,7 @@ public class ScreenshootManager : MonoBehaviour {
                     if (info != null)
                     {
                         ImiSkeleton[] skeletons = info.GetSkeletons();
-                        vec = skeletons[(int)PlayerInfo.EImiSkeletonPosition.HEAD].position;
+                        vec = skeletons[(int)JointIndex.Head].position;
                     }
                     if (mainCamera == null || vec == Vector3.zero)
                         viewPos = new Vector3(0.5f, 0.5f, 0);
@@ -106,7 +106,7 @@ public class ScreenshootManager : MonoBehaviour {
         if (info != null)
         {
             ImiSkeleton[] skeletons = info.GetSkeletons();
-            vec = skeletons[(int)PlayerInfo.EImiSkeletonPosition.HEAD].position;
+            vec = skeletons[(int)JointIndex.Head].position;
         }
         if (mainCamera == null || vec == Vector3.zero)
             viewPos = new Vector3(0.5f, 0.5f, 0);

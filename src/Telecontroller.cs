@@ -54,7 +54,7 @@ public class Telecontroller : MonoBehaviour
         {
             if (s == VeltaNix.CustomGesture.GestureEvent.Checking || s == VeltaNix.CustomGesture.GestureEvent.EnterChecking)
             {
-                backProgress = ((VeltaNix.BackToHomeWithProgress)g).gestureProgress;
+                backProgress = (float)((VeltaNix.BackToHomeWithProgress)g).gestureProgress;
             }
             else
             {

@@ -45,7 +45,7 @@ public class USBCameraDetecter : MonoBehaviour
 
     {
         Debug.Log("获取摄像机权限----------");
-        isOpenUvc = !openUvc;
+        isOpenUvc = openUvc;
 
         IsGetCameraAccess = true;
         CatchException();

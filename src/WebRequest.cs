@@ -288,7 +288,7 @@ public class WebRequest : MonoBehaviour
 
                     // Contains is checked before the indexer so that products without a coupon key
                     // are skipped. Every field inside an existing coupon is then required.
-                    if (jd["data"]["list"][i].Contains("coupon") && jd["data"]["list"][i]["coupon"]!=null)//包含优惠券信息
+                    if (jd["data"]["list"][i].ContainsKey("coupon") && jd["data"]["list"][i]["coupon"]!=null)//包含优惠券信息
                     {
                         CommodityCouponInfo couponInfo = new CommodityCouponInfo();
                         int.TryParse(jd["data"]["list"][i]["coupon"]["couponId"].ToString(), out couponInfo.couponId);
@@ -303,7 +303,7 @@ public class WebRequest : MonoBehaviour
                     }
 
                     // realPrice is optional and stays at its default when absent.
-                    if (jd["data"]["list"][i].Contains("realPrice"))
+                    if (jd["data"]["list"][i].ContainsKey("realPrice"))
                     {
                         csr.realPrice = jd["data"]["list"][i]["realPrice"].ToString();
                     }

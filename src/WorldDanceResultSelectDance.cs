@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections.Generic;
-using SelneRo.Earlier;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -73,13 +73,13 @@ namespace VeltaNix
                 && playerJointsPos[(int)JointIndex.LeftHand].y - playerJointsPos[(int)JointIndex.LeftElbow].y < 0
                 && playerJointsPos[(int)JointIndex.LeftHand].z - playerJointsPos[(int)JointIndex.LeftElbow].z > -0.17f
                 && playerJointsPos[(int)JointIndex.LeftHand].z - playerJointsPos[(int)JointIndex.LeftElbow].z < 0.1f
-                && limbsAngular[(int)LimbIndex.LowerLeftArm].x >= BackToHome_leftForearmTh_min
-                && limbsAngular[(int)LimbIndex.LowerLeftArm].x <= BackToHome_leftForearmTh_max
+                && limbsAngular[(int)Limb.Left_Forearm].x >= BackToHome_leftForearmTh_min
+                && limbsAngular[(int)Limb.Left_Forearm].x <= BackToHome_leftForearmTh_max
                 && playerJointsPos[(int)JointIndex.RightElbow].y - playerJointsPos[(int)JointIndex.RightShoulder].y < 0
-                && System.Math.Abs(limbsAngular[(int)LimbIndex.LowerRightArm].x) >= 60f
-                && System.Math.Abs(limbsAngular[(int)LimbIndex.LowerRightArm].x) <= 90f
-                && System.Math.Abs(limbsAngular[(int)LimbIndex.UpperRightArm].x) >= 60f
-                && System.Math.Abs(limbsAngular[(int)LimbIndex.UpperRightArm].x) <= 90f;
+                && System.Math.Abs(limbsAngular[(int)Limb.Right_Forearm].x) >= 60f
+                && System.Math.Abs(limbsAngular[(int)Limb.Right_Forearm].x) <= 90f
+                && System.Math.Abs(limbsAngular[(int)Limb.Right_Postbrachium].x) >= 60f
+                && System.Math.Abs(limbsAngular[(int)Limb.Right_Postbrachium].x) <= 90f;
 
             return condition;
         }

@@ -15,5 +15,11 @@ namespace AndroidStandIns
     [JavaClass("com.unity3d.player.UnityPlayerActivity")]
     public class UnityPlayerActivity
     {
+        // The box grants both permissions; the answers come back through the listener as on Android.
+        public void GetPermission(int type, AndroidJavaProxy callback)
+        {
+            callback.Invoke("OnStorageResult", new object[] { true });
+            callback.Invoke("OnCameraResult", new object[] { true });
+        }
     }
 }

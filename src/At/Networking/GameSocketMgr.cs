@@ -240,7 +240,7 @@ namespace At.Networking
 
     public void TcpServerDisconnectedEvent(object obj, TcpServerDisconnectedEventArgs tcp)
     {
-      Debug.Log("服务器的连接已断开IP：" + tcp.IpAddresses + ",PORT:" + tcp.Port);
+      Debug.Log("服务器的连接已断开IP：" + tcp?.IpAddresses + ",PORT:" + tcp?.Port);
     }
 
     public void TcpServerExceptionOccurredEvent(object obj, TcpServerExceptionOccurredEventArgs tcp)

@@ -25,6 +25,10 @@ namespace At.Networking
         public int m_ListReconnectIndex = 0;
         public string m_ReSendId;
         public UpLogData m_UpLogData = new UpLogData();
+        // Device and session headers of the AR tracking host (BuryingPointMgr.Post_ARBuryingPoint).
+        public static string mMac { get { return string.IsNullOrEmpty(GameManager.Ins.DeviceId) ? SystemInfo.deviceUniqueIdentifier : GameManager.Ins.DeviceId; } }
+        public static string token { get { return NetworkClass.token_access ?? string.Empty; } }
+        public static string tenantId = "10001";
 
         public static MyUnityWebRequest Instance
         {
@@ -632,7 +636,16 @@ namespace At.Networking
             );
         }
 
-        IEnumerator _PostJsonBurying(string url, string bodyJsonString, List<HandlerList> HandlerLists = null, Action<UnityWebRequestNew> actionResult = null)
+        /// <summary>
+        /// Same post to another host with its own headers. actionResultError gets failed replies;
+        /// trustCert is false for hosts whose certificate is checked as usual.
+        /// </summary>
+        public void PostBurying(string serverURL, string bodyJsonString, Action<UnityWebRequestNew> actionResult, Action<UnityWebRequestNew> actionResultError, bool trustCert, List<HandlerList> HandlerLists)
+        {
+            StartCoroutine(_PostJsonBurying(serverURL, bodyJsonString, HandlerLists, actionResult, actionResultError));
+        }
+
+        IEnumerator _PostJsonBurying(string url, string bodyJsonString, List<HandlerList> HandlerLists = null, Action<UnityWebRequestNew> actionResult = null, Action<UnityWebRequestNew> actionResultError = null)
         {
             UnityWebRequest request = new UnityWebRequest(url, "POST");
             // bodyJsonString must not be null, because Encoding.UTF8.GetBytes throws
@@ -657,6 +670,7 @@ namespace At.Networking
             if (request.isNetworkError)
             {
                 Debug.LogError("url:" + url + " isNetworkError! js:" + bodyJsonString);
+                actionResultError?.Invoke(new UnityWebRequestNew { url = request.url, responseCode = request.responseCode, text = request.error });
                 yield return request.error;
             }
             else
@@ -665,6 +679,7 @@ namespace At.Networking
                 if (request.isHttpError)
                 {
                     Debug.LogError("url:" + url + " isHttpError responseCode:" + request.responseCode + " body:" + request.downloadHandler.text + " js:" + bodyJsonString);
+                    actionResultError?.Invoke(new UnityWebRequestNew { url = request.url, responseCode = request.responseCode, text = request.downloadHandler.text });
                 }
                 else if (request.responseCode == 200)
                 {
@@ -680,6 +695,7 @@ namespace At.Networking
                 else
                 {
                     Debug.LogError("url:" + url + " responseCode:" + request.responseCode + " body:" + request.downloadHandler.text + " js:" + bodyJsonString);
+                    actionResultError?.Invoke(new UnityWebRequestNew { url = request.url, responseCode = request.responseCode, text = request.downloadHandler.text });
                 }
             }
             request.downloadHandler.Dispose();

@@ -6,7 +6,6 @@ using BodyObject = Windows.Kinect.Body;
 using Joint = Windows.Kinect.Joint;
 using JointType = Windows.Kinect.JointType;
 using UnityEngine.SceneManagement;
-using Debugger;
 
 namespace FENRELIO.Recorder
 {

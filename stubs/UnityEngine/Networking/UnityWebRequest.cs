@@ -61,6 +61,10 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return !isNetworkError && responseCode >= 400; } }
         internal bool IsFinished { get { return done; } }
+        // Bytes received over the reply's length; -1 before the request is sent, 1 when done.
+        public float downloadProgress { get { return done ? 1f : contentLength > 0 ? (float)received / contentLength : started ? 0f : -1f; } }
+        long received, contentLength;
+        volatile bool started;
 
         public static UnityWebRequest Get(string uri)
         {
@@ -112,6 +116,7 @@ namespace UnityEngine.Networking
             if (disposed) throw new ObjectDisposedException(nameof(UnityWebRequest));
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; it cannot be sent again");
             operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            started = true;
             var destination = Route(url, out var failure);
             if (destination == null)
             {
@@ -216,12 +221,16 @@ namespace UnityEngine.Networking
                         headers[header.Key] = string.Join(", ", header.Value);
                     responseCode = code;
                     responseHeaders = headers;
+                    contentLength = response.Content.Headers.ContentLength ?? 0;
                     using (var stream = await response.Content.ReadAsStreamAsync(cancel.Token))
                     {
                         var buffer = new byte[81920];
                         int read;
                         while ((read = await stream.ReadAsync(buffer, 0, buffer.Length, cancel.Token)) > 0)
+                        {
                             downloadHandler?.Receive(buffer, read);
+                            received += read;
+                        }
                     }
                     if (code >= 400) error = "HTTP/1.1 " + code + " " + response.ReasonPhrase;
                     return;

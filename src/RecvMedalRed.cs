@@ -1,0 +1,6 @@
+/// <summary>
+/// 勋章红点的回复; nothing of it is read
+/// </summary>
+public class RecvMedalRed
+{
+}
