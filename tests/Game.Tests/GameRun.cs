@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A run of the game as the host joins it: fresh data folder, the server stand-in in-process,
+    /// the host's scene builders, frames run as fast as they go.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public readonly GameServer Server;
+        public readonly Player Player = new Player();
+        public readonly string DataFolder;
+
+        public GameRun(string dataFolder = null)
+        {
+            EngineHost.Reset();
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Server = GameServer.Start();
+            Server.Log = _ => { };
+            UnityWebRequest.ServerOverride = Server.Url;
+            Player.Setup(DataFolder);
+        }
+
+        public GameRun Start() { Player.Start(); return this; }
+
+        /// <summary>Runs frames until the condition holds; fails after the given game seconds.</summary>
+        public void Until(Func<bool> condition, float seconds = 20f, string what = null)
+        {
+            for (int frames = (int)(seconds / EngineHost.FrameTime); frames > 0; frames--)
+            {
+                if (condition()) return;
+                Player.Frames(1);
+                if (!condition()) System.Threading.Thread.Sleep(1);
+            }
+            Assert.True(condition(), "timed out waiting for " + (what ?? "condition") + "\n" + ScreenDump.Dump());
+        }
+
+        public void Press(string key) => Player.Press(key);
+
+        public string Dump() => ScreenDump.Dump();
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            UnityWebRequest.ServerOverride = null;
+            Server.Stop();
+        }
+    }
+}
