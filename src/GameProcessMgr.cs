@@ -170,8 +170,8 @@ public class GameProcessMgr
     }
 
     /// <summary>
-    /// Runs once the round's results are on the server. The settlement screen (the one holding
-    /// ItemSettlement) is not in src yet, so the player returns to the dance menu.
+    /// Runs once the round's results are on the server: the in-game screen gives way to the
+    /// settlement screen (MenuSettlement, holding ItemSettlement).
     /// </summary>
     private void ShowSettlement()
     {

@@ -724,8 +724,8 @@ public class GlobalGameConfig : MonoBehaviour
 
     /// <summary>
     /// 演示模式
+    /// The launch scene's Inspector value (serialized, so the scene can turn guest play on).
     /// </summary>
-    [NonSerialized]
     public bool IsOpenGuest = false;
 
     /// <summary>

@@ -49,19 +49,21 @@ public class MenuGuestLoading : BaseUI
 
         // Both libraries hold one guest main tag with one sub-tag. For example,
         // ChildrenLibDict["type_children"] holds the LocalChildrenDance rows.
+        // The sub-tags are cleared with the rest, so a later guest entry (back from the login
+        // prompt to the login page, then guest again) builds the same single tag again.
         GameManager.StaticDataMgr.ChildrenLibDict.Clear();
         GameManager.StaticDataMgr.ChildrenMainTagList.Clear();
+        GameManager.StaticDataMgr.ChildrenSubTagDict.Clear();
         string mainTag = "游客专区";
         string key = "type_children";
         GameManager.StaticDataMgr.ChildrenMainTagList.Add(mainTag);
-        // SubTagDict is not cleared here, so Add throws if the "游客专区" key is already present from
-        // an earlier load.
         GameManager.StaticDataMgr.ChildrenSubTagDict.Add(mainTag, new List<SubTagInfo> { new SubTagInfo("888888", key, "儿童") });
         GameManager.StaticDataMgr.ChildrenLibDict.Add("type_children",
             At.Table.StaticConfigure.ReadTable<LocalDanceConfig>("LuaTable/", "LocalChildrenDance").DanceConfigList);
 
         GameManager.StaticDataMgr.ClassicLibDict.Clear();
         GameManager.StaticDataMgr.ClassicMainTagList.Clear();
+        GameManager.StaticDataMgr.ClassicSubTagDict.Clear();
         key = "type_hot";
         GameManager.StaticDataMgr.ClassicMainTagList.Add(mainTag);
         GameManager.StaticDataMgr.ClassicSubTagDict.Add(mainTag, new List<SubTagInfo> { new SubTagInfo("999999", key, "酷舞") });

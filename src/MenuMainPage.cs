@@ -30,6 +30,8 @@ public class MenuMainPage : BaseUI
     private bool isPlayingNormalBgm;
 
     private List<int> btnIndexList = new List<int>();
+    // Layer 1 as the prefab lays it out, before InitBtnState removes hidden buttons.
+    private List<ItemBtnAttr> layer1Buttons;
 
     #region 初始化页面
     public override void Close()
@@ -217,6 +219,7 @@ public class MenuMainPage : BaseUI
     {
         vipTipLabel.InitScrollLabel(GameManager.Ins.VipTitleTip);
         vipBtnLabel.text = GameManager.Ins.AccountMgr.userData.hadBeenVip ? "续费VIP" : "开通VIP";
+        layer1Buttons = new List<ItemBtnAttr>(btnsList[1].BtnList);
 
         if (!GlobalGameConfig.Ins.IsOpenServicer)
         {
@@ -232,8 +235,8 @@ public class MenuMainPage : BaseUI
         {
             int index = 1;
 
-            // The index constants that follow in NextPage assume this layout. Once a button is
-            // removed, the later layer 1 indexes map to different actions.
+            // NextPage maps layer 1 buttons by their place in this original layout, so the
+            // buttons after a removed one keep their actions.
             btnsList[1].BtnList[index].gameObject.SetActive(false);
             btnsList[1].BtnList.RemoveAt(index);
         }
@@ -643,7 +646,7 @@ public class MenuMainPage : BaseUI
                     }
                     break;
                 case 1:
-                    switch (btnIndexList[1])
+                    switch (layer1Buttons.IndexOf(btnsList[1].BtnList[btnIndexList[1]]))
                     {
                         case 0:
                             BtnUserCenter();

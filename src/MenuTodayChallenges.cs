@@ -68,6 +68,8 @@ public class MenuTodayChallenges : BaseUI
         // 页面开始
         MyUmeng.Instance.StartPagePoint("舞曲列表加载页面", this.GetType().ToString());
         HuaweiAnalytics.Ins.UpdateRemoteData();
+        // The remote parameters are read as they stand once the update is asked for; Update waits on this flag.
+        GlobalGameConfig.Ins.IsFetchRemoteData = true;
         GlobalGameConfig.Ins.GiveMember();
         AudioBg.Inst.PlayMusic("loading", false);
         ItemLoadingTip.ShowTips();

@@ -307,15 +307,15 @@ public class MenuUserProtocol : BaseUI
     public override void NextPage()
     {
         AudioTip.Open(AudioTip.Audio_Click_Normal, 2f);
-        // With a panel open, confirm closes it. On layer 0 it accepts; on layer 1 it opens the
-        // text for the selected button.
+        // With a panel open, confirm closes it. On layer 0 it runs the selected button (0
+        // disagree, 1 agree); on layer 1 it opens the text for the selected button.
         if (IsOpenProtocol)
         {
             BtnOK();
         }
         else if (curLayerIndex == 0)
         {
-            BtnAgree();
+            if (curBtnIndex[0] == 0) BtnDisagree(); else BtnAgree();
         }
         else
         {

@@ -22,12 +22,23 @@ namespace Game.Tests
         public GameRun(string dataFolder = null)
         {
             EngineHost.Reset();
+            // A fresh process has fresh screen and round managers: none listed, no layer raised.
+            GameManager.UIMgr = new GameUIMgr();
+            GameManager.ProcessMgr = new GameProcessMgr();
+            // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
+            typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
             UnityWebRequest.ServerOverride = Server.Url;
+            // The repository (Resources/) is found from the working folder, which is the build output's when
+            // the tests build outside the repository (--artifacts-path).
+            Directory.SetCurrentDirectory(RepoDir());
             Player.Setup(DataFolder);
         }
+
+        static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
+            Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
         public GameRun Start() { Player.Start(); return this; }
 

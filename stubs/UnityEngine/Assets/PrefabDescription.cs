@@ -192,12 +192,14 @@ namespace UnityEngine
                 var items = Elements(v, elem, owner, name, ctx);
                 var array = Array.CreateInstance(elem, items.Count);
                 for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                DeferTreeRefs(v, array, elem, ctx);
                 return array;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (var item in Elements(v, type.GetGenericArguments()[0], owner, name, ctx)) list.Add(item);
+                DeferTreeRefs(v, list, type.GetGenericArguments()[0], ctx);
                 return list;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>) && v.ValueKind == JsonValueKind.Object)
@@ -226,8 +228,26 @@ namespace UnityEngine
             if (v.ValueKind != JsonValueKind.Array) throw new FormatException("expected an array");
             int i = 0;
             foreach (var e in v.EnumerateArray())
-                items.Add(Convert(e, elem, null, owner, name + i++, ctx));
+            {
+                items.Add(IsTreeRef(e, elem) ? null : Convert(e, elem, null, owner, name + i, ctx));
+                i++;
+            }
             return items;
+        }
+
+        static bool IsTreeRef(JsonElement e, Type type) => e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("./") && IsSceneRef(type);
+
+        // "./path" elements of a list or array name objects of the tree, filled in once the whole tree is built.
+        static void DeferTreeRefs(JsonElement v, IList target, Type elem, Ctx ctx)
+        {
+            int i = 0;
+            foreach (var e in v.EnumerateArray())
+            {
+                int at = i++;
+                if (!IsTreeRef(e, elem)) continue;
+                string path = e.GetString().Substring(2);
+                ctx.Deferred.Add(() => target[at] = Select(FindInTree(ctx.Root, path), elem));
+            }
         }
 
         // [1,2,3] for Vector3, [r,g,b(,a)] for Color...: a constructor taking that many numbers, else the fields in order.

@@ -1,0 +1,57 @@
+/* Stand-in for the phone-controller's native library (native-lib-kw), which can't be had here.
+ * It plays recorded skeleton frames from the text file that the setting SKELETON_FRAMES names:
+ * one frame a line, "<people> <56 floats>": per person 14 (x, y) points in the order head,
+ * shoulder-centre, left shoulder/elbow/wrist, right shoulder/elbow/wrist, left hip/knee/ankle,
+ * right hip/knee/ankle, in pixels of a getWidth() x getHeight() picture. Each getSkeletonNum()
+ * (polled once a game frame) moves to the next line, looping at the end. With no file, nobody is seen. */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+#define POINTS 56
+#define MAX_FRAMES 20000
+
+static float frames[MAX_FRAMES][POINTS];
+static int people[MAX_FRAMES];
+static int count = -1, current = -1;
+
+static void load(void)
+{
+    count = 0;
+    const char *path = getenv("SKELETON_FRAMES");
+    FILE *f = path ? fopen(path, "r") : NULL;
+    if (!f) return;
+    char line[4096];
+    while (count < MAX_FRAMES && fgets(line, sizeof line, f)) {
+        char *p = line, *end;
+        long n = strtol(p, &end, 10);
+        if (end == p) continue;
+        p = end;
+        memset(frames[count], 0, sizeof frames[count]);
+        for (int i = 0; i < POINTS; i++) {
+            float v = strtof(p, &end);
+            if (end == p) break;
+            frames[count][i] = v;
+            p = end;
+        }
+        people[count++] = (int)n;
+    }
+    fclose(f);
+}
+
+int getSkeletonNum(void)
+{
+    if (count < 0) load();
+    if (count == 0) return 0;
+    current = (current + 1) % count;
+    return people[current];
+}
+
+void getData(float *data)
+{
+    if (count > 0 && current >= 0) memcpy(data, frames[current], sizeof frames[current]);
+}
+
+int getWidth(void) { return 640; }
+int getHeight(void) { return 480; }
+int getOrientation(void) { return 0; }

@@ -1,0 +1,114 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Guest play (login page -> guest loading -> main menu) and the main menu's buttons, as a guest.
+    public class MainMenuTests
+    {
+        static GameRun AsGuest(Action beforeGuest = null)
+        {
+            var run = new GameRun().Start();
+            run.Player.Seconds(2);
+            run.Press("ok"); // the agreement panel's default button agrees
+            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
+            run.Player.Seconds(1);
+            beforeGuest?.Invoke();
+            Keys(run, "right ok");
+            run.Until(() => Open<MenuMainPage>(), 30, "main menu");
+            return run;
+        }
+
+        static bool Open<T>() where T : BaseUI
+        {
+            var ui = GameManager.UIMgr.Get<T>();
+            return ui != null && ui.isActiveAndEnabled;
+        }
+
+        static void Keys(GameRun run, string keys)
+        {
+            foreach (var key in keys.Split(' ', StringSplitOptions.RemoveEmptyEntries)) run.Press(key);
+        }
+
+        static void Shows(GameRun run, string text) => run.Until(() => run.Dump().Contains(text), 5, text);
+
+        [Fact]
+        public void GuestLoadingReadsLocalTablesAndServerSwitches()
+        {
+            using var run = AsGuest();
+            Assert.NotEmpty(GameManager.StaticDataMgr.ClassicLibDict["type_hot"]);
+            Assert.NotEmpty(GameManager.StaticDataMgr.ChildrenLibDict["type_children"]);
+            Assert.True(GlobalGameConfig.Ins.IsShowSkeleton);        // func_switch_config: "1"
+            Assert.True(GlobalGameConfig.Ins.IsOpenQualityConfig);   // device_white_list mode "1": all on
+            Assert.Equal("开通会员，畅跳全部舞曲", GameManager.Ins.VipTitleTip);
+            Assert.Equal(LoginMode.Guest, GameManager.Ins.CurLoginMode);
+            Assert.False(Open<MenuGuestLoading>());
+        }
+
+        [Theory]
+        [InlineData("ok", "[MenuClassicDance]")]
+        [InlineData("right ok", "[MenuChildrenDance]")]
+        [InlineData("down ok", "[MenuNoviceGuide]")]
+        [InlineData("down right ok", "健康生活功能需要微信登录")]
+        [InlineData("down right right ok", "[MenuWorldMatch]")]
+        [InlineData("up ok", "[MenuUserCenter]")]
+        [InlineData("up right ok", "会员相关功能需要微信登录")]
+        [InlineData("up right right ok", "常见问题请扫码查看")]
+        public void OkOnEachButtonReachesItsScreenOrGate(string keys, string shown)
+        {
+            using var run = AsGuest();
+            Keys(run, keys);
+            Shows(run, shown);
+        }
+
+        [Fact]
+        public void FocusKeepsToTheRowsAndComesBackDown()
+        {
+            using var run = AsGuest();
+            // Left is refused at the start of the lower row; Up from the world match goes to the children
+            // library above it; Up again to the top row and Down back to the children library.
+            Keys(run, "down left right right up up down ok");
+            Shows(run, "[MenuChildrenDance]");
+        }
+
+        [Fact]
+        public void BackAsksToQuitCancelKeepsTheMenuOkQuits()
+        {
+            using var run = AsGuest();
+            Keys(run, "back");
+            Shows(run, "是否退出应用？");
+            Keys(run, "right ok");
+            Assert.False(Open<MenuPopupBox>());
+            Keys(run, "back ok");
+            run.Until(() => EngineHost.QuitRequested, 5, "quit");
+        }
+
+        [Fact]
+        public void GuestCanPlayAgainAfterTakingTheLoginPrompt()
+        {
+            using var run = AsGuest();
+            Keys(run, "down right ok");
+            Shows(run, "健康生活功能需要微信登录");
+            Keys(run, "ok");
+            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
+            run.Player.Seconds(1);
+            Keys(run, "right ok");
+            run.Until(() => Open<MenuMainPage>(), 30, "main menu again");
+        }
+
+        [Fact]
+        public void HiddenVipButtonLeavesHelpAndServiceTheirOwnActions()
+        {
+            using var run = AsGuest(() =>
+            {
+                GlobalGameConfig.Ins.IsLockVIP = true;       // channels that sell no VIP hide that button
+                GlobalGameConfig.Ins.IsOpenServicer = true;  // channels with customer service show theirs
+            });
+            Keys(run, "up right ok");
+            Shows(run, "常见问题请扫码查看");
+            Keys(run, "back right ok");
+            Shows(run, "[MenuAddServicer]");
+        }
+    }
+}
