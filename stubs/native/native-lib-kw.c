@@ -3,7 +3,11 @@
  * one frame a line, "<people> <56 floats>": per person 14 (x, y) points in the order head,
  * shoulder-centre, left shoulder/elbow/wrist, right shoulder/elbow/wrist, left hip/knee/ankle,
  * right hip/knee/ankle, in pixels of a getWidth() x getHeight() picture. Each getSkeletonNum()
- * (polled once a game frame) moves to the next line, looping at the end. With no file, nobody is seen. */
+ * (polled once a game frame) moves to the next line, looping at the end. With no file, nobody is seen.
+ * Lines that do not start with a number (such as "# ..." comments) are skipped.
+ * A sample recording ships next to this file: sample-frames.txt (SKELETON_FRAMES=stubs/native/sample-frames.txt),
+ * one dancer doing the seeded dance wudongqingchun, made from its body data at 30 frames a second; its y counts up
+ * from the bottom edge, as the game's phone (Mobile) path reads y without flipping it. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>

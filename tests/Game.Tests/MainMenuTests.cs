@@ -7,16 +7,34 @@ namespace Game.Tests
     // Guest play (login page -> guest loading -> main menu) and the main menu's buttons, as a guest.
     public class MainMenuTests
     {
-        static GameRun AsGuest(Action beforeGuest = null)
+        static GameRun AtLoginPage()
         {
             var run = new GameRun().Start();
             run.Player.Seconds(2);
             run.Press("ok"); // the agreement panel's default button agrees
             run.Until(() => Open<MenuFirstScene>(), 30, "login page");
             run.Player.Seconds(1);
+            return run;
+        }
+
+        static GameRun AsGuest(Action beforeGuest = null)
+        {
+            var run = AtLoginPage();
             beforeGuest?.Invoke();
             Keys(run, "right ok");
             run.Until(() => Open<MenuMainPage>(), 30, "main menu");
+            return run;
+        }
+
+        // WeChat login: the server stand-in answers the QR login at once. A player who is not a member
+        // is offered a coupon first; the menu takes keys again once that answer is in.
+        static GameRun LoggedIn()
+        {
+            var run = AtLoginPage();
+            Keys(run, "ok");
+            run.Until(() => Open<MenuMainPage>() && run.Server.Hits("userReceiveCoupon") > 0, 60, "main menu");
+            var asked = DateTime.UtcNow; // the answer comes over the loopback in real time, not in frames
+            run.Until(() => DateTime.UtcNow - asked > TimeSpan.FromMilliseconds(500), 60, "coupon answer");
             return run;
         }
 
@@ -60,6 +78,18 @@ namespace Game.Tests
             using var run = AsGuest();
             Keys(run, keys);
             Shows(run, shown);
+        }
+
+        [Theory]
+        [InlineData("down right ok", "[MenuCaloriePage]")]
+        [InlineData("up right ok", "[MenuPayPage]")]
+        public void LoggedInHealthyLifeAndVipOpenTheirPages(string keys, string shown)
+        {
+            using var run = LoggedIn();
+            Keys(run, keys);
+            Shows(run, shown);
+            Keys(run, "back");
+            run.Until(() => Open<MenuMainPage>(), 5, "back on the main menu");
         }
 
         [Fact]
