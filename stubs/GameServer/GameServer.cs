@@ -129,12 +129,6 @@ public sealed class GameServer
         try
         {
             var request = Request.Read(context.Request);
-            lock (gate)
-            {
-                requestLog.Add(request.Method + " " + context.Request.Url.PathAndQuery);
-                hits.TryGetValue(request.Path, out int n);
-                hits[request.Path] = n + 1;
-            }
             Reply reply;
             try
             {
@@ -144,6 +138,13 @@ public sealed class GameServer
             {
                 Log("error answering " + request.Method + " " + request.Path + ": " + e.Message);
                 reply = Reply.Json(500, new JsonObject { ["code"] = 500, ["msg"] = "server error: " + e.Message, ["data"] = null });
+            }
+            // Counted once answered, so a count seen by a test means the server's state already shows the request.
+            lock (gate)
+            {
+                requestLog.Add(request.Method + " " + context.Request.Url.PathAndQuery);
+                hits.TryGetValue(request.Path, out int n);
+                hits[request.Path] = n + 1;
             }
             if (reply.Status == 404) Log("unknown path: " + request.Method + " " + context.Request.Url.PathAndQuery + (request.Host != null ? " (host " + request.Host + ")" : ""));
             response.StatusCode = reply.Status;

@@ -99,13 +99,13 @@ namespace Game.Tests
             Assert.NotEmpty(rank.leadList);
 
             WebRequest.Ins.Post_SetFavorite(1003, true);
-            run.Player.Seconds(0.5f);
+            run.Until(() => run.Server.Hits("favOrUnfav") == 1, 5, "favourite posted");
             DanceStaticConfigList favs = null;
             Batch(run, () => favs != null, () => DanceNetwork.Post_AskFavoritesList("classic", 1, 10, (l, p) => favs = l));
             Assert.Equal(new[] { "1003" }, favs.DanceStaticConfig.Select(d => d.NetID));
 
             WebRequest.Ins.Post_SetFavorite(1003, false);
-            run.Player.Seconds(0.5f);
+            run.Until(() => run.Server.Hits("favOrUnfav") == 2, 5, "favourite removed");
             favs = null;
             bool done = false;
             Batch(run, () => done, () => DanceNetwork.Post_AskFavoritesList("classic", 1, 10, (l, p) => { favs = l; done = true; }));
