@@ -17,7 +17,7 @@ namespace Host
             new[] { "S_First", "MGR" },
             new[] { "S_Loading", "InLoading" },
             new[] { "S_InMenu", "InMenuOpen" },
-            new[] { "S_InGame" },
+            new[] { "S_InGame", "PlayerRenderer" },
             new[] { "S_ArInGame", "InterlockingMgr" },
         };
 

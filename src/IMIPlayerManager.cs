@@ -169,13 +169,8 @@ public class IMIPlayerManager : MonoBehaviour
     /// <returns></returns>
     public Dictionary<int, IPlayerInfo> IEUpdatePlayerInfos()
     {
-        // Cleared on every call, so only skeletons tracked in the current frame remain. A second
-        // call before a new frame arrives returns an empty dictionary.
-        if (m_PlayerInfos != null)
-        {
-            m_PlayerInfos.Clear();
-        }
-
+        // Players stay in the dictionary between frames, so each keeps the history its joint
+        // speeds are measured over.
         if (m_StreamSkeletonDataQueue != null)
         {
             ImiSkeletonData[] tempSkData = null;
