@@ -12,16 +12,23 @@ public class ItemAutoEnterLabel : MonoBehaviour {
 
     void Start()
     {
-        // The label starts hidden and only appears once something activates it.
-        this.gameObject.SetActive(false);
+        // The label starts hidden and only appears once a countdown activates it.
+        if (!isCountDown) this.gameObject.SetActive(false);
     }
 
     public void StartCountDown(int delayTime, System.Action action )
     {
+        timer = count = delayTime;
+        mAction = action;
+        m_CountDown.text = count.ToString();
+        isCountDown = true;
+        this.gameObject.SetActive(true);
     }
 
     public void StopCountDown()
     {
+        isCountDown = false;
+        this.gameObject.SetActive(false);
     }
 
     void Update()

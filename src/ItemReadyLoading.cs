@@ -205,8 +205,25 @@ public class ItemReadyLoading : MonoBehaviour
         mLbNet.gameObject.SetActive(isShow);
     }
 
+    /// <summary>
+    /// Fills the bar over loadingTime, waits delayTime, then hides the loading screen and calls endCB.
+    /// </summary>
     public void FalseLoading(float loadingTime, EventDelegate.Callback endCB, float delayTime = 1f)
     {
+        StartCoroutine(FalseLoadingRun(loadingTime, endCB, delayTime));
+    }
+
+    private System.Collections.IEnumerator FalseLoadingRun(float loadingTime, EventDelegate.Callback endCB, float delayTime)
+    {
+        for (float t = 0; t < loadingTime; t += Time.deltaTime)
+        {
+            SetCacheValue(t / loadingTime * 100);
+            yield return null;
+        }
+        SetCacheValue(100);
+        yield return new WaitForSeconds(delayTime);
+        gameObject.SetActive(false);
+        if (endCB != null) endCB();
     }
 
     /// <summary>

@@ -731,14 +731,15 @@ namespace GameServerStandIn
             foreach (var b in board.Take(3))
                 lead.Add(new JsonObject { ["nickname"] = b.Name, ["icon"] = b.Icon, ["maxScore"] = b.Score.ToString(CultureInfo.InvariantCulture) });
             int others = board.Count - (played ? 1 : 0);
-            float exceeded = played && others > 0 ? 100f * board.Count(b => !b.Me && b.Score < mine) / others : 0f;
+            // A fraction (0.5 = half the others): the game multiplies it by 100 to show it and by the bar length to place it.
+            float exceeded = played && others > 0 ? (float)board.Count(b => !b.Me && b.Score < mine) / others : 0f;
             return Ok(new JsonObject
             {
                 ["materialId"] = id,
                 ["rank"] = rank,
                 ["score"] = played ? mine : 0,
                 ["preScore"] = rank > 1 ? board[rank - 2].Score : 0,
-                ["exceededPlayersPercent"] = Math.Round(exceeded, 1),
+                ["exceededPlayersPercent"] = Math.Round(exceeded, 2),
                 ["totalPlayers"] = board.Count,
                 ["leadList"] = lead,
             });

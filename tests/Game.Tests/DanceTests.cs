@@ -11,15 +11,15 @@ namespace Game.Tests
         // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
         // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss: the path still holds.
-        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+        [DllImport("libc")] internal static extern int setenv(string name, string value, int overwrite);
 
-        static bool Open<T>() where T : BaseUI
+        internal static bool Open<T>() where T : BaseUI
         {
             var ui = GameManager.UIMgr.Get<T>();
             return ui != null && ui.isActiveAndEnabled;
         }
 
-        static void Keys(GameRun run, string keys)
+        internal static void Keys(GameRun run, string keys)
         {
             foreach (var key in keys.Split(' ', StringSplitOptions.RemoveEmptyEntries)) run.Press(key);
         }

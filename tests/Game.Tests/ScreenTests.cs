@@ -10,9 +10,7 @@ namespace Game.Tests
         static void Opens(GameRun run, string screen, string label, Action open)
         {
             open();
-            run.Player.Seconds(0.3f);
-            string dump = run.Dump();
-            Assert.True(dump.Contains("[" + screen + "] UI Root/" + screen) && dump.Contains(label), screen + " with " + label + "\n" + dump);
+            run.Until(() => { string dump = run.Dump(); return dump.Contains("[" + screen + "] UI Root/" + screen) && dump.Contains(label); }, 5, screen + " with " + label);
             GameManager.UIMgr.ClearAll();
             GameManager.UIMgr.awakeLayer = 0;
             run.Player.Frames(2);
@@ -24,7 +22,7 @@ namespace Game.Tests
             using var run = FrameworkTests.Launched();
             GameManager.UIMgr.Close<MenuFirstScene>();
             GameManager.Ins.CurLoginMode = LoginMode.WeiXin;
-            GameManager.Ins.AccountMgr.Set(new GameUserData { id = 100001, nickName = "舞者小明" });
+            GameManager.Ins.AccountMgr.Set(new GameUserData { id = 100001, nickName = "舞者小明", icon = "" });
             // What the menu's loading page fetches before these screens are reached.
             var data = GameManager.StaticDataMgr;
             NetworkTests.Batch(run, () => GameManager.m_BodyData != null,
@@ -43,7 +41,7 @@ namespace Game.Tests
             Opens(run, "MenuDanceChoose", "热门", () => GameManager.UIMgr.Add<MenuDanceChoose>());
             Opens(run, "MenuRhythmChoose", "", () => GameManager.UIMgr.Add<MenuRhythmChoose>());
             Opens(run, "MenuResultReward", "本次收获", () => GameManager.UIMgr.Add<MenuResultReward>());
-            Opens(run, "MenuSettlement", "返回曲库", () => GameManager.UIMgr.Add<MenuSettlement>());
+            Opens(run, "MenuSettlement", "满分", () => GameManager.UIMgr.Add<MenuSettlement>());
             Opens(run, "MenuTeaching", "玩法教学", () => MenuTeaching.OpenIt(null));
             Opens(run, "MenuCameraVerify", "舞曲无得分", () => MenuCameraVerify.OpenIt("舞曲无得分，请您确定摄像机是否正常运行"));
             Opens(run, "MenuShowNetTexture", "常见问题请扫码查看", () => MenuShowNetTexture.OpenIt("常见问题请扫码查看", GlobalGameConfig.Ins.HelpQrCodeAddress));

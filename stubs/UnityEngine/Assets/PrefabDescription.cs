@@ -12,7 +12,8 @@ namespace UnityEngine
 {
     // {"name", "active", "layer", "tag", "components": [{"type", "fields": {..}}], "children": [same shape]}.
     // A field value given as such an object (name/components/children) is a child GameObject; "./a/b" names an object
-    // of the tree (from its root), any other string in a reference field is a Resources path.
+    // of the tree (from its root), any other string in a reference field is a Resources path; null leaves the
+    // reference empty, where a reference that is left out gets a new child (see AutoFill).
     internal static class PrefabDescription
     {
         const int MaxAutoDepth = 6;
@@ -25,6 +26,7 @@ namespace UnityEngine
             public GameObject Root;
             public readonly List<Component> Components = new List<Component>();
             public readonly List<Action> Deferred = new List<Action>();
+            public readonly HashSet<(object, string)> LeftEmpty = new HashSet<(object, string)>();
             public int AutoObjects;
         }
 
@@ -102,6 +104,12 @@ namespace UnityEngine
                 };
                 try
                 {
+                    // null: a reference the Inspector leaves empty (not filled with a new child).
+                    if (prop.Value.ValueKind == JsonValueKind.Null && IsSceneRef(type) && member is FieldInfo)
+                    {
+                        ctx.LeftEmpty.Add((target, member.Name));
+                        continue;
+                    }
                     if (prop.Value.ValueKind == JsonValueKind.String && prop.Value.GetString().StartsWith("./") && IsSceneRef(type))
                     {
                         string path = prop.Value.GetString().Substring(2);
@@ -319,7 +327,7 @@ namespace UnityEngine
                     object value = f.GetValue(target);
                     if (IsSceneRef(ft) && ft != typeof(Object))
                     {
-                        if (value is Object o && o != null) continue;
+                        if (value is Object o && o != null || ctx.LeftEmpty.Contains((target, f.Name))) continue;
                         if (owner == null || depth >= MaxAutoDepth || ctx.AutoObjects >= MaxAutoObjects) continue;
                         if (ft.IsAssignableFrom(target.GetType()) || ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
                         ctx.AutoObjects++;

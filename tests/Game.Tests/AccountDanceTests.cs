@@ -1,0 +1,73 @@
+using System.IO;
+using Xunit;
+using static Game.Tests.DanceTests;
+
+namespace Game.Tests
+{
+    // Playing a free classic dance as a WeChat account: what the game posts (calories, medals, best score) and shows
+    // afterwards (settlement calories, the ranking pop-up and the library's ranking, the healthy-life page).
+    public class AccountDanceTests
+    {
+        [Fact]
+        public void AccountPlaysAFreeDance_PostsCaloriesMedalsScore_ShowsRankingAndTodaysCalories()
+        {
+            using var run = new GameRun();
+            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+            run.Start();
+            run.Player.Seconds(2);
+            Keys(run, "ok");                                   // agree
+            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
+            run.Player.Seconds(1);
+            Keys(run, "ok");                                   // WeChat login: the stand-in answers the QR at once
+            run.Until(() => Open<MenuMainPage>(), 40, "main menu");
+            // The main menu takes no keys until its coupon request for a non-member is answered.
+            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            run.Player.Seconds(1);
+            run.Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
+            Keys(run, "ok");
+            run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
+            Keys(run, "ok ok");                                // 舞动青春 (free)
+            run.Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            Keys(run, "ok");
+            run.Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
+            Keys(run, "ok ok");
+            run.Until(() => Open<MenuSettlement>(), 90, "settlement");
+
+            Assert.Equal(1, run.Server.Hits("dance/calorie/update"));
+            Assert.Equal(1, run.Server.Hits("dance/medal/update") + run.Server.Hits("dance/medal/update/double"));
+            Assert.Equal(1, run.Server.Hits("dance/medal/add"));
+            Assert.Equal(2, run.Server.Hits("dance/medal/list"));  // at login and after the dance
+            Assert.Equal(1, run.Server.Hits("dance/score/save"));
+            int today = GameManager.CaloriesMgr.m_CalInfo.calorieOfToday;  // the server's answer to the calories posted
+            var settle = GameManager.UIMgr.Get<MenuSettlement>().m_Settlement;
+            run.Until(() => settle.IsUpdatedRank, 10, "ranking updated");
+            run.Until(() => run.Dump().Contains("todayCalLabel: " + today + "\\n千卡"), 10, "today's calories");
+            // A dancer seen (unless an earlier test loaded the phone library without SKELETON_FRAMES): a first score is
+            // a new record, saved and ranked with it, a rise over the others pops up, and the library shows the rank.
+            int best = System.Math.Max(GameManager.DataMgr.GetScore(0), GameManager.DataMgr.GetScore(1));
+            var rank = GameManager.StaticDataMgr.RankingInfoDict[GameManager.m_DanceSelect.NetID];
+            Assert.Equal(best, rank.score);
+            if (best > 0)
+            {
+                run.Until(() => run.Dump().Contains("scoreCal/newRecord: "), 10, "the score rolled up: a new record");
+                if (GameManager.Ins.RankUpNumStr != "0")
+                    run.Until(() => run.Dump().Contains("upNumClassic: " + GameManager.Ins.RankUpNumStr), 2, "the rise pop-up");
+            }
+
+            Keys(run, "ok");
+            run.Until(() => Open<MenuClassicDance>(), 30, "library again");
+            if (best > 0)
+            {
+                run.Until(() => run.Dump().Contains("rankingLabel: " + rank.rank), 5, "the new rank");
+                Assert.InRange(rank.exceededPlayersPercent, 0f, 1f);
+                Assert.Contains("curPosLabel: 超过" + rank.exceededPlayersPercent * 100 + "%的玩家", run.Dump());
+            }
+
+            for (int i = 0; i < 3 && !Open<MenuMainPage>(); i++) Keys(run, "back");
+            run.Until(() => Open<MenuMainPage>(), 10, "main menu again");
+            Keys(run, "down right ok");                        // 健康生活
+            run.Until(() => Open<MenuCaloriePage>(), 30, "healthy-life page");
+            Assert.Contains("today/nowCalories: " + today, run.Dump());
+        }
+    }
+}
