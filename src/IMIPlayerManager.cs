@@ -410,7 +410,7 @@ public class IMIPlayerManager : MonoBehaviour
     /// <returns></returns>
     public Dictionary<int, IPlayerInfo> GetAllPlayerInfo()
     {
-        // This is the live dictionary, not a copy. The next frame clears and refills it.
+        // This is the live dictionary, not a copy. Each new frame updates it.
         return m_PlayerInfos;
     }
 
