@@ -1,4 +1,5 @@
 using System;
+using HjStream;
 using UnityEngine;
 
 /// <summary>
@@ -98,5 +99,36 @@ public abstract class DeviceBase : MonoBehaviour
 
     public virtual void SendExitGame()
     {
+    }
+
+    /// <summary>
+    /// A skeleton stream for the given number of people, 20 joints each, every slot cleared.
+    /// </summary>
+    protected static StreamData NewSkeletonStream(int people)
+    {
+        StreamData data = new StreamData();
+        data.skeletonFrame = new ImiSkeletonFrame();
+        data.skeletonFrame.skeletonData = new ImiSkeletonData[people];
+        for (int i = 0; i < people; i++)
+        {
+            data.skeletonFrame.skeletonData[i].skeletonPositions = new ImiVector4[20];
+            data.skeletonFrame.skeletonData[i].skeletonPositionTrackingState = new ImiSkeletonPositionTrackingState[20];
+            ClearSkeleton(data, i);
+        }
+        return data;
+    }
+
+    /// <summary>
+    /// Marks one person's slot as not tracked and zeroes its joints.
+    /// </summary>
+    protected static void ClearSkeleton(StreamData data, int index)
+    {
+        data.skeletonFrame.skeletonData[index].trackingID = -1;
+        data.skeletonFrame.skeletonData[index].trackingState = ImiSkeletonTrackingState.NotTracked;
+        for (int i = 0; i < 20; i++)
+        {
+            data.skeletonFrame.skeletonData[index].skeletonPositions[i] = new ImiVector4();
+            data.skeletonFrame.skeletonData[index].skeletonPositionTrackingState[i] = ImiSkeletonPositionTrackingState.NotTracked;
+        }
     }
 }

@@ -53,7 +53,7 @@ public class Device_YD : DeviceBase
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        initSkeletonData();
+        streamData = NewSkeletonStream(MAX_PERSON_NUM);
     }
 
     public override void Launch()
@@ -201,7 +201,7 @@ public class Device_YD : DeviceBase
             int count = Mathf.Min(skeletonNum, MAX_PERSON_NUM);
             for (int i = count; i < MAX_PERSON_NUM; i++)
             {
-                clearSkeletonData(i);
+                ClearSkeleton(streamData, i);
             }
             for (int i = 0; i < count; i++)
             {
@@ -245,30 +245,6 @@ public class Device_YD : DeviceBase
         data.skeletonPositions[joint].x = x;
         data.skeletonPositions[joint].y = y;
         data.skeletonPositionTrackingState[joint] = ImiSkeletonPositionTrackingState.Tracked;
-    }
-
-    private void initSkeletonData()
-    {
-        streamData = new StreamData();
-        streamData.skeletonFrame = new ImiSkeletonFrame();
-        streamData.skeletonFrame.skeletonData = new ImiSkeletonData[MAX_PERSON_NUM];
-        for (int i = 0; i < MAX_PERSON_NUM; i++)
-        {
-            streamData.skeletonFrame.skeletonData[i].skeletonPositions = new ImiVector4[20];
-            streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState = new ImiSkeletonPositionTrackingState[20];
-            clearSkeletonData(i);
-        }
-    }
-
-    private void clearSkeletonData(int index)
-    {
-        streamData.skeletonFrame.skeletonData[index].trackingID = -1;
-        streamData.skeletonFrame.skeletonData[index].trackingState = ImiSkeletonTrackingState.NotTracked;
-        for (int i = 0; i < 20; i++)
-        {
-            streamData.skeletonFrame.skeletonData[index].skeletonPositions[i] = new ImiVector4();
-            streamData.skeletonFrame.skeletonData[index].skeletonPositionTrackingState[i] = ImiSkeletonPositionTrackingState.NotTracked;
-        }
     }
 
     private void OnDestroy()

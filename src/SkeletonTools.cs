@@ -56,7 +56,7 @@ public class SkeletonTools : DeviceBase
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        initSkeletonData();
+        streamData = NewSkeletonStream(MAX_PERSON_NUM);
     }
 
     /// <summary>
@@ -216,7 +216,7 @@ public class SkeletonTools : DeviceBase
         for (int i = count; i < MAX_PERSON_NUM; i++)
         {
             // A player who has left does not keep stale joints.
-            clearSkeletonData(i);
+            ClearSkeleton(streamData, i);
         }
         for (int i = 0; i < count; i++)
         {
@@ -265,30 +265,6 @@ public class SkeletonTools : DeviceBase
         data.skeletonPositions[joint].x = x * SkeletonWidth;
         data.skeletonPositions[joint].y = y * SkeletonHeight;
         data.skeletonPositionTrackingState[joint] = visible ? ImiSkeletonPositionTrackingState.Tracked : ImiSkeletonPositionTrackingState.NotTracked;
-    }
-
-    private void initSkeletonData()
-    {
-        streamData = new StreamData();
-        streamData.skeletonFrame = new ImiSkeletonFrame();
-        streamData.skeletonFrame.skeletonData = new ImiSkeletonData[MAX_PERSON_NUM];
-        for (int i = 0; i < MAX_PERSON_NUM; i++)
-        {
-            streamData.skeletonFrame.skeletonData[i].skeletonPositions = new ImiVector4[20];
-            streamData.skeletonFrame.skeletonData[i].skeletonPositionTrackingState = new ImiSkeletonPositionTrackingState[20];
-            clearSkeletonData(i);
-        }
-    }
-
-    private void clearSkeletonData(int index)
-    {
-        streamData.skeletonFrame.skeletonData[index].trackingID = -1;
-        streamData.skeletonFrame.skeletonData[index].trackingState = ImiSkeletonTrackingState.NotTracked;
-        for (int i = 0; i < 20; i++)
-        {
-            streamData.skeletonFrame.skeletonData[index].skeletonPositions[i] = new ImiVector4();
-            streamData.skeletonFrame.skeletonData[index].skeletonPositionTrackingState[i] = ImiSkeletonPositionTrackingState.NotTracked;
-        }
     }
 
     private void OnDestroy()
