@@ -1,6 +1,5 @@
-using System.IO;
 using Xunit;
-using static Game.Tests.DanceTests;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -12,25 +11,21 @@ namespace Game.Tests
         public void AccountPlaysAFreeDance_PostsCaloriesMedalsScore_ShowsRankingAndTodaysCalories()
         {
             using var run = new GameRun();
-            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
-            run.Start();
-            run.Player.Seconds(2);
-            Keys(run, "ok");                                   // agree
-            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
-            run.Player.Seconds(1);
-            Keys(run, "ok");                                   // WeChat login: the stand-in answers the QR at once
+            run.UseSampleSkeleton();
+            run.AtLoginPage();
+            run.Keys("ok");                                   // WeChat login: the stand-in answers the QR at once
             run.Until(() => Open<MenuMainPage>(), 40, "main menu");
             // The main menu takes no keys until its coupon request for a non-member is answered.
             var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             run.Player.Seconds(1);
             run.Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
-            Keys(run, "ok");
+            run.Keys("ok");
             run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            Keys(run, "ok ok");                                // 舞动青春 (free)
+            run.Keys("ok ok");                                // 舞动青春 (free)
             run.Until(() => Open<MenuReadyPage>(), 30, "ready page");
-            Keys(run, "ok");
+            run.Keys("ok");
             run.Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
-            Keys(run, "ok ok");
+            run.Keys("ok ok");
             run.Until(() => Open<MenuSettlement>(), 90, "settlement");
 
             Assert.Equal(1, run.Server.Hits("dance/calorie/update"));
@@ -54,7 +49,7 @@ namespace Game.Tests
                     run.Until(() => run.Dump().Contains("upNumClassic: " + GameManager.Ins.RankUpNumStr), 2, "the rise pop-up");
             }
 
-            Keys(run, "ok");
+            run.Keys("ok");
             run.Until(() => Open<MenuClassicDance>(), 30, "library again");
             if (best > 0)
             {
@@ -63,9 +58,9 @@ namespace Game.Tests
                 Assert.Contains("curPosLabel: 超过" + rank.exceededPlayersPercent * 100 + "%的玩家", run.Dump());
             }
 
-            for (int i = 0; i < 3 && !Open<MenuMainPage>(); i++) Keys(run, "back");
+            for (int i = 0; i < 3 && !Open<MenuMainPage>(); i++) run.Keys("back");
             run.Until(() => Open<MenuMainPage>(), 10, "main menu again");
-            Keys(run, "down right ok");                        // 健康生活
+            run.Keys("down right ok");                        // 健康生活
             run.Until(() => Open<MenuCaloriePage>(), 30, "healthy-life page");
             Assert.Contains("today/nowCalories: " + today, run.Dump());
         }

@@ -56,6 +56,38 @@ namespace Game.Tests
 
         public void Press(string key) => Player.Press(key);
 
+        /// <summary>Presses the keys of a space-separated list in turn.</summary>
+        public void Keys(string keys)
+        {
+            foreach (var key in keys.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Press(key);
+        }
+
+        /// <summary>True while the screen of that type is listed and shown.</summary>
+        public static bool Open<T>() where T : BaseUI
+        {
+            var ui = GameManager.UIMgr.Get<T>();
+            return ui != null && ui.isActiveAndEnabled;
+        }
+
+        /// <summary>Starts the game, accepts the agreement and waits on the login page until it takes keys.</summary>
+        public GameRun AtLoginPage()
+        {
+            Start();
+            Player.Seconds(2);
+            Press("ok"); // the agreement panel's default button agrees
+            Until(() => Open<MenuFirstScene>(), 30, "login page");
+            Player.Seconds(1);
+            return this;
+        }
+
+        // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
+        // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
+        // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
+        [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+
+        /// <summary>Points the phone controller at the sample skeleton recording.</summary>
+        public void UseSampleSkeleton() => setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+
         public string Dump() => ScreenDump.Dump();
 
         public void Dispose()

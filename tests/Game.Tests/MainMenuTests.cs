@@ -2,26 +2,18 @@ using System;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
     // Guest play (login page -> guest loading -> main menu) and the main menu's buttons, as a guest.
     public class MainMenuTests
     {
-        static GameRun AtLoginPage()
-        {
-            var run = new GameRun().Start();
-            run.Player.Seconds(2);
-            run.Press("ok"); // the agreement panel's default button agrees
-            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
-            run.Player.Seconds(1);
-            return run;
-        }
-
         static GameRun AsGuest(Action beforeGuest = null)
         {
-            var run = AtLoginPage();
+            var run = new GameRun().AtLoginPage();
             beforeGuest?.Invoke();
-            Keys(run, "right ok");
+            run.Keys("right ok");
             run.Until(() => Open<MenuMainPage>(), 30, "main menu");
             return run;
         }
@@ -30,23 +22,12 @@ namespace Game.Tests
         // is offered a coupon first; the menu takes keys again once that answer is in.
         static GameRun LoggedIn()
         {
-            var run = AtLoginPage();
-            Keys(run, "ok");
+            var run = new GameRun().AtLoginPage();
+            run.Keys("ok");
             run.Until(() => Open<MenuMainPage>() && run.Server.Hits("userReceiveCoupon") > 0, 60, "main menu");
             var asked = DateTime.UtcNow; // the answer comes over the loopback in real time, not in frames
             run.Until(() => DateTime.UtcNow - asked > TimeSpan.FromMilliseconds(500), 60, "coupon answer");
             return run;
-        }
-
-        static bool Open<T>() where T : BaseUI
-        {
-            var ui = GameManager.UIMgr.Get<T>();
-            return ui != null && ui.isActiveAndEnabled;
-        }
-
-        static void Keys(GameRun run, string keys)
-        {
-            foreach (var key in keys.Split(' ', StringSplitOptions.RemoveEmptyEntries)) run.Press(key);
         }
 
         static void Shows(GameRun run, string text) => run.Until(() => run.Dump().Contains(text), 5, text);
@@ -76,7 +57,7 @@ namespace Game.Tests
         public void OkOnEachButtonReachesItsScreenOrGate(string keys, string shown)
         {
             using var run = AsGuest();
-            Keys(run, keys);
+            run.Keys(keys);
             Shows(run, shown);
         }
 
@@ -86,9 +67,9 @@ namespace Game.Tests
         public void LoggedInHealthyLifeAndVipOpenTheirPages(string keys, string shown)
         {
             using var run = LoggedIn();
-            Keys(run, keys);
+            run.Keys(keys);
             Shows(run, shown);
-            Keys(run, "back");
+            run.Keys("back");
             run.Until(() => Open<MenuMainPage>(), 5, "back on the main menu");
         }
 
@@ -98,7 +79,7 @@ namespace Game.Tests
             using var run = AsGuest();
             // Left is refused at the start of the lower row; Up from the world match goes to the children
             // library above it; Up again to the top row and Down back to the children library.
-            Keys(run, "down left right right up up down ok");
+            run.Keys("down left right right up up down ok");
             Shows(run, "[MenuChildrenDance]");
         }
 
@@ -106,11 +87,11 @@ namespace Game.Tests
         public void BackAsksToQuitCancelKeepsTheMenuOkQuits()
         {
             using var run = AsGuest();
-            Keys(run, "back");
+            run.Keys("back");
             Shows(run, "是否退出应用？");
-            Keys(run, "right ok");
+            run.Keys("right ok");
             Assert.False(Open<MenuPopupBox>());
-            Keys(run, "back ok");
+            run.Keys("back ok");
             run.Until(() => EngineHost.QuitRequested, 5, "quit");
         }
 
@@ -118,12 +99,12 @@ namespace Game.Tests
         public void GuestCanPlayAgainAfterTakingTheLoginPrompt()
         {
             using var run = AsGuest();
-            Keys(run, "down right ok");
+            run.Keys("down right ok");
             Shows(run, "健康生活功能需要微信登录");
-            Keys(run, "ok");
+            run.Keys("ok");
             run.Until(() => Open<MenuFirstScene>(), 30, "login page");
             run.Player.Seconds(1);
-            Keys(run, "right ok");
+            run.Keys("right ok");
             run.Until(() => Open<MenuMainPage>(), 30, "main menu again");
         }
 
@@ -135,9 +116,9 @@ namespace Game.Tests
                 GlobalGameConfig.Ins.IsLockVIP = true;       // channels that sell no VIP hide that button
                 GlobalGameConfig.Ins.IsOpenServicer = true;  // channels with customer service show theirs
             });
-            Keys(run, "up right ok");
+            run.Keys("up right ok");
             Shows(run, "常见问题请扫码查看");
-            Keys(run, "back right ok");
+            run.Keys("back right ok");
             Shows(run, "[MenuAddServicer]");
         }
     }

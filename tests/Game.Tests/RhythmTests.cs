@@ -1,7 +1,7 @@
 using System;
-using System.IO;
-using System.Runtime.InteropServices;
 using Xunit;
+
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,20 +10,12 @@ namespace Game.Tests
     // the one-player rhythm screen, its points judged by the hands of the phone skeleton -> result -> back to the menu.
     public class RhythmTests
     {
-        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
-
-        static bool Open<T>() where T : BaseUI
-        {
-            var ui = GameManager.UIMgr.Get<T>();
-            return ui != null && ui.isActiveAndEnabled;
-        }
-
         static bool seen;   // someone was seen during the round
 
         static GameRun PlayARoundToTheResult()
         {
             var run = new GameRun();
-            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+            run.UseSampleSkeleton();
             run.Start();
             run.Until(() => GlobalGameConfig.Ins != null, 10, "launch config");
             GlobalGameConfig.Ins.IsOpenArMode = true;
