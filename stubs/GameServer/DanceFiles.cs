@@ -32,28 +32,25 @@ namespace GameServerStandIn
             new float[] { 120, 60, 120, 60 },  // arms raised and bent
         };
 
-        /// <summary>Writes body and event files for every seeded dance that names them.</summary>
-        public static void WriteAll(JsonObject seed, string folder)
+        /// <summary>The body (NAME.body.txt) or event (NAME.event.json) file of a seeded dance, computed from the
+        /// seed; NAME is the dance's info, or info + "_1" for the second part of a two-dancer dance. Null if none.</summary>
+        public static string Text(JsonObject seed, string fileName)
         {
-            Directory.CreateDirectory(folder);
+            bool body = fileName.EndsWith(".body.txt", StringComparison.Ordinal);
+            if (!body && !fileName.EndsWith(".event.json", StringComparison.Ordinal)) return null;
+            string part = fileName.Substring(0, fileName.Length - (body ? ".body.txt" : ".event.json").Length);
             foreach (var node in seed["dances"].AsArray())
             {
                 var dance = node.AsObject();
                 string info = (string)dance["info"];
-                int seedNo = (int)dance["motionSeed"];
-                float length = (float)(double)dance["motionSeconds"];
-                float beat = (float)(double)dance["beatSeconds"];
-                File.WriteAllText(Path.Combine(folder, info + ".body.txt"), BodyText(seedNo, length, beat));
-                File.WriteAllText(Path.Combine(folder, info + ".event.json"), EventText(info, length));
-                Console.WriteLine("wrote " + info);
                 // A two-dancer dance has a second part for player area 1.
-                if (dance["partnerSeed"] != null)
-                {
-                    File.WriteAllText(Path.Combine(folder, info + "_1.body.txt"), BodyText((int)dance["partnerSeed"], length, beat));
-                    File.WriteAllText(Path.Combine(folder, info + "_1.event.json"), EventText(info + "_1", length));
-                    Console.WriteLine("wrote " + info + "_1");
-                }
+                bool partner = dance["partnerSeed"] != null && part == info + "_1";
+                if (part != info && !partner) continue;
+                float length = (float)(double)dance["motionSeconds"];
+                if (!body) return EventText(part, length);
+                return BodyText((int)dance[partner ? "partnerSeed" : "motionSeed"], length, (float)(double)dance["beatSeconds"]);
             }
+            return null;
         }
 
         static List<int> PoseSequence(int seedNo, int count)

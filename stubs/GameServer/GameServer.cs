@@ -301,8 +301,5 @@ namespace GameServerStandIn
         }
 
         public static JsonObject Seed() => JsonNode.Parse(Text("seed.json"), documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
-
-        /// <summary>A dance file (dances/NAME) shipped with the server, or null.</summary>
-        public static string Dance(string fileName) => Text("dances/" + fileName);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game's server (which can't be had here): the standalone start.
 //   dotnet run --project stubs/GameServer -- --port 5080
-//   dotnet run --project stubs/GameServer -- --write-dances stubs/GameServer/dances   (regenerates the dance files)
 using System;
 using System.Threading;
 
@@ -14,14 +13,9 @@ namespace GameServerStandIn
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port" && i + 1 < args.Length && int.TryParse(args[i + 1], out int p)) { port = p; i++; }
-                else if (args[i] == "--write-dances" && i + 1 < args.Length)
-                {
-                    DanceFiles.WriteAll(Resources.Seed(), args[i + 1]);
-                    return 0;
-                }
                 else
                 {
-                    Console.Error.WriteLine("usage: GameServer [--port N] | [--write-dances FOLDER]");
+                    Console.Error.WriteLine("usage: GameServer [--port N]");
                     return 2;
                 }
             }

@@ -673,9 +673,9 @@ namespace GameServerStandIn
             var eventUrls = new JsonArray();
             for (int area = 0; area < 2; area++)
             {
-                string part = area == 1 && Resources.Dance(info + "_1.body.txt") != null ? info + "_1" : info;
-                string body = Resources.Dance(part + ".body.txt");
-                string events1 = Resources.Dance(part + ".event.json");
+                string part = area == 1 && dance["partnerSeed"] != null ? info + "_1" : info;
+                string body = DanceFiles.Text(seed, part + ".body.txt");
+                string events1 = DanceFiles.Text(seed, part + ".event.json");
                 if (body == null || events1 == null) return Refuse(500, "no scoring data for " + info);
                 bodies.Add(body);
                 events.Add(events1);
@@ -698,7 +698,7 @@ namespace GameServerStandIn
         Reply DanceFile(Request r)
         {
             string name = r.Path.Substring("/dances/".Length);
-            string text = name.Contains('/') ? null : Resources.Dance(name);
+            string text = name.Contains('/') ? null : DanceFiles.Text(seed, name);
             if (text == null) return Reply.Json(404, new JsonObject { ["code"] = 404, ["msg"] = "no dance file " + name, ["data"] = null });
             return new Reply { ContentType = name.EndsWith(".json") ? "application/json; charset=utf-8" : "text/plain; charset=utf-8", Body = Encoding.UTF8.GetBytes(text) };
         }
