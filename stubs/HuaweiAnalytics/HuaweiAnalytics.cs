@@ -1,7 +1,10 @@
 // Stand-in for HuaweiAnalytics, the Huawei analytics and remote-config wrapper (outside code, not available here).
-// No analytics service is reached: events are written to the log, and remote parameters read as unset
-// (empty, false, 0) because nothing is fetched.
+// No analytics service is reached: events are written to the log. The remote parameters are read from a values
+// file (keys = the game's RemoteParamKey names): the one that the setting REMOTE_CONFIG names, else
+// remote-config.json beside this file. A parameter the file leaves out reads as unset (empty, false, 0).
 using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 public class HuaweiAnalytics
@@ -45,24 +48,38 @@ public class HuaweiAnalytics
         Debug.Log("[HuaweiAnalytics] UmengPlayerSignIn(" + userId + ", " + provider + ")");
     }
 
+    JsonObject values;
+
     public void UpdateRemoteData()
     {
-        Debug.Log("[HuaweiAnalytics] UpdateRemoteData: no remote config service here");
+        string path = Environment.GetEnvironmentVariable("REMOTE_CONFIG");
+        if (string.IsNullOrEmpty(path)) path = Path.Combine(Path.GetDirectoryName(Application.ResourcesFolder), "stubs", "HuaweiAnalytics", "remote-config.json");
+        values = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsObject() : new JsonObject();
+        Debug.Log("[HuaweiAnalytics] UpdateRemoteData: " + values.Count + " values from " + path);
     }
 
-    // The keys are the game's RemoteParamKey values.
+    // The keys are the game's RemoteParamKey values; a value may stand under any of its names.
+    JsonNode Value(Enum key)
+    {
+        if (values == null) UpdateRemoteData();
+        foreach (var name in Enum.GetNames(key.GetType()))
+            if (Enum.Parse(key.GetType(), name).Equals(key) && values[name] != null) return values[name];
+        return null;
+    }
+
     public string GetRemoteDataString(Enum key)
     {
-        return string.Empty;
+        return Value(key)?.ToString() ?? string.Empty;
     }
 
     public bool GetRemoteDataBool(Enum key)
     {
-        return false;
+        var v = Value(key);
+        return v != null && (v.GetValueKind() == System.Text.Json.JsonValueKind.True || v.ToString() == "true");
     }
 
     public int GetRemoteDataInt(Enum key)
     {
-        return 0;
+        return int.TryParse(Value(key)?.ToString(), out int n) ? n : 0;
     }
 }
