@@ -68,6 +68,8 @@ public class MenuTodayChallenges : BaseUI
         // 页面开始
         MyUmeng.Instance.StartPagePoint("舞曲列表加载页面", this.GetType().ToString());
         HuaweiAnalytics.Ins.UpdateRemoteData();
+        GlobalGameConfig.Ins.Switch_QualityConfig = HuaweiAnalytics.Ins.GetRemoteDataBool(RemoteParamKey.Switch_QualityConfig);
+        GlobalGameConfig.Ins.Switch_SpeedConfig = HuaweiAnalytics.Ins.GetRemoteDataBool(RemoteParamKey.Switch_SpeedConfig);
         // The remote parameters are read as they stand once the update is asked for; Update waits on this flag.
         GlobalGameConfig.Ins.IsFetchRemoteData = true;
         GlobalGameConfig.Ins.GiveMember();
