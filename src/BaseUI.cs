@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using My_Umeng;
 using UnityEngine;
 
 /// <summary>
 /// Base of every screen. A screen is opened from its prefab under the UI root, takes the remote
 /// keys while its layer is GameManager.UIMgr.awakeLayer, and is closed by destroying it.
-/// Arrow keys go to Ins_*BtnEvent, Confirm to NextPage, Back to PrePage.
+/// Arrow keys go to Ins_*BtnEvent, Confirm to NextPage, Back to PrePage. Of the shown screens on
+/// that layer, the one shown last takes them alone, so a popup on the layer of the screen under it
+/// takes the keys while it is open.
 /// </summary>
 public class BaseUI : MonoBehaviour
 {
@@ -23,6 +26,8 @@ public class BaseUI : MonoBehaviour
     // the screens that were focused at that moment, even if a handler moves the focus.
     private static int keyFrame = -1;
     private static int keyLayer;
+    // The screens taking keys, in the order they were shown.
+    private static readonly List<BaseUI> shown = new List<BaseUI>();
 
     /// <summary>
     /// True while this screen's layer is the awake layer.
@@ -186,6 +191,7 @@ public class BaseUI : MonoBehaviour
             return;
         }
         subscribedTele = tele;
+        shown.Add(this);
         tele.LeftBtnEvent += OnLeftKey;
         tele.RightBtnEvent += OnRightKey;
         tele.UpBtnEvent += OnUpKey;
@@ -203,6 +209,7 @@ public class BaseUI : MonoBehaviour
             return;
         }
         subscribedTele = null;
+        shown.Remove(this);
         tele.LeftBtnEvent -= OnLeftKey;
         tele.RightBtnEvent -= OnRightKey;
         tele.UpBtnEvent -= OnUpKey;
@@ -228,7 +235,18 @@ public class BaseUI : MonoBehaviour
             keyFrame = Time.frameCount;
             keyLayer = awake;
         }
-        return layer == keyLayer && layer == awake && canExcute;
+        if (layer != keyLayer || layer != awake || !canExcute)
+        {
+            return false;
+        }
+        for (int i = shown.Count - 1; i >= 0 && !ReferenceEquals(shown[i], this); i--)
+        {
+            if (shown[i] != null && shown[i].layer == layer && shown[i].canExcute)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     private void OnLeftKey(object sender, EventArgs e)
