@@ -335,8 +335,11 @@ public class MenuIdentifyingPlayer : BaseUI
 	private int curSelectItem;
 
 	// Token: 0x0400191E RID: 6430
+	// Off: quality and speed are chosen on the ready page (MenuVideoConfig) before the video is
+	// picked; this page's own panel (ItemDanceConfig) keeps other indexes under the same quality key
+	// and would put its own speed over the chosen one.
 	[NonSerialized]
-	public bool isOpenConfig = true;
+	public bool isOpenConfig = false;
 
 	// Token: 0x0400191F RID: 6431
 	[NonSerialized]
