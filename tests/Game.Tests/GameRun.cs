@@ -80,6 +80,23 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>Logs in by WeChat (the stand-in's account is not a member) and opens the free first dance's ready page.</summary>
+        public GameRun AccountAtReadyPage()
+        {
+            AtLoginPage();
+            Keys("ok");                                   // WeChat login: the stand-in answers the QR at once
+            Until(() => Open<MenuMainPage>(), 40, "main menu");
+            // The main menu takes no keys until its coupon request for a non-member is answered.
+            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Player.Seconds(1);
+            Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
+            Keys("ok");
+            Until(() => Open<MenuClassicDance>(), 30, "classic library");
+            Keys("ok ok");                                // 舞动青春 (free)
+            Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            return this;
+        }
+
         // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
         // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
