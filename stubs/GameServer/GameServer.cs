@@ -1,5 +1,6 @@
 // Stand-in for the game's server (which can't be had here): a small HTTP server on 127.0.0.1 that answers
-// the paths the game calls from seed.json and keeps what the game posts in memory.
+// the paths the game calls from seed.json (or the seed file that SERVER_SEED names) and keeps what the game
+// posts in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -300,6 +301,12 @@ namespace GameServerStandIn
             return r.ReadToEnd();
         }
 
-        public static JsonObject Seed() => JsonNode.Parse(Text("seed.json"), documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
+        /// <summary>The seed: the file that the setting SERVER_SEED names, else the seed.json built in.</summary>
+        public static JsonObject Seed()
+        {
+            string path = Environment.GetEnvironmentVariable("SERVER_SEED");
+            string text = string.IsNullOrEmpty(path) ? Text("seed.json") : File.ReadAllText(path);
+            return JsonNode.Parse(text, documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (which can't be had here): the standalone start.
-//   dotnet run --project stubs/GameServer -- --port 5080
+//   dotnet run --project stubs/GameServer -- --port 5080      (SERVER_SEED=file answers from another seed file)
 using System;
 using System.Threading;
 
