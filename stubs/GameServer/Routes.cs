@@ -27,7 +27,7 @@ namespace GameServerStandIn
             public readonly Dictionary<string, int> Best = new Dictionary<string, int>();               // NetID -> best score
             public readonly Dictionary<DateTime, int> Calories = new Dictionary<DateTime, int>();       // day -> calories
             public readonly HashSet<string> Claimed = new HashSet<string>();                           // taskId|datePeriod
-            public readonly HashSet<int> Coupons = new HashSet<int>();
+            public readonly Dictionary<int, JsonObject> Coupons = new Dictionary<int, JsonObject>();  // couponId -> as received
             public int Coin;
             public string PlanNextWeek = "";
             public int SongsPlayed, CoupleDances, FiveStarDances;
@@ -285,10 +285,30 @@ namespace GameServerStandIn
 
         // ---- pay ----
 
+        /// <summary>The products; one that takes a coupon (couponId) carries it once the player has received it.</summary>
         Reply Products(Request r)
         {
-            var list = seed["products"].DeepClone().AsArray();
+            var s = State(r);
+            var list = new JsonArray();
+            foreach (var p in seed["products"].AsArray())
+            {
+                var product = p.DeepClone().AsObject();
+                product.Remove("couponId");
+                var coupon = Held(s, Int(p["couponId"], 0));
+                if (coupon != null) product["coupon"] = coupon;
+                list.Add(product);
+            }
             return Ok(new JsonObject { ["count"] = list.Count, ["list"] = list });
+        }
+
+        /// <summary>A coupon the player received, with the days it has left; null if not received.</summary>
+        static JsonObject Held(PlayerState s, int couponId)
+        {
+            if (!s.Coupons.TryGetValue(couponId, out var received)) return null;
+            var coupon = received.DeepClone().AsObject();
+            var end = DateTime.Parse((string)coupon["endTime"], CultureInfo.InvariantCulture);
+            coupon["leftDay"] = Math.Max(0, (end.Date - DateTime.Today).Days);
+            return coupon;
         }
 
         /// <summary>An order the box can't pay here: a QR to scan, never "paid".</summary>
@@ -299,8 +319,8 @@ namespace GameServerStandIn
             if (product == null) return Refuse(404, "no product " + productNo);
             decimal price = decimal.Parse((string)(product["promotion"]?["promotionPrice"] ?? product["productPrice"]), CultureInfo.InvariantCulture);
             int couponId = r.IntField("couponId");
-            var coupon = product["coupon"];
-            if (coupon != null && couponId != 0 && Int(coupon["couponId"], -1) == couponId)
+            var coupon = Int(product["couponId"], 0) == couponId ? Held(State(r), couponId) : null;
+            if (coupon != null)
                 price = Math.Max(0, price - decimal.Parse((string)coupon["intensity"], CultureInfo.InvariantCulture));
             string no = "SO" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + (++orderNo).ToString("0000", CultureInfo.InvariantCulture);
             string qr = server.Url + "/pay/qr/" + no + ".png";
@@ -326,12 +346,12 @@ namespace GameServerStandIn
             int couponId = r.IntField("couponId", -1);
             var coupon = seed["coupons"].AsArray().FirstOrDefault(c => Int(c["couponId"], 0) == couponId);
             if (coupon == null) return Refuse(404, "no coupon " + couponId);
-            State(r).Coupons.Add(couponId);
             int leftDay = Int(coupon["leftDay"], 7);
             var data = coupon.DeepClone().AsObject();
             data["startTime"] = Time(DateTime.Now);
             data["endTime"] = Time(DateTime.Now.Date.AddDays(leftDay + 1).AddSeconds(-1));
-            return Ok(data);
+            State(r).Coupons[couponId] = data;
+            return Ok(data.DeepClone());
         }
 
         // ---- calories ----

@@ -37,7 +37,7 @@ namespace Game.Tests
             Player.Setup(DataFolder);
         }
 
-        static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
+        public static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
             Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
         public GameRun Start() { Player.Start(); return this; }
@@ -77,6 +77,25 @@ namespace Game.Tests
             Press("ok"); // the agreement panel's default button agrees
             Until(() => Open<MenuFirstScene>(), 30, "login page");
             Player.Seconds(1);
+            return this;
+        }
+
+        /// <summary>Logs in by WeChat as a new account (the stand-in answers the QR at once); waits on the main menu for the
+        /// coupon a new player is offered.</summary>
+        public GameRun LogIn()
+        {
+            AtLoginPage();
+            Press("ok");
+            Until(() => Open<MenuMainPage>() && Open<MenuGetCoupon>(), 60, "main menu with the new player's coupon");
+            return this;
+        }
+
+        /// <summary>Logged in on the main menu, the coupon pop-up closed.</summary>
+        public GameRun LoggedIn()
+        {
+            LogIn();
+            Press("ok");
+            Until(() => !Open<MenuGetCoupon>(), 5, "coupon closed");
             return this;
         }
 

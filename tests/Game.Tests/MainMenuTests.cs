@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,18 +16,6 @@ namespace Game.Tests
             beforeGuest?.Invoke();
             run.Keys("right ok");
             run.Until(() => Open<MenuMainPage>(), 30, "main menu");
-            return run;
-        }
-
-        // WeChat login: the server stand-in answers the QR login at once. A player who is not a member
-        // is offered a coupon first; the menu takes keys again once that answer is in.
-        static GameRun LoggedIn()
-        {
-            var run = new GameRun().AtLoginPage();
-            run.Keys("ok");
-            run.Until(() => Open<MenuMainPage>() && run.Server.Hits("userReceiveCoupon") > 0, 60, "main menu");
-            var asked = DateTime.UtcNow; // the answer comes over the loopback in real time, not in frames
-            run.Until(() => DateTime.UtcNow - asked > TimeSpan.FromMilliseconds(500), 60, "coupon answer");
             return run;
         }
 
@@ -66,11 +55,34 @@ namespace Game.Tests
         [InlineData("up right ok", "[MenuPayPage]")]
         public void LoggedInHealthyLifeAndVipOpenTheirPages(string keys, string shown)
         {
-            using var run = LoggedIn();
+            using var run = new GameRun().LoggedIn();
             run.Keys(keys);
             Shows(run, shown);
             run.Keys("back");
             run.Until(() => Open<MenuMainPage>(), 5, "back on the main menu");
+        }
+
+        [Fact]
+        public void NewAccountIsOfferedTheCouponOnce_TheYearProductCarriesIt()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            using (var run = new GameRun(data).LogIn())
+            {
+                Shows(run, "timeLabel: 有效期：剩余7日");
+                run.Keys("ok up right ok");
+                Shows(run, "ItemCommodity2/coupon/deadlineLabel: 有效期：剩余7日");   // 年度会员
+                Assert.DoesNotContain("ItemCommodity0/coupon", run.Dump());
+            }
+
+            using var again = new GameRun(data).Start();                              // stored login, no QR
+            again.Until(() => Open<MenuFirstScene>(), 30, "login page");
+            again.Player.Seconds(1);
+            again.Keys("ok");
+            again.Until(() => Open<MenuMainPage>(), 30, "main menu");
+            var entered = DateTime.UtcNow;   // a request would be answered over the loopback in real time
+            again.Until(() => DateTime.UtcNow - entered > TimeSpan.FromSeconds(1), 60);
+            Assert.Equal(0, again.Server.Hits("userReceiveCoupon"));
+            Assert.False(Open<MenuGetCoupon>());
         }
 
         [Fact]

@@ -24,7 +24,8 @@ namespace Game.Tests
             run.Until(() => Open<MenuFirstScene>(), 30, "login page");
             run.Player.Seconds(1);
             run.Press("ok");                                   // WeChat login: the stand-in answers the QR at once
-            run.Until(() => Open<MenuMainPage>(), 60, "main menu");
+            run.Until(() => Open<MenuMainPage>() && Open<MenuGetCoupon>(), 60, "main menu with the new player's coupon");
+            run.Press("ok");                                   // closes the coupon
             run.Player.Seconds(1);
             run.Press("up");                                   // the AR button
             run.Until(() => Open<MenuInterLockingIdentify>(), 30, "AR identify page");
