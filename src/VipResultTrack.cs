@@ -75,8 +75,9 @@ public class VipResultTrack : MonoBehaviour
     {
         if (PayResult == null)
             return;
-        // hadBeenVip is only ever set to true here, never back to false.
-        if (PayResult.endTime != null)
+        // hadBeenVip is only ever set to true here, never back to false; a reply without an end time
+        // (endTime empty) leaves it as it was.
+        if (!string.IsNullOrEmpty(PayResult.endTime))
         {
             GameManager.Ins.AccountMgr.userData.hadBeenVip = true;
         }

@@ -86,6 +86,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NeverMemberStaysNotAMemberAfterPaymentPolls()
+        {
+            using var run = new GameRun().LoggedIn();
+            run.Keys("up right ok");
+            Shows(run, "按【确认】键生成支付二维码");
+            int asked = run.Server.Hits("imiuser/player/getMember");
+            run.Keys("ok");                                                            // an order: its QR, then a poll every 5 s
+            run.Until(() => run.Server.Hits("imiuser/player/getMember") >= asked + 2, 20, "two payment polls");
+            Assert.Contains("vipStateLabel: 您还不是会员", run.Dump());
+            Assert.DoesNotContain("支付成功", run.Dump());
+            Assert.False(GameManager.Ins.AccountMgr.userData.hadBeenVip);
+        }
+
+        [Fact]
         public void FocusKeepsToTheRowsAndComesBackDown()
         {
             using var run = AsGuest();
