@@ -47,6 +47,11 @@ namespace GameServerStandIn
             Add("config/config.json", r => Reply.Json(200, seed["config"].DeepClone()));
             Add("serverBulletin/controller.txt", r => Reply.Text(bulletin ? "-1" : "0"));
             Add("serverBulletin/content.txt", r => Reply.Text((string)seed["bulletin"]["content"]));
+            foreach (var notice in seed["notices"].AsObject())
+            {
+                string text = (string)notice.Value;
+                Add("notice/" + notice.Key + ".txt", r => Reply.Text(text));
+            }
             Add("common/baiduAKs.txt", r => Reply.Text("standin-ak-1,standin-ak-2"));
             Add("location/ip", Location);
 
