@@ -19,7 +19,8 @@ namespace Host
 
         static void Walk(Transform t, string path, StringBuilder sb, string screen)
         {
-            if (!t.gameObject.activeSelf) return;
+            // A node scaled to nothing (a panel before it pops up) is not on screen.
+            if (!t.gameObject.activeSelf || t.localScale.x == 0 || t.localScale.y == 0) return;
             foreach (var c in t.GetComponents<MonoBehaviour>())
             {
                 if (c == null || !c.enabled) continue;

@@ -176,6 +176,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StoppedServer_ShowsTheBulletin_BackRightOkQuits()
+        {
+            string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(GameRun.RepoDir(), "stubs", "GameServer", "seed.json"))
+                .Replace("\"isStopServer\": \"0\"", "\"isStopServer\": \"-1\""));
+            Environment.SetEnvironmentVariable("SERVER_SEED", seed);
+            GameRun started;
+            try { started = new GameRun(); }
+            finally { Environment.SetEnvironmentVariable("SERVER_SEED", null); }
+            using var run = started.Start();
+            Agree(run);
+            run.Until(() => run.Dump().Contains("ServerBulletin/root/label: 服务器维护公告"), 20, "bulletin");
+            run.Keys("back");
+            run.Until(() => run.Dump().Contains("popupRoot/lbContent: 是否退出应用？"), 5, "quit dialog");
+            run.Keys("right ok");
+            run.Until(() => EngineHost.QuitRequested, 5, "quit");
+            Assert.Null(First);
+        }
+
+        [Fact]
         public void OneStoredToken_IsNoStoredLogin()
         {
             using var run = new GameRun();
