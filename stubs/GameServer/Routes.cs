@@ -138,6 +138,8 @@ namespace GameServerStandIn
                 }
                 if (r.Path.Contains("/AssetBundles/", StringComparison.OrdinalIgnoreCase)) return AssetBundle(r);
                 string lower = r.Path.ToLowerInvariant();
+                if (lower.EndsWith(".apk"))
+                    return Reply.Bytes(Encoding.UTF8.GetBytes("placeholder package " + r.Path), "application/vnd.android.package-archive");
                 if (lower.EndsWith(".png") || lower.EndsWith(".jpg") || lower.EndsWith(".jpeg"))
                     return Reply.Bytes(DanceFiles.Png(r.Path), "image/png");
                 if (r.Path == "/" && r.Host != null && r.Host.Contains("icanhazip", StringComparison.OrdinalIgnoreCase))
