@@ -84,9 +84,6 @@ public sealed class GameServer
     /// <summary>Test-facing switch: membership answers "not a member" unless this is set to true.</summary>
     public void SetMember(bool member) => routes.SetMember(member);
 
-    /// <summary>Test-facing switch: when on, the bulletin controller file answers -1 (server notice shown).</summary>
-    public void SetBulletin(bool on) => routes.SetBulletin(on);
-
     /// <summary>How many requests reached a path ending with the given one (e.g. "burying/dance/submits").</summary>
     public int Hits(string pathEnd)
     {

@@ -17,7 +17,6 @@ namespace GameServerStandIn
         readonly List<KeyValuePair<string, Func<Request, Reply>>> table = new List<KeyValuePair<string, Func<Request, Reply>>>();
         readonly Dictionary<string, PlayerState> players = new Dictionary<string, PlayerState>();
         bool member;
-        bool bulletin;
         int orderNo;
 
         /// <summary>What one player has posted.</summary>
@@ -28,6 +27,7 @@ namespace GameServerStandIn
             public readonly Dictionary<DateTime, int> Calories = new Dictionary<DateTime, int>();       // day -> calories
             public readonly HashSet<string> Claimed = new HashSet<string>();                           // taskId|datePeriod
             public readonly Dictionary<int, JsonObject> Coupons = new Dictionary<int, JsonObject>();  // couponId -> as received
+            public string Device;                                                                        // the registered box
             public int Coin;
             public string PlanNextWeek = "";
             public int SongsPlayed, CoupleDances, FiveStarDances;
@@ -45,7 +45,6 @@ namespace GameServerStandIn
             // files the game fetches from its static host
             Add("config/netChannelHeader.json", r => Reply.Json(200, seed["netChannelHeader"].DeepClone()));
             Add("config/config.json", r => Reply.Json(200, seed["config"].DeepClone()));
-            Add("serverBulletin/controller.txt", r => Reply.Text(bulletin ? "-1" : "0"));
             Add("serverBulletin/content.txt", r => Reply.Text((string)seed["bulletin"]["content"]));
             foreach (var notice in seed["notices"].AsObject())
             {
@@ -62,6 +61,8 @@ namespace GameServerStandIn
             Add("oauth/member/giftMember", GiftMember);
             Add("imiuser/player/getPlayerInfo", PlayerInfo);
             Add("imiuser/player/getMember", Membership);
+            Add("imiuser/player/setUniqueDevice", SetDevice);
+            Add("imiuser/player/getUniqueDevice", r => Ok(State(r).Device));
 
             // pay
             Add("pay/product/allMemberProduct", Products);
@@ -121,7 +122,6 @@ namespace GameServerStandIn
         void Add(string path, Func<Request, Reply> handler) => table.Add(new KeyValuePair<string, Func<Request, Reply>>("/" + path, handler));
 
         public void SetMember(bool on) { lock (gate) member = on; }
-        public void SetBulletin(bool on) { lock (gate) bulletin = on; }
 
         public Reply Answer(Request r)
         {
@@ -137,6 +137,7 @@ namespace GameServerStandIn
                     if (r.Path.EndsWith(route.Key, StringComparison.OrdinalIgnoreCase)) return route.Value(r);
                 }
                 if (r.Path.Contains("/AssetBundles/", StringComparison.OrdinalIgnoreCase)) return AssetBundle(r);
+                if (r.Path.Contains("/ReleaseVersion_", StringComparison.Ordinal)) return ReleaseList();
                 string lower = r.Path.ToLowerInvariant();
                 if (lower.EndsWith(".apk"))
                     return Reply.Bytes(Encoding.UTF8.GetBytes("placeholder package " + r.Path), "application/vnd.android.package-archive");
@@ -223,10 +224,38 @@ namespace GameServerStandIn
         Reply AssetBundle(Request r)
         {
             string name = r.Path.Substring(r.Path.IndexOf("/AssetBundles/", StringComparison.OrdinalIgnoreCase) + 14);
-            if (name.Contains("/baner/", StringComparison.OrdinalIgnoreCase)) return Reply.Bytes(DanceFiles.Png(name), "image/png");
+            var bytes = AssetBytes(name);
+            if (bytes == null) return Reply.Json(404, new JsonObject { ["code"] = 404, ["msg"] = "no asset bundle " + name, ["data"] = null });
+            return Reply.Bytes(bytes, name.Contains("/baner/", StringComparison.OrdinalIgnoreCase) ? "image/png" : "application/octet-stream");
+        }
+
+        static byte[] AssetBytes(string name)
+        {
+            if (name.Contains("/baner/", StringComparison.OrdinalIgnoreCase)) return DanceFiles.Png(name);
             if (name.Contains("/motion/", StringComparison.OrdinalIgnoreCase))
-                return Reply.Bytes(Encoding.UTF8.GetBytes("motion pictures of " + name.Substring(name.LastIndexOf('/') + 1)), "application/octet-stream");
-            return Reply.Json(404, new JsonObject { ["code"] = 404, ["msg"] = "no asset bundle " + name, ["data"] = null });
+                return Encoding.UTF8.GetBytes("motion pictures of " + name.Substring(name.LastIndexOf('/') + 1));
+            return null;
+        }
+
+        /// <summary>The hot-update release list: "name|md5|size" for each dance's banners and motion file, as served above.</summary>
+        Reply ReleaseList()
+        {
+            var text = new StringBuilder();
+            foreach (var dance in Dances)
+            {
+                string info = ((string)dance["info"]).ToLowerInvariant();
+                var names = new List<string> { "Android/motion/" + info };
+                string banner = "Android/texture/baner/baner_" + info;
+                if ((string)dance["playNumberPeople"] == "double_people") names.AddRange(new[] { banner + "_0", banner + "_1" });
+                else names.Add(banner);
+                foreach (var name in names)
+                {
+                    var bytes = AssetBytes(name);
+                    string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant();
+                    text.Append(name).Append('|').Append(md5).Append('|').Append(bytes.Length).Append('\n');
+                }
+            }
+            return Reply.Text(text.ToString());
         }
 
         // ---- login ----
@@ -279,6 +308,14 @@ namespace GameServerStandIn
             user["calorieCoin"] = s.Coin;
             user["todayCalorieTarget"] = PlanTarget(PlanChoice(s));
             return Ok(user);
+        }
+
+        Reply SetDevice(Request r)
+        {
+            string device = r.Field("deviceId");
+            if (string.IsNullOrEmpty(device)) return Refuse(400, "deviceId missing");
+            State(r).Device = device;
+            return Ok(device);
         }
 
         Reply Membership(Request r) => Ok(new JsonObject
