@@ -17,7 +17,6 @@ namespace GameServerStandIn
         readonly List<KeyValuePair<string, Func<Request, Reply>>> table = new List<KeyValuePair<string, Func<Request, Reply>>>();
         readonly Dictionary<string, PlayerState> players = new Dictionary<string, PlayerState>();
         bool member;
-        bool bulletin;
         int orderNo;
 
         /// <summary>What one player has posted.</summary>
@@ -27,7 +26,8 @@ namespace GameServerStandIn
             public readonly Dictionary<string, int> Best = new Dictionary<string, int>();               // NetID -> best score
             public readonly Dictionary<DateTime, int> Calories = new Dictionary<DateTime, int>();       // day -> calories
             public readonly HashSet<string> Claimed = new HashSet<string>();                           // taskId|datePeriod
-            public readonly HashSet<int> Coupons = new HashSet<int>();
+            public readonly Dictionary<int, JsonObject> Coupons = new Dictionary<int, JsonObject>();  // couponId -> as received
+            public string Device;                                                                        // the registered box
             public int Coin;
             public string PlanNextWeek = "";
             public int SongsPlayed, CoupleDances, FiveStarDances;
@@ -45,8 +45,12 @@ namespace GameServerStandIn
             // files the game fetches from its static host
             Add("config/netChannelHeader.json", r => Reply.Json(200, seed["netChannelHeader"].DeepClone()));
             Add("config/config.json", r => Reply.Json(200, seed["config"].DeepClone()));
-            Add("serverBulletin/controller.txt", r => Reply.Text(bulletin ? "-1" : "0"));
             Add("serverBulletin/content.txt", r => Reply.Text((string)seed["bulletin"]["content"]));
+            foreach (var notice in seed["notices"].AsObject())
+            {
+                string text = (string)notice.Value;
+                Add("notice/" + notice.Key + ".txt", r => Reply.Text(text));
+            }
             Add("common/baiduAKs.txt", r => Reply.Text("standin-ak-1,standin-ak-2"));
             Add("location/ip", Location);
 
@@ -57,6 +61,8 @@ namespace GameServerStandIn
             Add("oauth/member/giftMember", GiftMember);
             Add("imiuser/player/getPlayerInfo", PlayerInfo);
             Add("imiuser/player/getMember", Membership);
+            Add("imiuser/player/setUniqueDevice", SetDevice);
+            Add("imiuser/player/getUniqueDevice", r => Ok(State(r).Device));
 
             // pay
             Add("pay/product/allMemberProduct", Products);
@@ -116,7 +122,6 @@ namespace GameServerStandIn
         void Add(string path, Func<Request, Reply> handler) => table.Add(new KeyValuePair<string, Func<Request, Reply>>("/" + path, handler));
 
         public void SetMember(bool on) { lock (gate) member = on; }
-        public void SetBulletin(bool on) { lock (gate) bulletin = on; }
 
         public Reply Answer(Request r)
         {
@@ -132,7 +137,10 @@ namespace GameServerStandIn
                     if (r.Path.EndsWith(route.Key, StringComparison.OrdinalIgnoreCase)) return route.Value(r);
                 }
                 if (r.Path.Contains("/AssetBundles/", StringComparison.OrdinalIgnoreCase)) return AssetBundle(r);
+                if (r.Path.Contains("/ReleaseVersion_", StringComparison.Ordinal)) return ReleaseList();
                 string lower = r.Path.ToLowerInvariant();
+                if (lower.EndsWith(".apk"))
+                    return Reply.Bytes(Encoding.UTF8.GetBytes("placeholder package " + r.Path), "application/vnd.android.package-archive");
                 if (lower.EndsWith(".png") || lower.EndsWith(".jpg") || lower.EndsWith(".jpeg"))
                     return Reply.Bytes(DanceFiles.Png(r.Path), "image/png");
                 if (r.Path == "/" && r.Host != null && r.Host.Contains("icanhazip", StringComparison.OrdinalIgnoreCase))
@@ -216,10 +224,38 @@ namespace GameServerStandIn
         Reply AssetBundle(Request r)
         {
             string name = r.Path.Substring(r.Path.IndexOf("/AssetBundles/", StringComparison.OrdinalIgnoreCase) + 14);
-            if (name.Contains("/baner/", StringComparison.OrdinalIgnoreCase)) return Reply.Bytes(DanceFiles.Png(name), "image/png");
+            var bytes = AssetBytes(name);
+            if (bytes == null) return Reply.Json(404, new JsonObject { ["code"] = 404, ["msg"] = "no asset bundle " + name, ["data"] = null });
+            return Reply.Bytes(bytes, name.Contains("/baner/", StringComparison.OrdinalIgnoreCase) ? "image/png" : "application/octet-stream");
+        }
+
+        static byte[] AssetBytes(string name)
+        {
+            if (name.Contains("/baner/", StringComparison.OrdinalIgnoreCase)) return DanceFiles.Png(name);
             if (name.Contains("/motion/", StringComparison.OrdinalIgnoreCase))
-                return Reply.Bytes(Encoding.UTF8.GetBytes("motion pictures of " + name.Substring(name.LastIndexOf('/') + 1)), "application/octet-stream");
-            return Reply.Json(404, new JsonObject { ["code"] = 404, ["msg"] = "no asset bundle " + name, ["data"] = null });
+                return Encoding.UTF8.GetBytes("motion pictures of " + name.Substring(name.LastIndexOf('/') + 1));
+            return null;
+        }
+
+        /// <summary>The hot-update release list: "name|md5|size" for each dance's banners and motion file, as served above.</summary>
+        Reply ReleaseList()
+        {
+            var text = new StringBuilder();
+            foreach (var dance in Dances)
+            {
+                string info = ((string)dance["info"]).ToLowerInvariant();
+                var names = new List<string> { "Android/motion/" + info };
+                string banner = "Android/texture/baner/baner_" + info;
+                if ((string)dance["playNumberPeople"] == "double_people") names.AddRange(new[] { banner + "_0", banner + "_1" });
+                else names.Add(banner);
+                foreach (var name in names)
+                {
+                    var bytes = AssetBytes(name);
+                    string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant();
+                    text.Append(name).Append('|').Append(md5).Append('|').Append(bytes.Length).Append('\n');
+                }
+            }
+            return Reply.Text(text.ToString());
         }
 
         // ---- login ----
@@ -274,6 +310,14 @@ namespace GameServerStandIn
             return Ok(user);
         }
 
+        Reply SetDevice(Request r)
+        {
+            string device = r.Field("deviceId");
+            if (string.IsNullOrEmpty(device)) return Refuse(400, "deviceId missing");
+            State(r).Device = device;
+            return Ok(device);
+        }
+
         Reply Membership(Request r) => Ok(new JsonObject
         {
             ["status"] = member ? "1" : "0",
@@ -285,10 +329,30 @@ namespace GameServerStandIn
 
         // ---- pay ----
 
+        /// <summary>The products; one that takes a coupon (couponId) carries it once the player has received it.</summary>
         Reply Products(Request r)
         {
-            var list = seed["products"].DeepClone().AsArray();
+            var s = State(r);
+            var list = new JsonArray();
+            foreach (var p in seed["products"].AsArray())
+            {
+                var product = p.DeepClone().AsObject();
+                product.Remove("couponId");
+                var coupon = Held(s, Int(p["couponId"], 0));
+                if (coupon != null) product["coupon"] = coupon;
+                list.Add(product);
+            }
             return Ok(new JsonObject { ["count"] = list.Count, ["list"] = list });
+        }
+
+        /// <summary>A coupon the player received, with the days it has left; null if not received.</summary>
+        static JsonObject Held(PlayerState s, int couponId)
+        {
+            if (!s.Coupons.TryGetValue(couponId, out var received)) return null;
+            var coupon = received.DeepClone().AsObject();
+            var end = DateTime.Parse((string)coupon["endTime"], CultureInfo.InvariantCulture);
+            coupon["leftDay"] = Math.Max(0, (end.Date - DateTime.Today).Days);
+            return coupon;
         }
 
         /// <summary>An order the box can't pay here: a QR to scan, never "paid".</summary>
@@ -299,8 +363,8 @@ namespace GameServerStandIn
             if (product == null) return Refuse(404, "no product " + productNo);
             decimal price = decimal.Parse((string)(product["promotion"]?["promotionPrice"] ?? product["productPrice"]), CultureInfo.InvariantCulture);
             int couponId = r.IntField("couponId");
-            var coupon = product["coupon"];
-            if (coupon != null && couponId != 0 && Int(coupon["couponId"], -1) == couponId)
+            var coupon = Int(product["couponId"], 0) == couponId ? Held(State(r), couponId) : null;
+            if (coupon != null)
                 price = Math.Max(0, price - decimal.Parse((string)coupon["intensity"], CultureInfo.InvariantCulture));
             string no = "SO" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + (++orderNo).ToString("0000", CultureInfo.InvariantCulture);
             string qr = server.Url + "/pay/qr/" + no + ".png";
@@ -326,12 +390,12 @@ namespace GameServerStandIn
             int couponId = r.IntField("couponId", -1);
             var coupon = seed["coupons"].AsArray().FirstOrDefault(c => Int(c["couponId"], 0) == couponId);
             if (coupon == null) return Refuse(404, "no coupon " + couponId);
-            State(r).Coupons.Add(couponId);
             int leftDay = Int(coupon["leftDay"], 7);
             var data = coupon.DeepClone().AsObject();
             data["startTime"] = Time(DateTime.Now);
             data["endTime"] = Time(DateTime.Now.Date.AddDays(leftDay + 1).AddSeconds(-1));
-            return Ok(data);
+            State(r).Coupons[couponId] = data;
+            return Ok(data.DeepClone());
         }
 
         // ---- calories ----

@@ -25,6 +25,7 @@ namespace Game.Tests
             // A fresh process has fresh screen and round managers: none listed, no layer raised.
             GameManager.UIMgr = new GameUIMgr();
             GameManager.ProcessMgr = new GameProcessMgr();
+            typeof(GameProcessMgr).GetField("OnGameFinished", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -37,7 +38,7 @@ namespace Game.Tests
             Player.Setup(DataFolder);
         }
 
-        static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
+        public static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
             Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
         public GameRun Start() { Player.Start(); return this; }
@@ -80,16 +81,29 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>Logs in by WeChat as a new account (the stand-in answers the QR at once); waits on the main menu for the
+        /// coupon a new player is offered.</summary>
+        public GameRun LogIn()
+        {
+            AtLoginPage();
+            Press("ok");
+            Until(() => Open<MenuMainPage>() && Open<MenuGetCoupon>(), 60, "main menu with the new player's coupon");
+            return this;
+        }
+
+        /// <summary>Logged in on the main menu, the coupon pop-up closed.</summary>
+        public GameRun LoggedIn()
+        {
+            LogIn();
+            Press("ok");
+            Until(() => !Open<MenuGetCoupon>(), 5, "coupon closed");
+            return this;
+        }
+
         /// <summary>Logs in by WeChat (the stand-in's account is not a member) and opens the free first dance's ready page.</summary>
         public GameRun AccountAtReadyPage()
         {
-            AtLoginPage();
-            Keys("ok");                                   // WeChat login: the stand-in answers the QR at once
-            Until(() => Open<MenuMainPage>(), 40, "main menu");
-            // The main menu takes no keys until its coupon request for a non-member is answered.
-            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            Player.Seconds(1);
-            Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
+            LoggedIn();
             Keys("ok");
             Until(() => Open<MenuClassicDance>(), 30, "classic library");
             Keys("ok ok");                                // 舞动青春 (free)
