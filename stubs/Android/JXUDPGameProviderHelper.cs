@@ -1,10 +1,15 @@
 // Stand-in for the Java class com.vallanix.udp_provider.JXUDPGameProviderHelper (the vendor's service that finds the
 // phone-controller app on the local network, not available here). EllerixDecive_KW is its caller: Launch takes the
 // static Instance() and calls Start(activity, listener); HasDeviceConnected is "GetSearcherList() is not []".
-// Here the phone is always there: Start reports it connected at once through the listener's onConnect (the
-// searcher object carries gameSearcherIP/gameSearcherPort, read with Get), and GetSearcherList lists it until
-// Stop. The skeleton frames themselves do not pass through this class: EllerixDecive_KW reads them from the
-// native library (stubs/native/native-lib-kw.c, which plays the file named by SKELETON_FRAMES).
+// Whether a phone is there is the setting PHONE: "connected" (the default) or "none". Connected, Start reports it at
+// once through the listener's onConnect (the searcher object carries gameSearcherIP/gameSearcherPort, read with
+// Get), and GetSearcherList lists it until Stop; with none, nothing is reported and the list stays empty. The setting
+// PHONE_DROP_SECONDS (unset: never) makes the phone drop that many seconds after it connected (pick a time that falls
+// in a dance): the listener's onDisconnect, and the list is empty again until the next Start.
+// The skeleton frames themselves do not pass through this class: EllerixDecive_KW reads them from the native
+// library (stubs/native/native-lib-kw.c, which plays the file named by SKELETON_FRAMES).
+using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace AndroidStandIns
@@ -20,11 +25,19 @@ namespace AndroidStandIns
         public static JXUDPGameProviderHelper Instance() { return instance; }
 
         bool connected;
+        AndroidJavaProxy listener;
+        float dropAt;
 
         public void Start(object activity, AndroidJavaProxy listener)
         {
-            connected = true;
-            listener?.Invoke("onConnect", new object[] { new GameSearcher { gameSearcherIP = PhoneIP, gameSearcherPort = PhonePort } });
+            this.listener = listener;
+            EngineHost.EndOfFrame -= DropWhenDue;
+            connected = Environment.GetEnvironmentVariable("PHONE") != "none";
+            if (!connected) return;
+            listener?.Invoke("onConnect", new object[] { Phone() });
+            if (!float.TryParse(Environment.GetEnvironmentVariable("PHONE_DROP_SECONDS"), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return;
+            dropAt = Time.unscaledTime + seconds;
+            EngineHost.EndOfFrame += DropWhenDue;
         }
 
         public void Stop() { connected = false; }
@@ -34,6 +47,17 @@ namespace AndroidStandIns
         {
             return connected ? "[{\"gameSearcherIP\":\"" + PhoneIP + "\",\"gameSearcherPort\":" + PhonePort + "}]" : "[]";
         }
+
+        void DropWhenDue()
+        {
+            if (Time.unscaledTime < dropAt) return;
+            EngineHost.EndOfFrame -= DropWhenDue;
+            if (!connected) return;
+            connected = false;
+            listener?.Invoke("onDisconnect", new object[] { Phone() });
+        }
+
+        static GameSearcher Phone() => new GameSearcher { gameSearcherIP = PhoneIP, gameSearcherPort = PhonePort };
 
         // Messages to the phone app: nothing listens here.
         public void SendEnterGame() { }
