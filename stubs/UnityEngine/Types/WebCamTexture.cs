@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.WebCamTexture and WebCamDevice (Unity engine, not available here). There are no cameras here: devices is empty, frames are black.
+// Stand-in for UnityEngine.WebCamTexture and WebCamDevice (Unity engine, not available here). The one camera is the USB
+// camera that the camera-helper stand-in reports plugged in (USB_CAMERA, stubs/Android/USBCameraHelper.cs): devices lists
+// it while it is, facing the players; frames are black.
 namespace UnityEngine
 {
     public struct WebCamDevice
@@ -12,7 +14,9 @@ namespace UnityEngine
         private readonly int m_RequestedWidth;
         private readonly int m_RequestedHeight;
 
-        public static WebCamDevice[] devices => new WebCamDevice[0];
+        public static WebCamDevice[] devices => AndroidStandIns.USBCameraHelper.Attached
+            ? new[] { new WebCamDevice { name = "USB camera", isFrontFacing = true } }
+            : new WebCamDevice[0];
 
         public int videoRotationAngle => 0;
         public bool videoVerticallyMirrored => false;
