@@ -101,8 +101,8 @@ public class MenuDetectConnect : BaseUI
         preLayer = GameManager.UIMgr.awakeLayer;
         GameManager.UIMgr.awakeLayer = layer;
 
-        // A mobile device connecting fades the page out and enters the dance.
-        GameManager.Ins.AddDeviceCallBack(DeviceType.Mobile, ConnectCallBack);
+        // The device connecting (the camera for a camera player, else the app) fades the page out and enters the dance.
+        GameManager.Ins.AddDeviceCallBack(GameManager.Ins.CurDeviceType == DeviceType.TvCamera ? DeviceType.TvCamera : DeviceType.Mobile, ConnectCallBack);
 
         StartCoroutine(GetAppQr());
         ShowEffect(true);

@@ -41,7 +41,7 @@ public class MenuGuideVideo : BaseUI
             connectSucGo.SetActive(false);
             connectLabel.text = "等待连接";
             waitConnectGo.SetActive(true);
-            GameManager.Ins.AddDeviceCallBack(DeviceType.Mobile, ConnectCallBack);
+            GameManager.Ins.AddDeviceCallBack(GameManager.Ins.CurDeviceType == DeviceType.TvCamera ? DeviceType.TvCamera : DeviceType.Mobile, ConnectCallBack);
         }
     }
 
