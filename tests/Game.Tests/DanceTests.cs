@@ -13,18 +13,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();
-            run.AtLoginPage();
-            run.Keys("right ok");                             // guest
-            run.Until(() => Open<MenuMainPage>(), 30, "main menu");
-            run.Keys("ok");
-            run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            run.Keys("ok ok");                                // the first tile (舞动青春, free): its menu, then enter
-            run.Until(() => Open<MenuReadyPage>(), 30, "ready page");
-            run.Keys("ok");                                   // start: the phone stand-in is connected
-            run.Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
-            run.Keys("ok ok");                                // the first-time teaching page, then the next button
-            run.Until(() => Open<MenuInGame>(), 30, "in game");
-            run.Until(() => Open<MenuSettlement>(), 60, "settlement");
+            run.AtReadyPage().DanceToSettlement();            // the phone stand-in is connected
 
             var marks = GameManager.DataMgr.GetData(PlayerNameType.Player1);
             Assert.True(marks.m_FrequencyMiss + marks.m_FrequencyOK + marks.m_FrequencyGood + marks.m_FrequencyGreat + marks.m_FrequencyPerfect > 0);

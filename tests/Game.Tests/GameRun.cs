@@ -80,6 +80,39 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>Plays as a guest up to the ready page of the library's first dance (舞动青春, free).</summary>
+        public GameRun AtReadyPage()
+        {
+            AtLoginPage();
+            Keys("right ok");                             // guest
+            Until(() => Open<MenuMainPage>(), 30, "main menu");
+            Keys("ok");
+            Until(() => Open<MenuClassicDance>(), 30, "classic library");
+            Keys("ok ok");                                // the first tile: its menu, then enter
+            Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            return this;
+        }
+
+        /// <summary>From the ready page with the device connected: start, identify, dance to the settlement.</summary>
+        public void DanceToSettlement()
+        {
+            Keys("ok");
+            Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
+            Keys("ok ok");                                // the first-time teaching page, then the next button
+            Until(() => Open<MenuInGame>(), 30, "in game");
+            Until(() => Open<MenuSettlement>(), 60, "settlement");
+        }
+
+        readonly System.Collections.Generic.List<(string name, string value)> settings = new System.Collections.Generic.List<(string, string)>();
+
+        /// <summary>Sets a stand-in's setting (an environment variable) for this run; Dispose puts it back.</summary>
+        public GameRun Set(string name, string value)
+        {
+            settings.Add((name, Environment.GetEnvironmentVariable(name)));
+            Environment.SetEnvironmentVariable(name, value);
+            return this;
+        }
+
         // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
         // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
@@ -95,6 +128,8 @@ namespace Game.Tests
             EngineHost.Reset();
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
+            settings.Reverse();
+            foreach (var (name, value) in settings) Environment.SetEnvironmentVariable(name, value);
         }
     }
 }
