@@ -101,13 +101,43 @@ namespace Game.Tests
         }
 
         /// <summary>Logs in by WeChat (the stand-in's account is not a member) and opens the free first dance's ready page.</summary>
-        public GameRun AccountAtReadyPage()
+        public GameRun AccountAtReadyPage() => LoggedIn().FirstDanceReadyPage();
+
+        /// <summary>Plays as a guest up to the ready page of the library's first dance (舞动青春, free).</summary>
+        public GameRun AtReadyPage()
         {
-            LoggedIn();
+            AtLoginPage();
+            Keys("right ok");                             // guest
+            Until(() => Open<MenuMainPage>(), 30, "main menu");
+            return FirstDanceReadyPage();
+        }
+
+        GameRun FirstDanceReadyPage()
+        {
             Keys("ok");
             Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            Keys("ok ok");                                // 舞动青春 (free)
+            Keys("ok ok");                                // the first tile: its menu, then enter
             Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            return this;
+        }
+
+        /// <summary>From the ready page with the device connected: start, identify, dance to the settlement.</summary>
+        public void DanceToSettlement()
+        {
+            Keys("ok");
+            Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
+            Keys("ok ok");                                // the first-time teaching page, then the next button
+            Until(() => Open<MenuInGame>(), 30, "in game");
+            Until(() => Open<MenuSettlement>(), 60, "settlement");
+        }
+
+        readonly System.Collections.Generic.List<(string name, string value)> settings = new System.Collections.Generic.List<(string, string)>();
+
+        /// <summary>Sets a stand-in's setting (an environment variable) for this run; Dispose puts it back.</summary>
+        public GameRun Set(string name, string value)
+        {
+            settings.Add((name, Environment.GetEnvironmentVariable(name)));
+            Environment.SetEnvironmentVariable(name, value);
             return this;
         }
 
@@ -126,6 +156,8 @@ namespace Game.Tests
             EngineHost.Reset();
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
+            settings.Reverse();
+            foreach (var (name, value) in settings) Environment.SetEnvironmentVariable(name, value);
         }
     }
 }
