@@ -108,7 +108,7 @@ public class ItemCalEventNode : MonoBehaviour
         // red dot and the week reward view update.
         m_MenuCaloriePage.GetComponent<MenuCaloriePage>().CreateDayEventList();
         m_MenuCaloriePage.GetComponent<MenuCaloriePage>().CreateWeekEventList();
-        GameManager.UIMgr.Get<MenuHomePage>().UpDateEventRed();
+        GameManager.UIMgr.Get<MenuHomePage>()?.UpDateEventRed();
         m_MenuCaloriePage.GetComponent<MenuCaloriePage>().WeekJLOpen();
     }
 
