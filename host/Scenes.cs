@@ -28,6 +28,7 @@ namespace Host
                 SceneManager.RegisterSceneBuilder(scene[0], () =>
                 {
                     for (int i = 1; i < scene.Length; i++) Spawn(scene[0], scene[i]);
+                    Spawn(scene[0], "Main Camera"); // as in every Unity scene
                 });
         }
 
