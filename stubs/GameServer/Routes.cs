@@ -29,7 +29,8 @@ namespace GameServerStandIn
             public readonly HashSet<string> Claimed = new HashSet<string>();                           // taskId|datePeriod
             public readonly HashSet<int> Coupons = new HashSet<int>();
             public int Coin;
-            public string PlanNextWeek = "";
+            public string Plan, PlanNextWeek = "";                                                     // plan flags
+            public DateTime PlanChosen;                                                                // week of the next-week choice
             public int SongsPlayed, CoupleDances, FiveStarDances;
             public readonly HashSet<string> ThreeStarSongs = new HashSet<string>();
             public readonly Dictionary<string, int> ReportedLevel = new Dictionary<string, int>();     // unlockType -> level last told by medal/add
@@ -190,7 +191,7 @@ namespace GameServerStandIn
             string id = r.Player ?? ((int)seed["player"]["id"]).ToString(CultureInfo.InvariantCulture);
             if (!players.TryGetValue(id, out var s))
             {
-                s = new PlayerState { Coin = Int(seed["player"]["calorieCoin"], 0) };
+                s = new PlayerState { Coin = Int(seed["player"]["calorieCoin"], 0), Plan = (string)seed["calorie"]["planChoice"] };
                 players[id] = s;
             }
             return s;
@@ -338,7 +339,12 @@ namespace GameServerStandIn
 
         static DateTime WeekStart(DateTime day) => day.Date.AddDays(-(((int)day.DayOfWeek + 6) % 7));
 
-        string PlanChoice(PlayerState s) => (string)seed["calorie"]["planChoice"];
+        // The plan chosen for next week is the plan once that week has come; next week is then open to a choice again.
+        string PlanChoice(PlayerState s)
+        {
+            if (s.PlanNextWeek != "" && WeekStart(DateTime.Today) > s.PlanChosen) { s.Plan = s.PlanNextWeek; s.PlanNextWeek = ""; }
+            return s.Plan;
+        }
 
         int PlanTarget(string flag)
         {
@@ -352,7 +358,8 @@ namespace GameServerStandIn
         Reply CalorieInfo(Request r)
         {
             var s = State(r);
-            int target = PlanTarget(PlanChoice(s));
+            string plan = PlanChoice(s);
+            int target = PlanTarget(plan);
             int reachedDays = s.Calories.Count(d => d.Value >= target);
             int streak = 0;
             for (var day = DateTime.Today; s.Calories.TryGetValue(day, out int c) && c >= target; day = day.AddDays(-1)) streak++;
@@ -364,7 +371,7 @@ namespace GameServerStandIn
                 ["todayCalorieTarget"] = target,
                 ["dailyCalorieAcquireCount"] = target,
                 ["calorieAcquireDays"] = reachedDays,
-                ["nextChallengeCoin"] = Int(seed["calorie"]["nextChallengeCoin"], 0),
+                ["nextChallengeCoin"] = Int(seed["calorie"]["plans"].AsArray().FirstOrDefault(p => (string)p["challengeFlag"] == plan)?["WeeklyCalorieCoin"], 0),
                 ["continuousAcquireDays"] = streak,
             });
         }
@@ -380,8 +387,10 @@ namespace GameServerStandIn
             string next = r.Field("caloriePlanChoiceNextWeek");
             if (!seed["calorie"]["plans"].AsArray().Any(p => (string)p["challengeFlag"] == next)) return Refuse(400, "no plan " + next);
             var s = State(r);
+            string plan = PlanChoice(s);
             s.PlanNextWeek = next;
-            return Ok(new JsonObject { ["caloriePlanChoice"] = PlanChoice(s), ["caloriePlanChoiceNextWeek"] = next });
+            s.PlanChosen = WeekStart(DateTime.Today);
+            return Ok(new JsonObject { ["caloriePlanChoice"] = plan, ["caloriePlanChoiceNextWeek"] = next });
         }
 
         IEnumerable<(JsonNode Task, string Period, int Progress, int Target)> Tasks(PlayerState s)
