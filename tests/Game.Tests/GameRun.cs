@@ -80,6 +80,18 @@ namespace Game.Tests
             return this;
         }
 
+        // WeChat login: the server stand-in answers the QR login at once. A player who is not a member
+        // is offered a coupon first; the menu takes keys again once that answer is in.
+        public GameRun LoggedIn()
+        {
+            AtLoginPage();
+            Keys("ok");
+            Until(() => Open<MenuMainPage>() && Server.Hits("userReceiveCoupon") > 0, 60, "main menu");
+            var asked = DateTime.UtcNow; // the answer comes over the loopback in real time, not in frames
+            Until(() => DateTime.UtcNow - asked > TimeSpan.FromMilliseconds(500), 60, "coupon answer");
+            return this;
+        }
+
         // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
         // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
