@@ -31,7 +31,7 @@ namespace Host
             Scenes.Register();
         }
 
-        public void Start() => SceneManager.LoadScene(Scenes.Launch);
+        public void Start(string scene = Scenes.Launch) => SceneManager.LoadScene(scene);
 
         public void Frames(int n)
         {
@@ -48,9 +48,12 @@ namespace Host
         {
             ["up"] = KeyCode.UpArrow, ["down"] = KeyCode.DownArrow, ["left"] = KeyCode.LeftArrow,
             ["right"] = KeyCode.RightArrow, ["ok"] = KeyCode.Return, ["back"] = KeyCode.Escape, ["menu"] = KeyCode.Menu,
+            // the keyboard keys and mouse button that the developer tools read
+            ["space"] = KeyCode.Space, ["w"] = KeyCode.W, ["s"] = KeyCode.S, ["r"] = KeyCode.R, ["x"] = KeyCode.X,
+            ["rctrl"] = KeyCode.RightControl, ["middle"] = KeyCode.Mouse0 + 2,
         };
 
-        /// <summary>One remote-control press: down, held for two frames, up, then two frames to settle.</summary>
+        /// <summary>One press (remote control, keyboard or mouse button): down, held for two frames, up, then two frames to settle.</summary>
         public void Press(string key)
         {
             var code = Keys[key];
@@ -72,7 +75,7 @@ namespace Host
                 case "dump": output.Write(ScreenDump.Dump()); output.Flush(); return true;
                 default:
                     if (Keys.ContainsKey(parts[0])) Press(parts[0]);
-                    else output.WriteLine("unknown command: " + parts[0] + " (up down left right ok back menu, wait N, dump, quit)");
+                    else output.WriteLine("unknown command: " + parts[0] + " (up down left right ok back menu, space w s r x rctrl middle, wait N, dump, quit)");
                     return true;
             }
         }

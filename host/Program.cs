@@ -1,5 +1,6 @@
 // The start: does the Unity player's part. Sets the data folder, registers the scene builders,
-// loads the launch scene and runs the frame loop, taking remote-control presses from standard input.
+// loads the launch scene (or the scene named on the command line) and runs the frame loop, taking
+// remote-control, key and mouse-button presses from standard input.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -34,7 +35,7 @@ namespace Host
                 var ahead = frames * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds;
                 if (ahead > 0) Thread.Sleep((int)ahead);
             });
-            player.Start();
+            player.Start(args.Length > 0 ? args[0] : Scenes.Launch);
             while (!EngineHost.QuitRequested)
             {
                 if (lines.TryTake(out var cmd, (int)(EngineHost.FrameTime * 1000)))

@@ -1,5 +1,6 @@
 // Prints what is on screen: each open screen and, under it, each active label's text, sprite and
-// texture name with its path. It is how a person looks at the screen here.
+// texture name with its path (a fully transparent one is not seen), then the labels drawn by OnGUI (the console).
+// It is how a person looks at the screen here.
 using System.Text;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ namespace Host
             sb.AppendLine("=== screen (frame " + Time.frameCount + ", " + Time.time.ToString("0.0") + " s) ===");
             foreach (var root in EngineHost.RootObjects())
                 if (root.activeInHierarchy) Walk(root.transform, root.name, sb, "");
+            foreach (var text in GUI.Drawn) sb.AppendLine("  gui     " + text.Replace("\n", "\\n"));
             sb.AppendLine("=== end ===");
             return sb.ToString();
         }
@@ -22,7 +24,7 @@ namespace Host
             if (!t.gameObject.activeSelf) return;
             foreach (var c in t.GetComponents<MonoBehaviour>())
             {
-                if (c == null || !c.enabled) continue;
+                if (c == null || !c.enabled || c is UIWidget w && w.alpha <= 0f) continue;
                 if (IsScreen(c)) { screen = c.GetType().Name; sb.AppendLine("[" + screen + "] " + path); }
                 else if (c is UILabel l && !string.IsNullOrEmpty(l.text)) sb.AppendLine("  label   " + path + ": " + l.text.Replace("\n", "\\n"));
                 else if (c is UISprite s && !string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("  sprite  " + path + ": " + s.spriteName);

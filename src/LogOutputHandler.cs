@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 日志输出：把本次运行的日志写到 persistentDataPath/LogOutput/{guid}.txt。
 /// guid 标识本次运行，手机端扫码（NetServerQR）时带上它以找到对应日志；远程配置可关闭输出。
-/// Logging starts the first time the class is used (the remote config read at launch).
+/// The one log callback (LogTEST's) hands every message to HandleLog.
 /// </summary>
 public static class LogOutputHandler
 {
@@ -27,10 +27,9 @@ public static class LogOutputHandler
         string dir = Path.Combine(Application.persistentDataPath, "LogOutput");
         Directory.CreateDirectory(dir);
         logPath = Path.Combine(dir, guid + ".txt");
-        Application.RegisterLogCallbackThreaded(HandleLog);
     }
 
-    private static void HandleLog(string condition, string stackTrace, LogType type)
+    public static void HandleLog(string condition, string stackTrace, LogType type)
     {
         if (IsCloseLogOutput)
         {

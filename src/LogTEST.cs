@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Writes error-level messages of this session to a timestamped file under GameLog, and uploads
-/// earlier sessions' files on start.
+/// earlier sessions' files on start. Its log callback also hands every message to LogOutputHandler.
 /// </summary>
 public class LogTEST : MonoBehaviour
 {
@@ -64,6 +64,7 @@ public class LogTEST : MonoBehaviour
 
     private void LogCallback(string condition, string stackTrace, LogType type)
     {
+        LogOutputHandler.HandleLog(condition, stackTrace, type);
         string message = type.ToString() + ": " + System.DateTime.Now + "\n\r" + "condition: " + condition + "\n\r" + "stackTrace: " + stackTrace + "\n\r" + "--------------------------------------" + "\n\r";
         // Warnings and plain logs are dropped; errors, asserts and exceptions are written.
         if (type != LogType.Warning && type != LogType.Log)
@@ -79,7 +80,7 @@ public class LogTEST : MonoBehaviour
         if (writerError != null)
         {
             writerError.Close();
-            Application.RegisterLogCallback(null);
+            Application.RegisterLogCallbackThreaded(null);
         }
     }
     public void SendLog()

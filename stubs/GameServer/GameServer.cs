@@ -93,6 +93,9 @@ public sealed class GameServer
         lock (gate) return hits.Where(h => h.Key.EndsWith(pathEnd, StringComparison.OrdinalIgnoreCase)).Sum(h => h.Value);
     }
 
+    /// <summary>The log files uploaded so far (burying/dance/log/submit), oldest first.</summary>
+    public IReadOnlyList<string> Logs => routes.Logs();
+
     /// <summary>"METHOD /path?query" of every request so far, oldest first.</summary>
     public IReadOnlyList<string> Requests
     {
@@ -267,7 +270,7 @@ namespace GameServerStandIn
 
     internal static class Multipart
     {
-        /// <summary>The text fields of a multipart/form-data body (file parts are skipped).</summary>
+        /// <summary>The fields of a multipart/form-data body; a file part (such as an uploaded log) gives its content as text.</summary>
         public static IEnumerable<KeyValuePair<string, string>> TextFields(byte[] body, string contentType)
         {
             int at = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
@@ -279,7 +282,6 @@ namespace GameServerStandIn
                 int headEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
                 if (headEnd < 0) continue;
                 string head = part.Substring(0, headEnd);
-                if (head.Contains("filename=", StringComparison.OrdinalIgnoreCase)) continue;
                 int n = head.IndexOf("name=\"", StringComparison.OrdinalIgnoreCase);
                 if (n < 0) continue;
                 int end = head.IndexOf('"', n + 6);

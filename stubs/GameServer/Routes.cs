@@ -16,6 +16,7 @@ namespace GameServerStandIn
         readonly object gate = new object();
         readonly List<KeyValuePair<string, Func<Request, Reply>>> table = new List<KeyValuePair<string, Func<Request, Reply>>>();
         readonly Dictionary<string, PlayerState> players = new Dictionary<string, PlayerState>();
+        readonly List<string> logs = new List<string>();
         bool member;
         bool bulletin;
         int orderNo;
@@ -103,10 +104,10 @@ namespace GameServerStandIn
             Add("dance/ar/list", RhythmList);
             Add("dance/ar/detail", RhythmDetail);
 
-            // tracking: accepted and counted (GameServer.Hits)
+            // tracking: accepted and counted (GameServer.Hits); uploaded log files are kept (GameServer.Logs)
             Add("burying/dance/material/submit", r => Ok(null));
             Add("burying/dance/submits", r => Ok(null));
-            Add("burying/dance/log/submit", r => Ok(null));
+            Add("burying/dance/log/submit", r => { logs.Add(r.Field("logFiles")); return Ok(null); });
             Add("ar/burying/submit", r => Ok(null));
 
             // longest first, so "dance/medal/update/double" is tried before "dance/medal/update"
@@ -117,6 +118,7 @@ namespace GameServerStandIn
 
         public void SetMember(bool on) { lock (gate) member = on; }
         public void SetBulletin(bool on) { lock (gate) bulletin = on; }
+        public string[] Logs() { lock (gate) return logs.ToArray(); }
 
         public Reply Answer(Request r)
         {

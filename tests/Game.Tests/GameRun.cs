@@ -27,6 +27,8 @@ namespace Game.Tests
             GameManager.ProcessMgr = new GameProcessMgr();
             // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // ...and no console yet (it hooks itself to the first ShowConsole only).
+            typeof(ConsoleDisplay).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -40,7 +42,7 @@ namespace Game.Tests
         static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
             Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
-        public GameRun Start() { Player.Start(); return this; }
+        public GameRun Start(string scene = Scenes.Launch) { Player.Start(scene); return this; }
 
         /// <summary>Runs frames until the condition holds; fails after the given game seconds.</summary>
         public void Until(Func<bool> condition, float seconds = 20f, string what = null)

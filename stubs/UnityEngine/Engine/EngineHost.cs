@@ -78,6 +78,8 @@ namespace UnityEngine
 
                 s_Phase = Phase.LateUpdate;
                 RunScripts(i => i.LateUpdate);
+                GUI.s_Labels.Clear();
+                RunScripts(i => i.OnGUI);
 
                 s_Phase = Phase.EndOfFrame;
                 Scheduler.RunEndOfFrame();

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal sealed class TypeInfo
         {
-            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit;
             public bool Any;
         }
 
@@ -29,12 +29,13 @@ namespace UnityEngine
                 Update = FindMethod(type, "Update", 0),
                 LateUpdate = FindMethod(type, "LateUpdate", 0),
                 FixedUpdate = FindMethod(type, "FixedUpdate", 0),
+                OnGUI = FindMethod(type, "OnGUI", 0),
                 OnDisable = FindMethod(type, "OnDisable", 0),
                 OnDestroy = FindMethod(type, "OnDestroy", 0),
                 OnApplicationQuit = FindMethod(type, "OnApplicationQuit", 0),
             };
             info.Any = info.Awake != null || info.OnEnable != null || info.Start != null || info.Update != null || info.LateUpdate != null
-                || info.FixedUpdate != null || info.OnDisable != null || info.OnDestroy != null || info.OnApplicationQuit != null;
+                || info.FixedUpdate != null || info.OnGUI != null || info.OnDisable != null || info.OnDestroy != null || info.OnApplicationQuit != null;
             s_Types[type] = info;
             return info;
         }

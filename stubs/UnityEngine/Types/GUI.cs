@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's immediate-mode GUI (Unity engine, not available here). Nothing is drawn and no button is ever pressed.
+// Stand-in for UnityEngine's immediate-mode GUI (Unity engine, not available here). Nothing is drawn: the labels of the
+// last frame's OnGUI are kept for the screen dump. No button is ever pressed.
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -18,8 +19,13 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        internal static readonly System.Collections.Generic.List<string> s_Labels = new System.Collections.Generic.List<string>();
+
+        // Host-facing: the label texts that the last frame's OnGUI drew, in order.
+        public static string[] Drawn => s_Labels.ToArray();
+
+        public static void Label(Rect position, string text) => s_Labels.Add(text);
+        public static void Label(Rect position, string text, GUIStyle style) => s_Labels.Add(text);
         public static bool Button(Rect position, string text, GUIStyle style) => false;
     }
 
