@@ -28,6 +28,8 @@ namespace Host
             Directory.CreateDirectory(dataFolder);
             Application.DataFolder = dataFolder;
             Application.ResourcesFolder = Path.Combine(RepoRoot(), "Resources");
+            // The Unity project's folder of the dance checkpoint editor, under Application.dataPath (the project's Assets).
+            Directory.CreateDirectory(Path.Combine(Application.dataPath, "zzzDanceTxt"));
             Scenes.Register();
         }
 

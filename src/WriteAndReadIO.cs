@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// 开发工具用的文本读写：每行一条数据，文件在 dataPath/zzzDanceTxt/ 下（与舞蹈工具同目录）
+/// 开发工具用的文本读写：每行一条数据，文件在 dataPath/ 下（舞蹈工具保存前删除的位置）
 /// </summary>
 public class WriteAndReadIO : MonoSingleton<WriteAndReadIO>
 {
@@ -14,7 +14,7 @@ public class WriteAndReadIO : MonoSingleton<WriteAndReadIO>
 
     private static string GetPath(string txtName)
     {
-        return Application.dataPath + "/zzzDanceTxt/" + txtName + ".txt";
+        return Application.dataPath + "/" + txtName + ".txt";
     }
 
     /// <summary>

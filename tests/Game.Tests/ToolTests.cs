@@ -1,13 +1,63 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using Host;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The developer tools: log upload and the console in the launch scene.
+    // The developer tools: log upload and the console in the launch scene, the dance checkpoint editor, the skeleton
+    // recorder, player and comparer in their own scenes.
     public class ToolTests
     {
+        [Fact]
+        public void TheEditorReadsASeededDanceMovesWithItsKeysAndSavesFilesTheComparerReads()
+        {
+            using var run = new GameRun().Start(Scenes.DanceTool);
+            run.Player.Seconds(1);
+            var editor = MonoSingleton<DanceToolEditor>.instance;
+            var rows = editor.uictrl.m_NodeUiManager.m_NodeUiList;
+            Assert.Equal(241, rows.Count);                      // one checkpoint row a body sample of the 24 s dance
+            run.Keys("space");                                  // play
+            run.Player.Seconds(1);
+            run.Keys("space");                                  // pause
+            double paused = editor.vPlayer.time;
+            Assert.True(paused > 1);
+            Assert.NotEqual(Vector3.zero, editor.mDancerBody.m_skeleton[3].localPosition);
+            run.Keys("right w r");                              // half a second on, sync +0.01 s, rebuild the rows
+            Assert.Equal(paused + 0.5, editor.vPlayer.time, 3);
+            Assert.Equal(241, rows.Count);
+            Assert.Contains("UI/inputDelay: 0.01", run.Dump());
+
+            string body = Path.Combine(Application.dataPath, "wudongqingchun_BodyData.txt");
+            string events = Path.Combine(Application.dataPath, "zzzDanceTxt", "wudongqingchunEvent.txt");
+            var save = GameObject.Find("DanceToolEditor/UI/btnSave");
+            save.SendMessage("OnClick");
+            int lines = File.ReadAllLines(body).Length;
+            save.SendMessage("OnClick");
+            Assert.Equal(lines, File.ReadAllLines(body).Length);
+            Assert.Contains("\"m_Deviation\":\"0.01\"", File.ReadAllText(events));
+
+            var select = GameManager.m_DanceSelect;
+            GameManager.m_DanceSelect = new DanceStaticConfig
+            {
+                OKWeight = new[] { 1 }, GoodWeight = new[] { 1 }, GreatWeight = new[] { 1 }, PerfectWeight = new[] { 1 },
+                SpineSpdLMT = new[] { 1f }, HipCSpdLMT = new[] { 1f }, HeadSpdLMT = new[] { 1f },
+                SpineAdd = new[] { 1 }, HipCAdd = new[] { 1 }, HeadAdd = new[] { 1 }, MotionDelayTime = "0", IsThird = "0",
+            };
+            try
+            {
+                var comparer = new GameObject("comparer").AddComponent<DanceComparer>();
+                comparer.Init(true, 0, File.ReadAllText(body), File.ReadAllText(events));
+                Assert.True(comparer.isReadyBone && comparer.isReadyLogic);
+                Assert.Equal(241, comparer.bonePos.Count);
+                Assert.Equal(241, comparer.data.m_DanceLogicList.Count);
+            }
+            finally { GameManager.m_DanceSelect = select; }
+        }
+
         [Fact]
         public void MenuMarksTheLogAndTheNextStartUploadsIt()
         {

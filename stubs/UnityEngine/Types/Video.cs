@@ -14,8 +14,9 @@ namespace UnityEngine.Video
 
     public class VideoClip : Object
     {
-        // Host-facing setter: the engine reads the length from the video file, which is not decoded here.
-        public double length { get; set; }
+        // The engine reads the length from the video file, which is not decoded here: a clip lasts as long as every
+        // video here (VIDEO_SECONDS, default 24 s; see the media controller stand-in).
+        public double length { get; set; } = AndroidStandIns.JXMediaController.VideoSeconds;
     }
 
     // The frame loop calls its Update, which moves the play position on and raises the events.
