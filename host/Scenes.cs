@@ -25,6 +25,7 @@ namespace Host
             new[] { "S_ArInGame", "InterlockingMgr" },
             // the developer tools' scenes (started from the command line)
             new[] { DanceTool, "IMIPlayerManager", "DanceToolEditor" },
+            new[] { "S_Recorder", "UIRoot", "Recorder" },
         };
 
         public static void Register()

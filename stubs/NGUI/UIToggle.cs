@@ -5,5 +5,6 @@ public class UIToggle : MonoBehaviour
 {
     [SerializeField] bool mIsActive;
 
-    public bool value { get { return mIsActive; } }
+    // Set: what a click does (the host and tests click; NGUI then raises onChange, which a scene wires to its handler).
+    public bool value { get { return mIsActive; } set { mIsActive = value; } }
 }

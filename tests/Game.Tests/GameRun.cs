@@ -18,6 +18,7 @@ namespace Game.Tests
         public readonly GameServer Server;
         public readonly Player Player = new Player();
         public readonly string DataFolder;
+        readonly string skeletonFrames = Environment.GetEnvironmentVariable("SKELETON_FRAMES");
 
         public GameRun(string dataFolder = null)
         {
@@ -87,14 +88,20 @@ namespace Game.Tests
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
         [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
 
-        /// <summary>Points the phone controller at the sample skeleton recording.</summary>
-        public void UseSampleSkeleton() => setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+        /// <summary>Points the phone controller and the Kinect stand-in (it reads the setting when its scene starts,
+        /// put back at the end of the run) at the sample skeleton recording.</summary>
+        public void UseSampleSkeleton()
+        {
+            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+            Environment.SetEnvironmentVariable("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"));
+        }
 
         public string Dump() => ScreenDump.Dump();
 
         public void Dispose()
         {
             EngineHost.Reset();
+            Environment.SetEnvironmentVariable("SKELETON_FRAMES", skeletonFrames);
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
         }

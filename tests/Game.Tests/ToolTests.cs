@@ -59,6 +59,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRecorderRecordsTheFramesThePlayerPlaysThemBackAndTheComparerScores()
+        {
+            string folder;
+            using (var run = new GameRun())
+            {
+                folder = run.DataFolder;
+                run.UseSampleSkeleton();
+                run.Start("S_Recorder");
+                run.Player.Seconds(1);
+                GameObject.Find("Recorder/Recorder/input").GetComponent<UIInput>().value = "2";   // two seconds
+                Click("Recorder/Recorder/btnStart");
+                run.Until(() => run.Dump().Contains("开始记录数据"), 5, "the countdown over");
+                // The recording runs on the wall clock: frames at their real pace.
+                for (int frame = 0; frame < 150 && !run.Dump().Contains("数据记录结束"); frame++) { run.Player.Frames(1); Thread.Sleep(33); }
+                var lines = File.ReadAllLines(Path.Combine(Application.dataPath, "BodyData.txt"));
+                Assert.True(lines.Length >= 5, lines.Length + " lines");
+                Assert.Equal(25, lines[0].Split('#')[1].Split('&').Length);   // time#x,y,z&... of the Kinect's 25 joints
+            }
+            // The player reads the recording when its scene starts.
+            using var next = new GameRun(folder);
+            next.UseSampleSkeleton();
+            next.Start("S_Recorder");
+            next.Player.Seconds(1);
+            var shown = FENRELIO.Recorder.BodyDataShow.instance.m_bodyShow.m_skeleton[3];
+            Toggle("Tog_Play");
+            Click("Recorder/Player/btnPlay");
+            next.Until(() => next.Dump().Contains("播放结束"), 10, "played to the end");
+            Assert.NotEqual(Vector3.zero, shown.localPosition);
+            Click("Recorder/Player/btnStop");
+            Click("Recorder/Player/btnAddEvent");                 // the frame shown last is a comparison point
+            Toggle("Tog_Compare");
+            Click("Recorder/Compareer/btnStart");
+            next.Until(() => !next.Dump().Contains("lbTotal: 得分：0"), 15, "a score");
+            Assert.Matches("lbTotal:  得分：[1-9][0-9]", next.Dump());   // one comparison point: 14 to 70
+        }
+
+        static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
+
+        static void Toggle(string name)
+        {
+            var toggle = GameObject.Find("Recorder/" + name).GetComponent<UIToggle>();
+            toggle.value = true;
+            FENRELIO.Recorder.UIOpen.instance.OnToggleValueChange(toggle);
+        }
+
+        [Fact]
         public void MenuMarksTheLogAndTheNextStartUploadsIt()
         {
             string folder;

@@ -50,10 +50,9 @@ namespace FENRELIO.Recorder
             {
                 double nextEvTime = System.Convert.ToDouble(GameData.EventLines[GameData.NextEvId]);
 
-                // This is exact equality on doubles, so an event scores only when the shifted time
-                // equals its recorded value exactly. An event that is passed over is skipped
-                // without a score.
-                if (curPlayerTime == nextEvTime)
+                // The first frame whose shifted time reaches the event scores it; then the next
+                // event is awaited.
+                if (curPlayerTime >= nextEvTime)
                 {
                     // These thresholds apply to the 14 to 70 scale of the Transform overload of
                     // CompareLimbs. Example: 58 gives Perfect and 51 gives Great.
@@ -62,15 +61,9 @@ namespace FENRELIO.Recorder
                     totalScore += score;
                     lbTotal.text = " 得分：" + totalScore;
                     ShowScoreAdd(info+"!!!    +"+score);
-                }
-                else
-                {
-                    if (curPlayerTime > nextEvTime)
-                    {
-                        // Once NextEvId reaches the last index it moves past the end, and the
-                        // Length check above then stops any further scoring.
-                        GameData.NextEvId = GameData.NextEvId >= (GameData.EventLines.Length ) ? (GameData.EventLines.Length - 1 ): GameData.NextEvId + 1;
-                    }
+                    // Once NextEvId reaches the last index it moves past the end, and the
+                    // Length check above then stops any further scoring.
+                    GameData.NextEvId = GameData.NextEvId >= (GameData.EventLines.Length ) ? (GameData.EventLines.Length - 1 ): GameData.NextEvId + 1;
                 }
             }
         }
