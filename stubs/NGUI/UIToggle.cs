@@ -5,6 +5,6 @@ public class UIToggle : MonoBehaviour
 {
     [SerializeField] bool mIsActive;
 
-    // Set: what a click does (the host and tests click; NGUI then raises onChange, which a scene wires to its handler).
+    // Set: what a click does (tests click; NGUI then raises onChange, which a scene wires to its handler).
     public bool value { get { return mIsActive; } set { mIsActive = value; } }
 }

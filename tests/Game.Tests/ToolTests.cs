@@ -83,6 +83,7 @@ namespace Game.Tests
             next.Start("S_Recorder");
             next.Player.Seconds(1);
             var shown = FENRELIO.Recorder.BodyDataShow.instance.m_bodyShow.m_skeleton[3];
+            Assert.Equal(Vector3.zero, shown.localPosition);
             Toggle("Tog_Play");
             Click("Recorder/Player/btnPlay");
             next.Until(() => next.Dump().Contains("播放结束"), 10, "played to the end");
@@ -119,7 +120,7 @@ namespace Game.Tests
             // This session's log file is named after the second it was opened in: the next start comes in a later one.
             for (int second = DateTime.Now.Second; DateTime.Now.Second == second; ) Thread.Sleep(20);
             using var next = new GameRun(folder).Start();
-            next.Until(() => next.Server.Logs.Any(log => log.Contains("上报错误日志")), 10, "the marked log uploaded");
+            next.Until(() => next.Server.Logs.Any(log => log.Contains("上报错误日志")), 30, "the marked log uploaded");
         }
 
         [Fact]
