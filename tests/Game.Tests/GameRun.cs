@@ -18,6 +18,7 @@ namespace Game.Tests
         public readonly GameServer Server;
         public readonly Player Player = new Player();
         public readonly string DataFolder;
+        readonly string skeletonFrames = Environment.GetEnvironmentVariable("SKELETON_FRAMES");
 
         public GameRun(string dataFolder = null)
         {
@@ -28,6 +29,8 @@ namespace Game.Tests
             typeof(GameProcessMgr).GetField("OnGameFinished", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // ...and no console yet (it hooks itself to the first ShowConsole only).
+            typeof(ConsoleDisplay).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -41,7 +44,7 @@ namespace Game.Tests
         public static string RepoDir([System.Runtime.CompilerServices.CallerFilePath] string file = null) =>
             Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
-        public GameRun Start() { Player.Start(); return this; }
+        public GameRun Start(string scene = Scenes.Launch) { Player.Start(scene); return this; }
 
         /// <summary>Runs frames until the condition holds; fails after the given game seconds.</summary>
         public void Until(Func<bool> condition, float seconds = 20f, string what = null)
@@ -146,14 +149,20 @@ namespace Game.Tests
         // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
         [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
 
-        /// <summary>Points the phone controller at the sample skeleton recording.</summary>
-        public void UseSampleSkeleton() => setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+        /// <summary>Points the phone controller and the Kinect stand-in (it reads the setting when its scene starts,
+        /// put back at the end of the run) at the sample skeleton recording.</summary>
+        public void UseSampleSkeleton()
+        {
+            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+            Environment.SetEnvironmentVariable("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"));
+        }
 
         public string Dump() => ScreenDump.Dump();
 
         public void Dispose()
         {
             EngineHost.Reset();
+            Environment.SetEnvironmentVariable("SKELETON_FRAMES", skeletonFrames);
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
             settings.Reverse();
