@@ -11,10 +11,13 @@
 // VideoSeconds: the setting VIDEO_SECONDS if given, otherwise 24 s, the length the server stand-in seeds for its
 // classic dances (its children's dances are 20 s; their video then runs 4 s past the scored body data).
 // Caching (StartCache) "downloads" in CacheSeconds, reporting progress to the listener on each poll, then
-// completion; USB: no stick is ever mounted, so the USB listener is kept and never called.
+// completion. USB: the folder that USB_STICK names stands for a mounted stick (unset: no stick). DetectUSBMediaPaths
+// reports it to the USB listener (onMounted) while it exists, and each poll reports a change: onUnmounted when the
+// folder goes away (a pulled stick), onMounted when it appears.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 namespace AndroidStandIns
@@ -53,6 +56,8 @@ namespace AndroidStandIns
         string cacheUrl;
         double cacheDone;
         int cacheQuarter;
+        AndroidJavaProxy usbListener;
+        string usbMounted;    // the stick folder last reported mounted
 
         // ---- set-up and listeners ----
 
@@ -69,8 +74,13 @@ namespace AndroidStandIns
 
         public void SetOnPlayerInfoListener(AndroidJavaProxy listener) { }
         public void SetOnActivityStopListener(AndroidJavaProxy listener) { }
-        public void SetOnUsbFlashStateChangeListener(AndroidJavaProxy listener) { }
-        public void DetectUSBMediaPaths(object activity) { }
+        public void SetOnUsbFlashStateChangeListener(AndroidJavaProxy listener)
+        {
+            usbListener = listener;
+            usbMounted = null;
+        }
+
+        public void DetectUSBMediaPaths(object activity) { CheckStick(); }
         public void SetBoolAttr(string key, bool value) { }
         public void SetCacheDirPathWithLimit(string path, int sizeLimitMB, bool isInternal, int protectSizeMB) { }
         public void SetUpLayout(int width, int height, int leftMargin, int topMargin) { }
@@ -220,6 +230,19 @@ namespace AndroidStandIns
                 }
             }
             AdvanceCache(dt);
+            CheckStick();
+        }
+
+        // Reports the stick (USB_STICK's folder, mounted while it exists) to the USB listener when it changed.
+        void CheckStick()
+        {
+            if (usbListener == null) return;
+            var folder = Environment.GetEnvironmentVariable("USB_STICK");
+            var mounted = !string.IsNullOrEmpty(folder) && Directory.Exists(folder) ? Path.GetFullPath(folder) : null;
+            if (mounted == usbMounted) return;
+            if (usbMounted != null) usbListener.Invoke("onUnmounted", new object[] { usbMounted });
+            usbMounted = mounted;
+            if (mounted != null) usbListener.Invoke("onMounted", new object[] { mounted });
         }
 
         void AdvanceCache(double dt)
