@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using At.Networking;
@@ -125,13 +126,74 @@ public static class DanceNetwork
     #endregion
 
     /// <summary>
-    /// Drops the USB area data of the previous session once the loading page is done, so the menus
-    /// rebuild it from the stick.
+    /// Builds the USB area again once the loading page is done: the classic dances and the account's
+    /// capacity are known only then, after a stick reported at start.
     /// </summary>
     public static void ReleaseStaticData()
     {
+        UpdateUsbDances();
+    }
+
+    /// <summary>
+    /// Fills the USB area (the classic library's UsbTagInfo page) from the videos on the mounted
+    /// sticks: a video with the file name of one of a classic dance's videos (mv2k/Common/4k/6k/8k
+    /// URL) is that dance played from the stick. UsbDanceCount counts them; beyond the account's
+    /// materialNum the page ends in the more-dances tile and ExceededCoverList holds the rest's covers.
+    /// </summary>
+    public static void UpdateUsbDances()
+    {
+        var dancesByVideo = new Dictionary<string, DanceStaticConfig>();
+        foreach (List<DanceStaticConfig> dances in GameManager.StaticDataMgr.DanceConfigs.Values)
+        {
+            foreach (DanceStaticConfig dance in dances)
+            {
+                foreach (string url in new string[] { dance.mv2kUrl, dance.mvCommonUrl, dance.mv4kUrl, dance.mv6kUrl, dance.mv8kUrl })
+                {
+                    if (!string.IsNullOrEmpty(url))
+                    {
+                        dancesByVideo[Path.GetFileName(url)] = dance;
+                    }
+                }
+            }
+        }
+
+        var songs = new List<DanceStaticConfig>();
         UsbDanceCount = 0;
         ExceededCoverList.Clear();
+        OnUsbFlashStateListener listener = ImiMediaView.Instance.UsbStateListener;
+        foreach (string path in listener != null ? listener.MountedPaths : new string[0])
+        {
+            // A pulled stick can be gone before its unmount is reported.
+            if (!Directory.Exists(path))
+            {
+                continue;
+            }
+            string[] files = Directory.GetFiles(path);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                DanceStaticConfig dance;
+                if (!dancesByVideo.TryGetValue(Path.GetFileName(file), out dance))
+                {
+                    continue;
+                }
+                if (++UsbDanceCount > GameManager.Ins.AccountMgr.userData.materialNum)
+                {
+                    ExceededCoverList.Add(dance.Cover);
+                    continue;
+                }
+                // A copy: the dance stays a streamed one on its other pages.
+                DanceStaticConfig song = JsonMapper.ToObject<DanceStaticConfig>(JsonMapper.ToJson(dance));
+                song.IsUsb = true;
+                song.UsbVideoUrl = file;
+                songs.Add(song);
+            }
+        }
+        if (ExceededCoverList.Count > 0)
+        {
+            songs.Add(new DanceStaticConfig { IsMoreDanceBtn = true });
+        }
+        GameManager.StaticDataMgr.ClassicLibDict[GameManager.UsbTagInfo.recNo] = songs;
     }
 
     #region 卡路里

@@ -58,7 +58,7 @@ public class ImiMediaView : BaseVideoPlayer
     /// <summary>
     /// 缓存回调列表
     /// </summary>
-    private List<Action> CallBackList = new List<Action>();
+    internal List<Action> CallBackList = new List<Action>();
 
     private bool isCacheErrorPopup = false;
     private PLAY_STATE curState = PLAY_STATE.INIT;

@@ -235,6 +235,7 @@ public class ItemClassicPage : MonoBehaviour {
         }
 
         InitScrollBar();
+        isInitialized = true;
     }
 
     public DanceStaticConfig GetDanceInfoByIndex(int index) {

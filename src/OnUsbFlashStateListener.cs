@@ -26,6 +26,20 @@ public class OnUsbFlashStateListener : AndroidJavaProxy
         }
     }
 
+    /// <summary>
+    /// 当前挂载的U盘路径
+    /// </summary>
+    public string[] MountedPaths
+    {
+        get
+        {
+            lock (mountedPaths)
+            {
+                return mountedPaths.ToArray();
+            }
+        }
+    }
+
     void onMounted(string path)
     {
         lock (mountedPaths)
@@ -35,6 +49,7 @@ public class OnUsbFlashStateListener : AndroidJavaProxy
                 mountedPaths.Add(path);
             }
         }
+        UpdateUsbDances();
     }
 
     void onUnmounted(string path)
@@ -42,6 +57,18 @@ public class OnUsbFlashStateListener : AndroidJavaProxy
         lock (mountedPaths)
         {
             mountedPaths.Remove(path);
+        }
+        UpdateUsbDances();
+    }
+
+    /// <summary>
+    /// The USB area is filled again on the Unity main thread, where the menus read it.
+    /// </summary>
+    private static void UpdateUsbDances()
+    {
+        lock (ImiMediaView.Instance.CallBackList)
+        {
+            ImiMediaView.Instance.CallBackList.Add(DanceNetwork.UpdateUsbDances);
         }
     }
 }
