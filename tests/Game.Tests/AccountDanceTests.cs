@@ -12,13 +12,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();
-            run.AtLoginPage();
-            run.Keys("ok");                                   // WeChat login: the stand-in answers the QR at once
-            run.Until(() => Open<MenuMainPage>(), 40, "main menu");
-            // The main menu takes no keys until its coupon request for a non-member is answered.
-            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            run.Player.Seconds(1);
-            run.Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
+            run.LoggedIn();
             run.Keys("ok");
             run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
             run.Keys("ok ok");                                // 舞动青春 (free)

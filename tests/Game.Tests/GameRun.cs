@@ -27,6 +27,8 @@ namespace Game.Tests
             GameManager.ProcessMgr = new GameProcessMgr();
             // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // ...and the classic library opens on its first tag, not on the one of a dance entered before.
+            typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastTagNo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -77,6 +79,21 @@ namespace Game.Tests
             Press("ok"); // the agreement panel's default button agrees
             Until(() => Open<MenuFirstScene>(), 30, "login page");
             Player.Seconds(1);
+            return this;
+        }
+
+        static readonly System.Reflection.FieldInfo gettingCoupon =
+            typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+        /// <summary>Logs in with WeChat (the server stand-in answers the QR at once) and waits on the main menu until it
+        /// takes keys: a non-member is offered a coupon first.</summary>
+        public GameRun LoggedIn()
+        {
+            AtLoginPage();
+            Press("ok");
+            Until(() => Open<MenuMainPage>(), 60, "main menu");
+            Player.Seconds(1);
+            Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
             return this;
         }
 

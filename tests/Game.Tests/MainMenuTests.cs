@@ -18,18 +18,6 @@ namespace Game.Tests
             return run;
         }
 
-        // WeChat login: the server stand-in answers the QR login at once. A player who is not a member
-        // is offered a coupon first; the menu takes keys again once that answer is in.
-        static GameRun LoggedIn()
-        {
-            var run = new GameRun().AtLoginPage();
-            run.Keys("ok");
-            run.Until(() => Open<MenuMainPage>() && run.Server.Hits("userReceiveCoupon") > 0, 60, "main menu");
-            var asked = DateTime.UtcNow; // the answer comes over the loopback in real time, not in frames
-            run.Until(() => DateTime.UtcNow - asked > TimeSpan.FromMilliseconds(500), 60, "coupon answer");
-            return run;
-        }
-
         static void Shows(GameRun run, string text) => run.Until(() => run.Dump().Contains(text), 5, text);
 
         [Fact]
@@ -66,7 +54,7 @@ namespace Game.Tests
         [InlineData("up right ok", "[MenuPayPage]")]
         public void LoggedInHealthyLifeAndVipOpenTheirPages(string keys, string shown)
         {
-            using var run = LoggedIn();
+            using var run = new GameRun().LoggedIn();
             run.Keys(keys);
             Shows(run, shown);
             run.Keys("back");
