@@ -31,6 +31,8 @@ namespace Game.Tests
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // ...and no console yet (it hooks itself to the first ShowConsole only).
             typeof(ConsoleDisplay).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // ...and the classic library opens on its first tag, not on the one of a dance entered before.
+            typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastTagNo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -84,13 +86,16 @@ namespace Game.Tests
             return this;
         }
 
-        /// <summary>Logs in by WeChat as a new account (the stand-in answers the QR at once); waits on the main menu for the
-        /// coupon a new player is offered.</summary>
+        static readonly System.Reflection.FieldInfo gettingCoupon =
+            typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+        /// <summary>Logs in by WeChat (the stand-in answers the QR at once); waits on the main menu until it takes keys: a new
+        /// player who is not a member is offered a coupon first.</summary>
         public GameRun LogIn()
         {
             AtLoginPage();
             Press("ok");
-            Until(() => Open<MenuMainPage>() && Open<MenuGetCoupon>(), 60, "main menu with the new player's coupon");
+            Until(() => Open<MenuMainPage>() && !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 60, "main menu");
             return this;
         }
 
@@ -98,6 +103,7 @@ namespace Game.Tests
         public GameRun LoggedIn()
         {
             LogIn();
+            if (!Open<MenuGetCoupon>()) return this;
             Press("ok");
             Until(() => !Open<MenuGetCoupon>(), 5, "coupon closed");
             return this;
