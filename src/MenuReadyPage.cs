@@ -24,6 +24,8 @@ public class MenuReadyPage : BaseUI
         // give it back when they close.
         layer = 0;
         GameManager.UIMgr.awakeLayer = layer;
+        // The menu stops the phone's skeleton; the dance scene starts it again, as the AR ready page does.
+        GlobalGameConfig.IsCalculateSkeleton = true;
 
         bool isOpenQuality = GlobalGameConfig.Ins.Switch_QualityConfig && GlobalGameConfig.Ins.IsOpenQualityConfig;
         bool isOpenSpeed = GlobalGameConfig.Ins.Switch_SpeedConfig && GlobalGameConfig.Ins.IsOpenSpeedConfig;
