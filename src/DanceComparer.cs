@@ -218,7 +218,7 @@ public class DanceComparer : MonoBehaviour
 
         // The index is held while the video is still inside the current mark's back window and the
         // sample is not past that window.
-        if (m_CurVideoTime <= cbackTime && boneTimes[curBoneIndex] <= cbackTime)
+        if (m_CurVideoTime < cbackTime && boneTimes[curBoneIndex] <= cbackTime)
             return;
         if (m_CurVideoTime >= boneTimes[curBoneIndex] && m_CurVideoTime < boneTimes[curBoneIndex + 1])
         {
