@@ -45,7 +45,7 @@ namespace Game.Tests
             var marks = InterlockingMgr.Ins.GetData(0);           // a miss is judged PoorJudge, which no counter keeps
             int hits = marks.m_FrequencyPerfect + marks.m_FrequencyGood;
             Assert.True(marks.m_totalTimes > hits, "no point was missed");
-            // The hands hit only while someone is seen (the native library reads SKELETON_FRAMES once, when first used).
+            // The hands hit only while someone is seen.
             Assert.Equal(seen, hits > 0);
             run.Until(() => run.Dump().Contains("lb_score: " + InterlockingMgr.Ins.GetScore(0)), 10, "the score shown");
             run.Player.Seconds(1);                             // the button takes clicks after 1 s
