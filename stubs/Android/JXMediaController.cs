@@ -9,7 +9,7 @@
 // The duration: no call passes one (Start gets only the URL; MenuInGame keeps the dance's mvPeriod to itself in
 // GameVideoMgr.SetTotalLength), and the URLs name files no server here holds, so every video lasts
 // VideoSeconds: the setting VIDEO_SECONDS if given, otherwise 24 s, the length the server stand-in seeds for its
-// classic dances (its children's dances are 20 s; their video then runs 4 s past the scored body data).
+// dances and the local dance tables give.
 // Caching (StartCache) "downloads" in CacheSeconds, reporting progress to the listener on each poll, then
 // completion; USB: no stick is ever mounted, so the USB listener is kept and never called.
 using System;
