@@ -319,6 +319,11 @@ public class GameManager : MonoBehaviour
     public static void LoadScene(SceneID sceneID)
     {
         UIMgr.ClearAll();
+        // The depth view that the identify pages open belongs to the dance scene and goes with its screens.
+        if (IMIMainDepthTex.Ins != null)
+        {
+            IMIMainDepthTex.Ins.Close();
+        }
         UIMgr.awakeLayer = 0;
         if (sceneID == SceneID.S_InMenu)
         {
