@@ -12,24 +12,11 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();
-            run.AtLoginPage();
-            run.Keys("ok");                                   // WeChat login: the stand-in answers the QR at once
-            run.Until(() => Open<MenuMainPage>(), 40, "main menu");
-            // The main menu takes no keys until its coupon request for a non-member is answered.
-            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            run.Player.Seconds(1);
-            run.Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
-            run.Keys("ok");
-            run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            run.Keys("ok ok");                                // 舞动青春 (free)
-            run.Until(() => Open<MenuReadyPage>(), 30, "ready page");
-            run.Keys("ok");
-            run.Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
-            run.Keys("ok ok");
-            run.Until(() => Open<MenuSettlement>(), 90, "settlement");
+            run.AtClassicLibrary(account: true);
+            run.DanceToTheSettlement();                       // 舞动青春 (free)
 
             Assert.Equal(1, run.Server.Hits("dance/calorie/update"));
-            Assert.Equal(1, run.Server.Hits("dance/medal/update") + run.Server.Hits("dance/medal/update/double"));
+            Assert.Equal(1, run.Server.Hits("dance/medal/update"));   // one dancer: the one-player post
             Assert.Equal(1, run.Server.Hits("dance/medal/add"));
             Assert.Equal(2, run.Server.Hits("dance/medal/list"));  // at login and after the dance
             Assert.Equal(1, run.Server.Hits("dance/score/save"));
@@ -37,8 +24,8 @@ namespace Game.Tests
             var settle = GameManager.UIMgr.Get<MenuSettlement>().m_Settlement;
             run.Until(() => settle.IsUpdatedRank, 10, "ranking updated");
             run.Until(() => run.Dump().Contains("todayCalLabel: " + today + "\\n千卡"), 10, "today's calories");
-            // A dancer seen (unless an earlier test loaded the phone library without SKELETON_FRAMES): a first score is
-            // a new record, saved and ranked with it, a rise over the others pops up, and the library shows the rank.
+            // A dancer seen: a first score is a new record, saved and ranked with it, a rise over the others pops up,
+            // and the library shows the rank.
             int best = System.Math.Max(GameManager.DataMgr.GetScore(0), GameManager.DataMgr.GetScore(1));
             var rank = GameManager.StaticDataMgr.RankingInfoDict[GameManager.m_DanceSelect.NetID];
             Assert.Equal(best, rank.score);

@@ -1,40 +1,73 @@
 using System;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-    // Playing a free classic dance as a guest: library -> loading -> ready -> identify -> in game -> settlement -> library.
+    // Playing classic dances: library -> loading -> ready -> identify -> in game -> settlement -> library, and again.
     public class DanceTests
     {
+        static int Score(int player) => GameManager.DataMgr.GetScore(player);
+
         [Fact]
-        public void GuestPlaysAFreeDanceToTheSettlementAndBack()
+        public void GuestDancesTwiceInARow_EachScoredFromTheLoneDancer_StarsFollowTheScore()
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();
-            run.AtLoginPage();
-            run.Keys("right ok");                             // guest
-            run.Until(() => Open<MenuMainPage>(), 30, "main menu");
-            run.Keys("ok");
-            run.Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            run.Keys("ok ok");                                // the first tile (舞动青春, free): its menu, then enter
-            run.Until(() => Open<MenuReadyPage>(), 30, "ready page");
-            run.Keys("ok");                                   // start: the phone stand-in is connected
-            run.Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
-            run.Keys("ok ok");                                // the first-time teaching page, then the next button
-            run.Until(() => Open<MenuInGame>(), 30, "in game");
-            run.Until(() => Open<MenuSettlement>(), 60, "settlement");
+            run.AtClassicLibrary(account: false);
+            int best = 0;
+            for (int dance = 1; dance <= 2; dance++)
+            {
+                run.DanceToTheSettlement();                   // the first tile: 舞动青春, free
+                var marks = GameManager.DataMgr.GetData(PlayerNameType.Player1);
+                Assert.True(marks.m_FrequencyOK + marks.m_FrequencyGood + marks.m_FrequencyGreat + marks.m_FrequencyPerfect > 0, "dance " + dance + ": all misses");
+                Assert.Equal(0, Score(1));                    // one dancer, one player
+                Assert.Equal(dance, run.Server.Hits("dance/score/save"));
+                run.Until(() => run.Dump().Contains("scoreCal/scoreLabel: " + Score(0)), 10, "the score shown");
+                string screen = run.Dump();
+                Assert.Contains("settlement/score02: 未参与", screen);
+                int stars = Enumerable.Range(1, 5).Count(n => Score(0) > GameManager.Ins.GetStarScoreLMT(n));  // as the roll-up lights them
+                Assert.Equal(stars, screen.Split('\n').Count(l => l.Contains("scoreCal/star/") && l.Contains("m_Light")));
+                Assert.Equal(5 - stars, screen.Split('\n').Count(l => l.Contains("scoreCal/star/") && l.Contains("m_Dark")));
 
-            var marks = GameManager.DataMgr.GetData(PlayerNameType.Player1);
-            Assert.True(marks.m_FrequencyMiss + marks.m_FrequencyOK + marks.m_FrequencyGood + marks.m_FrequencyGreat + marks.m_FrequencyPerfect > 0);
-            Assert.Equal(1, run.Server.Hits("dance/score/save"));
-            int best = Math.Max(GameManager.DataMgr.GetScore(0), GameManager.DataMgr.GetScore(1));
-            run.Until(() => run.Dump().Contains("scoreCal/scoreLabel: " + best), 10, "the best score shown");
+                best = Math.Max(best, Score(0));
+                run.BackToTheLibrary();
+                run.Until(() => run.Dump().Contains("highestScore: " + best), 5, "the best score");
+                Assert.DoesNotContain("backTip", run.Dump());
+            }
+        }
 
-            run.Keys("ok");                                   // back to the library
-            run.Until(() => Open<MenuClassicDance>(), 30, "library again");
-            run.Until(() => run.Dump().Contains("highestScore: " + best), 5, "the new best score");
+        [Fact]
+        public void TwoDancersPlayTheDuoDanceToATwoScoreSettlement()
+        {
+            using var run = new GameRun();
+            run.UseSampleSkeleton(secondDancer: "160");
+            run.AtClassicLibrary(account: false);
+            run.Keys("right right right");                    // 双人恰恰
+            run.DanceToTheSettlement();
+            Assert.True(Score(0) > 0 && Score(1) > 0, "scores " + Score(0) + ", " + Score(1));
+            run.Until(() => run.Dump().Contains("settlement/score02: " + Score(1)), 10, "the second score");
+            Assert.Contains("settlement/score01: " + Score(0), run.Dump());
+        }
+
+        [Fact]
+        public void AStillDancerScoresBelowTheSampleDancer()
+        {
+            using var run = new GameRun();
+            string still = Path.GetTempFileName();            // the sample's first frame, held
+            File.WriteAllLines(still, File.ReadLines("stubs/native/sample-frames.txt").Where(l => !l.StartsWith("#")).Take(1));
+            run.UseSkeleton(still);
+            run.AtClassicLibrary(account: true);
+            run.DanceToTheSettlement();
+            int stillScore = Score(0);
+            run.BackToTheLibrary();
+            run.UseSampleSkeleton();
+            run.DanceToTheSettlement();
+            Assert.True(stillScore < Score(0), "still " + stillScore + ", dancer " + Score(0));
+            File.Delete(still);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Host;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -27,6 +28,9 @@ namespace Game.Tests
             GameManager.ProcessMgr = new GameProcessMgr();
             // ...and no account logged in yet (LoginUI keeps its one instance in a private static).
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // ...and no dance remembered by the classic library (it keeps the one last entered in statics).
+            typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastTagNo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastDanceIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -80,18 +84,73 @@ namespace Game.Tests
             return this;
         }
 
-        // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
-        // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
-        // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
-        [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+        // The native phone-controller library reads its settings with getenv (again whenever they change); the managed
+        // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly.
+        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+        [DllImport("libc")] static extern int unsetenv(string name);
+        [DllImport("libc")] static extern IntPtr getenv(string name);
+        static readonly string[] SkeletonSettings = { "SKELETON_FRAMES", "SKELETON_SECOND_DANCER" };
+        string[] savedSkeleton;
 
-        /// <summary>Points the phone controller at the sample skeleton recording.</summary>
-        public void UseSampleSkeleton() => setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
+        /// <summary>Points the phone controller at the sample skeleton recording, with the same dancer again shifted
+        /// secondDancer pixels to the right if given.</summary>
+        public void UseSampleSkeleton(string secondDancer = null) => UseSkeleton(Path.GetFullPath("stubs/native/sample-frames.txt"), secondDancer);
+
+        /// <summary>Points the phone controller at a skeleton recording; Dispose puts the settings back.</summary>
+        public void UseSkeleton(string frames, string secondDancer = null)
+        {
+            savedSkeleton ??= Array.ConvertAll(SkeletonSettings, name => Marshal.PtrToStringUTF8(getenv(name)));
+            SetOrUnset(SkeletonSettings[0], frames);
+            SetOrUnset(SkeletonSettings[1], secondDancer);
+        }
+
+        static void SetOrUnset(string name, string value)
+        {
+            if (value == null) unsetenv(name); else setenv(name, value, 1);
+        }
+
+        /// <summary>Starts the game and goes to the classic library, as a guest or with the WeChat login.</summary>
+        public GameRun AtClassicLibrary(bool account)
+        {
+            AtLoginPage();
+            Keys(account ? "ok" : "right ok");                // WeChat login (the stand-in answers the QR at once) or guest
+            Until(() => Open<MenuMainPage>(), 40, "main menu");
+            // The main menu takes no keys until its coupon request for a non-member is answered.
+            var gettingCoupon = typeof(MenuMainPage).GetField("isGettingCoupon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Player.Seconds(1);
+            Until(() => !(bool)gettingCoupon.GetValue(GameManager.UIMgr.Get<MenuMainPage>()), 10, "coupon answer");
+            Keys("ok");
+            Until(() => Open<MenuClassicDance>(), 30, "classic library");
+            return this;
+        }
+
+        /// <summary>From the library, plays the dance under the focus: its menu and enter, start on the ready page, the
+        /// first-time teaching page if it shows, the identify page's next button, then the dance to the settlement.</summary>
+        public void DanceToTheSettlement()
+        {
+            Keys("ok ok");
+            Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            Keys("ok");                                       // start: the phone stand-in is connected
+            Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
+            if (Open<MenuTeaching>()) Press("ok");
+            Press("ok");
+            Until(() => Open<MenuInGame>(), 30, "in game");
+            Until(() => Open<MenuSettlement>(), 90, "settlement");
+        }
+
+        /// <summary>From the settlement, once it takes keys (the ranking updated), back to the library.</summary>
+        public void BackToTheLibrary()
+        {
+            Until(() => GameManager.UIMgr.Get<MenuSettlement>().m_Settlement.IsUpdatedRank, 10, "ranking updated");
+            Press("ok");
+            Until(() => Open<MenuClassicDance>(), 30, "library again");
+        }
 
         public string Dump() => ScreenDump.Dump();
 
         public void Dispose()
         {
+            if (savedSkeleton != null) for (int i = 0; i < SkeletonSettings.Length; i++) SetOrUnset(SkeletonSettings[i], savedSkeleton[i]);
             EngineHost.Reset();
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
