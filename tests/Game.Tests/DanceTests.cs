@@ -65,9 +65,9 @@ namespace Game.Tests
             int stillScore = Score(0);
             run.BackToTheLibrary();
             run.UseSampleSkeleton();
+            File.Delete(still);
             run.DanceToTheSettlement();
             Assert.True(stillScore < Score(0), "still " + stillScore + ", dancer " + Score(0));
-            File.Delete(still);
         }
     }
 }
