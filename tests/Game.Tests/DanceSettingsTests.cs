@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();
-            run.AccountAtReadyPage();
+            run.AtReadyPage(account: true);
             OpenSettings(run);
             run.Keys("down right down ok ok ok back back");   // speed, 1.25倍, ok its warning, choose it, leave
             run.Until(() => !Open<MenuVideoConfig>(), 2, "settings closed");
@@ -46,7 +46,7 @@ namespace Game.Tests
         public void MembersOnlyQualityIsRefused()
         {
             using var run = new GameRun();
-            run.AccountAtReadyPage();
+            run.AtReadyPage(account: true);
             OpenSettings(run);
             run.Keys("ok ok right ok");                       // quality, hard decode rows, 高清
             Assert.Contains("lbContent: 抱歉，您还不是会员，该画质需要会员权限才能设置", run.Dump());

@@ -29,7 +29,7 @@ namespace Game.Tests
             using var run = new GameRun().Set("USB_CAMERA", "attached");
             run.UseSampleSkeleton();
             PlayerPrefs.SetInt("DeviceChooseKey", (int)DeviceType.TvCamera);
-            run.AtReadyPage().DanceToSettlement();
+            run.AtReadyPage().StartToTheSettlement();
 
             Assert.Equal(DeviceType.TvCamera, GameManager.Ins.CurDeviceType);
             var marks = GameManager.DataMgr.GetData(PlayerNameType.Player1);

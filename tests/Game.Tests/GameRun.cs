@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Host;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -31,8 +32,9 @@ namespace Game.Tests
             typeof(LoginUI).GetField("ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // ...and no console yet (it hooks itself to the first ShowConsole only).
             typeof(ConsoleDisplay).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            // ...and the classic library opens on its first tag, not on the one of a dance entered before.
+            // ...and no dance remembered by the classic library (it keeps the one last entered in statics).
             typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastTagNo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastDanceIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
@@ -109,35 +111,56 @@ namespace Game.Tests
             return this;
         }
 
-        /// <summary>Logs in by WeChat (the stand-in's account is not a member) and opens the free first dance's ready page.</summary>
-        public GameRun AccountAtReadyPage() => LoggedIn().FirstDanceReadyPage();
-
-        /// <summary>Plays as a guest up to the ready page of the library's first dance (舞动青春, free).</summary>
-        public GameRun AtReadyPage()
+        /// <summary>Starts the game and goes to the classic library, as a guest or with the WeChat login.</summary>
+        public GameRun AtClassicLibrary(bool account)
         {
-            AtLoginPage();
-            Keys("right ok");                             // guest
-            Until(() => Open<MenuMainPage>(), 30, "main menu");
-            return FirstDanceReadyPage();
-        }
-
-        GameRun FirstDanceReadyPage()
-        {
+            if (account) LoggedIn();
+            else
+            {
+                AtLoginPage();
+                Keys("right ok");                             // guest
+                Until(() => Open<MenuMainPage>(), 30, "main menu");
+            }
             Keys("ok");
             Until(() => Open<MenuClassicDance>(), 30, "classic library");
-            Keys("ok ok");                                // the first tile: its menu, then enter
+            return this;
+        }
+
+        /// <summary>The ready page of the library's first dance (舞动青春, free), as a guest or with the WeChat login.</summary>
+        public GameRun AtReadyPage(bool account = false)
+        {
+            AtClassicLibrary(account);
+            Keys("ok ok");                                    // the tile's menu, then enter
             Until(() => Open<MenuReadyPage>(), 30, "ready page");
             return this;
         }
 
-        /// <summary>From the ready page with the device connected: start, identify, dance to the settlement.</summary>
-        public void DanceToSettlement()
+        /// <summary>From the library, plays the dance under the focus to the settlement.</summary>
+        public void DanceToTheSettlement()
+        {
+            Keys("ok ok");
+            Until(() => Open<MenuReadyPage>(), 30, "ready page");
+            StartToTheSettlement();
+        }
+
+        /// <summary>From the ready page with the device connected: start, the first-time teaching page if it shows, the
+        /// identify page's next button, then the dance to the settlement.</summary>
+        public void StartToTheSettlement()
         {
             Keys("ok");
             Until(() => Open<MenuIdentifyingPlayer>(), 30, "identify page");
-            Keys("ok ok");                                // the first-time teaching page, then the next button
+            if (Open<MenuTeaching>()) Press("ok");
+            Press("ok");
             Until(() => Open<MenuInGame>(), 30, "in game");
-            Until(() => Open<MenuSettlement>(), 60, "settlement");
+            Until(() => Open<MenuSettlement>(), 90, "settlement");
+        }
+
+        /// <summary>From the settlement, once it takes keys (the ranking updated), back to the library.</summary>
+        public void BackToTheLibrary()
+        {
+            Until(() => GameManager.UIMgr.Get<MenuSettlement>().m_Settlement.IsUpdatedRank, 10, "ranking updated");
+            Press("ok");
+            Until(() => Open<MenuClassicDance>(), 30, "library again");
         }
 
         readonly System.Collections.Generic.List<(string name, string value)> settings = new System.Collections.Generic.List<(string, string)>();
@@ -150,23 +173,38 @@ namespace Game.Tests
             return this;
         }
 
-        // The native phone-controller library reads SKELETON_FRAMES with getenv once, when it first loads; the managed
-        // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly. If an
-        // earlier test already loaded the library, nobody is seen and every mark is judged a miss.
-        [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+        // The native phone-controller library reads its settings with getenv (again whenever they change); the managed
+        // Environment.SetEnvironmentVariable does not reach getenv, so the process environment is set directly.
+        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+        [DllImport("libc")] static extern int unsetenv(string name);
+        [DllImport("libc")] static extern IntPtr getenv(string name);
+        static readonly string[] SkeletonSettings = { "SKELETON_FRAMES", "SKELETON_SECOND_DANCER" };
+        string[] savedSkeleton;
 
-        /// <summary>Points the phone controller and the Kinect stand-in (it reads the setting when its scene starts,
-        /// put back at the end of the run) at the sample skeleton recording.</summary>
-        public void UseSampleSkeleton()
+        /// <summary>Points the phone controller at the sample skeleton recording, with the same dancer again shifted
+        /// secondDancer pixels to the right if given.</summary>
+        public void UseSampleSkeleton(string secondDancer = null) => UseSkeleton(Path.GetFullPath("stubs/native/sample-frames.txt"), secondDancer);
+
+        /// <summary>Points the phone controller and the Kinect stand-in (it reads the setting when its scene starts) at a
+        /// skeleton recording; Dispose puts the settings back.</summary>
+        public void UseSkeleton(string frames, string secondDancer = null)
         {
-            setenv("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"), 1);
-            Environment.SetEnvironmentVariable("SKELETON_FRAMES", Path.GetFullPath("stubs/native/sample-frames.txt"));
+            savedSkeleton ??= Array.ConvertAll(SkeletonSettings, name => Marshal.PtrToStringUTF8(getenv(name)));
+            SetOrUnset(SkeletonSettings[0], frames);
+            SetOrUnset(SkeletonSettings[1], secondDancer);
+            Environment.SetEnvironmentVariable(SkeletonSettings[0], frames);
+        }
+
+        static void SetOrUnset(string name, string value)
+        {
+            if (value == null) unsetenv(name); else setenv(name, value, 1);
         }
 
         public string Dump() => ScreenDump.Dump();
 
         public void Dispose()
         {
+            if (savedSkeleton != null) for (int i = 0; i < SkeletonSettings.Length; i++) SetOrUnset(SkeletonSettings[i], savedSkeleton[i]);
             EngineHost.Reset();
             Environment.SetEnvironmentVariable("SKELETON_FRAMES", skeletonFrames);
             UnityWebRequest.ServerOverride = null;
