@@ -558,6 +558,12 @@ public class MenuMainPage : BaseUI
     /// </summary>
     public void BtnAR()
     {
+        // Guests get no AR list (MenuGuestLoading) and InLoading fetches only classic dance details for them.
+        if (GameManager.Ins.CurLoginMode == LoginMode.Guest)
+        {
+            GameManager.Ins.ShowLogin_WX("AR模式需要微信登录，是否现在登录");
+            return;
+        }
         GameManager.Ins.m_CurMode = GameMode.RhythmMode;
         GameManager.Ins.SelectRhythmConfig(GameManager.StaticDataMgr.RhythmConfigs["1001"][0]);
         InLoading.m_RhythmSelectID = GameManager.m_RhythmSelect.id.ToString();
