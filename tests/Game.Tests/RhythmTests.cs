@@ -1,67 +1,114 @@
-using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-    // The rhythm (AR) stage, as the main menu opens it when the launch scene switches AR on (GlobalGameConfig.IsOpenArMode,
-    // off in this build's launch scene): account login loads the AR library -> Up on the main menu -> AR identify page ->
-    // the one-player rhythm screen, its points judged by the hands of the phone skeleton -> result -> back to the menu.
+    // The rhythm (AR) stage, as the launch scene switches it on: account login loads the AR library -> Up on the main menu
+    // -> AR identify page -> the rhythm screen, its points judged by the hands of the phone skeleton -> result -> menu.
     public class RhythmTests
     {
-        static bool seen;   // someone was seen during the round
-
-        static GameRun PlayARoundToTheResult()
+        /// <summary>Logged in, nobody in front of the camera: Up on the main menu; as the AR page's teaching page opens, the
+        /// sample dancer (and the second one, if given) steps in, so the recording runs the same against the round every
+        /// time; the teaching page closed.</summary>
+        static GameRun AtArPage(bool dancer = true, string secondDancer = null)
         {
             var run = new GameRun();
-            run.UseSampleSkeleton();
-            run.Start();
-            run.Until(() => GlobalGameConfig.Ins != null, 10, "launch config");
-            GlobalGameConfig.Ins.IsOpenArMode = true;
-            run.Player.Seconds(2);
-            run.Press("ok");                                   // agree
-            run.Until(() => Open<MenuFirstScene>(), 30, "login page");
+            run.UseSkeleton(null);
+            run.LoggedIn();
+            run.Press("up");
+            run.Until(() => Open<MenuInterLockingIdentify>() && Open<MenuTeaching>(), 30, "AR page with its teaching page");
+            if (dancer) run.UseSampleSkeleton(secondDancer);
+            run.Press("ok");
             run.Player.Seconds(1);
-            run.Press("ok");                                   // WeChat login: the stand-in answers the QR at once
-            run.Until(() => Open<MenuMainPage>() && Open<MenuGetCoupon>(), 60, "main menu with the new player's coupon");
-            run.Press("ok");                                   // closes the coupon
-            run.Player.Seconds(1);
-            run.Press("up");                                   // the AR button
-            run.Until(() => Open<MenuInterLockingIdentify>(), 30, "AR identify page");
-            run.Press("ok");                                   // the first-time teaching page
-            run.Player.Seconds(1);
-            run.Press("ok");                                   // start
-            run.Until(() => Open<MenuInterLockingPlayer>(), 10, "rhythm screen");
-            seen = false;
-            run.Until(() => { seen |= IMIPlayerManager.Instance.GetMainPlayerId() > 0; return Open<MenuInterLockingResult>(); }, 60, "result");
             return run;
         }
 
-        [Fact]
-        public void LoggedInPlayerPlaysARhythmRoundToTheResultAndBack()
+        /// <summary>Start on the AR page, the round played to its result (or the two players' ranking).</summary>
+        static void StartToTheResult(GameRun run)
         {
-            using var run = PlayARoundToTheResult();
-            Assert.Equal(1, run.Server.Hits("dance/ar/detail"));
-            var marks = InterlockingMgr.Ins.GetData(0);           // a miss is judged PoorJudge, which no counter keeps
-            int hits = marks.m_FrequencyPerfect + marks.m_FrequencyGood;
-            Assert.True(marks.m_totalTimes > hits, "no point was missed");
-            // The hands hit only while someone is seen.
-            Assert.Equal(seen, hits > 0);
-            run.Until(() => run.Dump().Contains("lb_score: " + InterlockingMgr.Ins.GetScore(0)), 10, "the score shown");
-            run.Player.Seconds(1);                             // the button takes clicks after 1 s
             run.Press("ok");
-            run.Until(() => Open<MenuMainPage>(), 3, "main menu again");
+            run.Until(() => Open<MenuInterLockingPlayer>() || Open<MenuInterLockingPlayerDuos>(), 10, "rhythm screen");
+            run.Until(() => Open<MenuInterLockingResult>() || Open<MenuInterLockingRanking>(), 60, "result");
+        }
+
+        /// <summary>Waits for the result's panel to roll up to its score, then checks its lit stars follow the score.</summary>
+        static void ShowsScoreAndStars(GameRun run, string panel, int score)
+        {
+            run.Until(() => run.Dump().Contains(panel + "/ScoreRoot/lb_score: " + score), 3, "the score shown");
+            run.Player.Seconds(1);
+            string dump = run.Dump();
+            int stars = GameManager.Ins.GetScoreToStar(score, GameMode.RhythmMode);
+            Assert.Equal(stars, Stars(dump, panel, "m_Light"));
+            Assert.Equal(5 - stars, Stars(dump, panel, "m_Dark"));
+        }
+
+        static int Stars(string dump, string panel, string kind) => Regex.Matches(dump, panel + @"/star\d/" + kind + ":").Count;
+
+        [Fact]
+        public void LockedDifficultyIsRefusedAndTheFirstPlaysToAScoredResultKeptAsTheHighest()
+        {
+            using var run = AtArPage();
+            run.Keys("left ok");                               // difficulty 2
+            Assert.Contains("lbDiffLock: 难度1达到2", run.Dump());
+            run.Keys("right ok");                              // start is refused
+            run.Player.Seconds(1);
+            Assert.False(Open<MenuInterLockingPlayer>());
+            run.Keys("left ok ok ok right");                   // difficulties 3, 4, back to 1, then start
+            StartToTheResult(run);
+            Assert.Equal(1, run.Server.Hits("dance/ar/detail"));
+            var marks = InterlockingMgr.Ins.GetData(0);        // a miss is judged PoorJudge, which no counter keeps
+            int hits = marks.m_FrequencyPerfect + marks.m_FrequencyGood, score = InterlockingMgr.Ins.GetScore(0);
+            Assert.True(hits > 0 && marks.m_totalTimes > hits, $"{hits} of {marks.m_totalTimes} points hit");
+            ShowsScoreAndStars(run, "m_Score1", score);
+            Assert.DoesNotContain("m_Score2", run.Dump());
+            run.Press("ok");
+            run.Until(() => Open<MenuMainPage>(), 5, "main menu again");
+            run.Player.Seconds(1);
+            run.Press("up");
+            run.Until(() => Open<MenuInterLockingIdentify>(), 30, "AR page again");
+            Assert.Contains("highestScore: " + score, run.Dump());
         }
 
         [Fact]
-        public void TheResultGoesBackByItselfAfterItsCountdown()
+        public void NobodySeenScoresNoStarAndTheResultGoesBackByItself()
         {
-            using var run = PlayARoundToTheResult();
-            run.Until(() => run.Dump().Contains("m_CountDown: 5"), 1, "the countdown");
-            run.Player.Seconds(4);
+            using var run = AtArPage(dancer: false);
+            StartToTheResult(run);
+            Assert.Equal(0, InterlockingMgr.Ins.GetScore(0));
+            ShowsScoreAndStars(run, "m_Score1", 0);
+            run.Player.Seconds(2);
             Assert.True(Open<MenuInterLockingResult>());
             run.Until(() => Open<MenuMainPage>(), 5, "main menu again");
+        }
+
+        [Fact]
+        public void TwoPlayersReachTheRankingAndAResultWithTwoScorePanels()
+        {
+            using var run = AtArPage(secondDancer: "160");
+            run.Keys("left left ok right right");              // the players button: two players, then back to start
+            StartToTheResult(run);
+            Assert.True(Open<MenuInterLockingRanking>());
+            run.Until(() => run.Dump().Contains("congratulations"), 3, "the winner");
+            run.Press("ok");
+            run.Until(() => Open<MenuInterLockingResult>(), 3, "result");
+            ShowsScoreAndStars(run, "m_Score1", InterlockingMgr.Ins.GetScore(0));
+            ShowsScoreAndStars(run, "m_Score2", InterlockingMgr.Ins.GetScore(1));
+        }
+
+        [Fact]
+        public void GuestIsAskedToLogInForTheArMode()
+        {
+            using var run = new GameRun();
+            run.AtLoginPage();
+            run.Keys("right ok");                              // guest
+            run.Until(() => Open<MenuMainPage>(), 30, "main menu");
+            run.Player.Seconds(1);
+            run.Press("up");
+            run.Until(() => Open<MenuPopupBox>(), 3, "login prompt");
+            Assert.Contains("需要微信登录", run.Dump());
+            Assert.False(Open<MenuInterLockingIdentify>());
         }
     }
 }
