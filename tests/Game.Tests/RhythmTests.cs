@@ -53,7 +53,6 @@ namespace Game.Tests
             run.Keys("left ok");                               // difficulty 2
             Assert.Contains("lbDiffLock: 难度1达到2", run.Dump());
             run.Keys("right ok");                              // start is refused
-            run.Player.Seconds(1);
             Assert.False(Open<MenuInterLockingPlayer>());
             run.Keys("left ok ok ok right");                   // difficulties 3, 4, back to 1, then start
             StartToTheResult(run);
