@@ -35,6 +35,9 @@ namespace Game.Tests
             // ...and no dance remembered by the classic library (it keeps the one last entered in statics).
             typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastTagNo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             typeof(MenuDanceLibrary<MenuClassicDance>).GetField("lastDanceIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+            // ...and no dance chosen or fetched yet (the dance scene's screens read these statics).
+            GameManager.m_DanceSelect = new DanceStaticConfig();
+            GameManager.m_BodyData = GameManager.m_EventData = null;
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Server = GameServer.Start();
             Server.Log = _ => { };
