@@ -1,14 +1,11 @@
 // Stand-in for the Kinect Unity sample scripts BodySourceManager, ColorSourceManager and InfraredSourceManager (outside code, not available here).
-// No Kinect sensor is attached here. BodySourceManager plays the skeleton recording that SKELETON_FRAMES names, in the
-// format of stubs/native/native-lib-kw.c: one frame a line, "<people> <56 floats>", per person 14 (x, y) points (head,
-// shoulder-centre, left shoulder/elbow/wrist, right shoulder/elbow/wrist, left hip/knee/ankle, right hip/knee/ankle) in
-// pixels of a 640x480 picture, y counted up; lines that do not start with a number are skipped. It moves to the next
-// frame every game frame, looping at the end; with no file nobody is seen. Each point is put back in camera space
-// (metres) at the recording's projection: 2.5 m away, 500 px focal length. Colour and infrared give no pictures.
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
+// No Kinect sensor is attached here. BodySourceManager plays the skeleton recording that SKELETON_FRAMES names through
+// the phone controller's native stand-in (stubs/native/native-lib-kw.c): each game frame it takes the next frame, per
+// person 14 (x, y) points (head, shoulder-centre, left shoulder/elbow/wrist, right shoulder/elbow/wrist, left
+// hip/knee/ankle, right hip/knee/ankle) in pixels of a 640x480 picture, y counted up; with no file nobody is seen.
+// Each point is put back in camera space (metres) at the recording's projection: 2.5 m away, 500 px focal length.
+// Colour and infrared give no pictures.
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Windows.Kinect;
 
@@ -24,8 +21,10 @@ public class BodySourceManager : MonoBehaviour
     };
 
     private Body[] data;
-    private List<float[]> frames;
-    private int current = -1;
+    private readonly float[] frame = new float[56];
+
+    [DllImport("native-lib-kw")] private static extern int getSkeletonNum();
+    [DllImport("native-lib-kw")] private static extern void getData(float[] data);
 
     public Body[] GetData()
     {
@@ -34,15 +33,15 @@ public class BodySourceManager : MonoBehaviour
 
     private void Update()
     {
-        if (frames == null) frames = Read(Environment.GetEnvironmentVariable("SKELETON_FRAMES"));
-        if (frames.Count == 0) return;
-        float[] frame = frames[current = (current + 1) % frames.Count];
+        int people = getSkeletonNum();
+        if (people == 0 && data == null) return;
+        getData(frame);
         data = new Body[2];
         for (int p = 0; p < data.Length; p++)
         {
-            var body = data[p] = new Body { IsTracked = p < frame[0] };
+            var body = data[p] = new Body { IsTracked = p < people };
             for (int i = 0; i < PointJoints.Length; i++)
-                foreach (int j in PointJoints[i]) body.Joints[(JointType)j] = At(frame[1 + p * 28 + i * 2], frame[2 + p * 28 + i * 2]);
+                foreach (int j in PointJoints[i]) body.Joints[(JointType)j] = At(frame[p * 28 + i * 2], frame[p * 28 + i * 2 + 1]);
             // hip centre between the hips, spine between it and the shoulder centre
             var hips = Mid(body.Joints[JointType.HipLeft], body.Joints[JointType.HipRight]);
             body.Joints[JointType.SpineBase] = hips;
@@ -55,21 +54,6 @@ public class BodySourceManager : MonoBehaviour
 
     static Joint Mid(Joint a, Joint b) =>
         new Joint { Position = new CameraSpacePoint { X = (a.Position.X + b.Position.X) / 2, Y = (a.Position.Y + b.Position.Y) / 2, Z = Depth } };
-
-    static List<float[]> Read(string path)
-    {
-        var list = new List<float[]>();
-        if (string.IsNullOrEmpty(path) || !File.Exists(path)) return list;
-        foreach (var line in File.ReadLines(path))
-        {
-            var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0 || !int.TryParse(parts[0], out _)) continue;
-            var frame = new float[57];
-            for (int i = 0; i < frame.Length && i < parts.Length; i++) float.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out frame[i]);
-            list.Add(frame);
-        }
-        return list;
-    }
 }
 
 public class ColorSourceManager : MonoBehaviour

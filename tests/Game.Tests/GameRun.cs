@@ -19,7 +19,6 @@ namespace Game.Tests
         public readonly GameServer Server;
         public readonly Player Player = new Player();
         public readonly string DataFolder;
-        readonly string skeletonFrames = Environment.GetEnvironmentVariable("SKELETON_FRAMES");
 
         public GameRun(string dataFolder = null)
         {
@@ -188,14 +187,13 @@ namespace Game.Tests
         /// secondDancer pixels to the right if given.</summary>
         public void UseSampleSkeleton(string secondDancer = null) => UseSkeleton(Path.GetFullPath("stubs/native/sample-frames.txt"), secondDancer);
 
-        /// <summary>Points the phone controller and the Kinect stand-in (it reads the setting when its scene starts) at a
+        /// <summary>Points the phone controller (and the Kinect stand-in, which plays through it) at a
         /// skeleton recording; Dispose puts the settings back.</summary>
         public void UseSkeleton(string frames, string secondDancer = null)
         {
             savedSkeleton ??= Array.ConvertAll(SkeletonSettings, name => Marshal.PtrToStringUTF8(getenv(name)));
             SetOrUnset(SkeletonSettings[0], frames);
             SetOrUnset(SkeletonSettings[1], secondDancer);
-            Environment.SetEnvironmentVariable(SkeletonSettings[0], frames);
         }
 
         static void SetOrUnset(string name, string value)
@@ -209,7 +207,6 @@ namespace Game.Tests
         {
             if (savedSkeleton != null) for (int i = 0; i < SkeletonSettings.Length; i++) SetOrUnset(SkeletonSettings[i], savedSkeleton[i]);
             EngineHost.Reset();
-            Environment.SetEnvironmentVariable("SKELETON_FRAMES", skeletonFrames);
             UnityWebRequest.ServerOverride = null;
             Server.Stop();
             settings.Reverse();
