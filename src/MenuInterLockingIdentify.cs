@@ -93,8 +93,8 @@ public class MenuInterLockingIdentify : BaseUI
 			ShowTeachingPage();
 		}
 		m_BtnRole.gameObject.SetActive(isOpenTrueColor);
-		// Prepares the custom dance logic before the mode is chosen; both modes use CustomDance005
-		// here.
+		// Prepares the custom dance logic before the mode is chosen: one player is the near one
+		// (CustomDance005), two players are the near one on each side (CustomDance010).
 		IMICustom.Ins.InitDanceLogic(3, 2);
 		if (PlayerPrefs.HasKey(GameManager.Ins.KEY_AR_MODE))
 		{
@@ -107,7 +107,7 @@ public class MenuInterLockingIdentify : BaseUI
 		p2_ModeIcon.GetComponent<UISprite>().color = ((InterlockingMgr.Ins.curMode == 0) ? new Color(0.8352941f, 0.8352941f, 0.8352941f) : new Color(1f, 0f, 1f));
 		objSingle.SetActive(InterlockingMgr.Ins.curMode == 0);
 		objDuos.SetActive(InterlockingMgr.Ins.curMode == 1);
-		IMICustom.Ins.SetCustomMode((InterlockingMgr.Ins.curMode == 0) ? IMICustom.CustomIndex.CustomDance005 : IMICustom.CustomIndex.CustomDance005);
+		IMICustom.Ins.SetCustomMode((InterlockingMgr.Ins.curMode == 0) ? IMICustom.CustomIndex.CustomDance005 : IMICustom.CustomIndex.CustomDance010);
 		// Camera previews start hidden unless b_device is true; nothing shown here sets it, so
 		// Update and ChangeRole stay inert until it is set. Index 0 is the solo preview, 1 and 2
 		// are the two duo slots.
@@ -317,7 +317,7 @@ public class MenuInterLockingIdentify : BaseUI
 			// Duo play re-initialises the custom dance logic with the same arguments as Init
 			// before the duo page starts.
 			IMICustom.Ins.InitDanceLogic(3, 2);
-			IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
+			IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance010);
 			GameManager.UIMgr.Add<MenuInterLockingPlayerDuos>();
 		}
 		GameManager.UIMgr.Close<MenuInterLockingIdentify>(true);
@@ -390,7 +390,7 @@ public class MenuInterLockingIdentify : BaseUI
 					m_Colors[1].gameObject.SetActive(m_picType == 1);
 					m_Depths[2].gameObject.SetActive(m_picType == 0);
 					m_Colors[2].gameObject.SetActive(m_picType == 1);
-					IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance005);
+					IMICustom.Ins.SetCustomMode(IMICustom.CustomIndex.CustomDance010);
 				}
 			}
 		}

@@ -448,10 +448,10 @@ public class MenuInterLockingPlayerDuos : BaseUI
     int sid = -2;
     void FixedUpdate()
     {
-        // The user id of each game area is polled every fixed step, so tracking follows whoever
-        // currently stands in that area.
-        mid = IMICustom.Ins.GameAreas[0].User_Id;
-        sid = IMICustom.Ins.GameAreas[1].User_Id;
+        // The main and sub player ids are polled every fixed step, so tracking follows whoever
+        // currently stands on each side.
+        mid = IMIPlayerManager.Instance.GetMainPlayerId();
+        sid = IMIPlayerManager.Instance.GetSubPlayerId();
 
         m_1Player.UptHandFoot(IMIPlayerManager.Instance.GetPlayerInfoByID(mid)); //实时更新玩家的2个都位置
         m_2Player.UptHandFoot(IMIPlayerManager.Instance.GetPlayerInfoByID(sid));

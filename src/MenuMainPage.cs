@@ -590,15 +590,6 @@ public class MenuMainPage : BaseUI
     #endregion
     #endregion
 
-    private void Update()
-    {
-        // The Up arrow is polled here alongside the Up event handler, and none of the guide or
-        // coupon flags are checked.
-        if (Input.GetKeyDown(KeyCode.UpArrow) && GlobalGameConfig.Ins.IsOpenArMode)
-        {
-            BtnAR();
-        }
-    }
 
 
     #region 方向键输入事件
@@ -852,7 +843,15 @@ public class MenuMainPage : BaseUI
                     AudioTip.Open(AudioTip.Audio_Click_Normal);
                     break;
                 case 1:
-                    AudioTip.Open(AudioTip.Audio_Click_Failed);
+                    // Up from the top row opens the AR mode where it is on.
+                    if (GlobalGameConfig.Ins.IsOpenArMode)
+                    {
+                        BtnAR();
+                    }
+                    else
+                    {
+                        AudioTip.Open(AudioTip.Audio_Click_Failed);
+                    }
                     break;
                 default:
                     Debug.LogError("MenuMainPage_  Ins_UpBtnEvent_  curBtnLayer is wrong: " + curBtnLayer);

@@ -21,10 +21,6 @@ namespace Game.Tests
 
         static void Shows(GameRun run, string text) => run.Until(() => run.Dump().Contains(text), 5, text);
 
-        // Up opens the AR mode while the launch scene switches it on (MenuMainPage.Update polls Up for it whatever the
-        // focus), so the top row is reached with the switch off.
-        static void ArOff() => GlobalGameConfig.Ins.IsOpenArMode = false;
-
         [Fact]
         public void GuestLoadingReadsLocalTablesAndServerSwitches()
         {
@@ -50,7 +46,6 @@ namespace Game.Tests
         public void OkOnEachButtonReachesItsScreenOrGate(string keys, string shown)
         {
             using var run = AsGuest();
-            ArOff();
             run.Keys(keys);
             Shows(run, shown);
         }
@@ -61,7 +56,6 @@ namespace Game.Tests
         public void LoggedInHealthyLifeAndVipOpenTheirPages(string keys, string shown)
         {
             using var run = new GameRun().LoggedIn();
-            ArOff();
             run.Keys(keys);
             Shows(run, shown);
             run.Keys("back");
@@ -75,7 +69,6 @@ namespace Game.Tests
             using (var run = new GameRun(data).LogIn())
             {
                 Shows(run, "timeLabel: 有效期：剩余7日");
-                ArOff();
                 run.Keys("ok up right ok");
                 Shows(run, "ItemCommodity2/coupon/deadlineLabel: 有效期：剩余7日");   // 年度会员
                 Assert.DoesNotContain("ItemCommodity0/coupon", run.Dump());
@@ -96,7 +89,6 @@ namespace Game.Tests
         public void NeverMemberStaysNotAMemberAfterPaymentPolls()
         {
             using var run = new GameRun().LoggedIn();
-            ArOff();
             run.Keys("up right ok");
             Shows(run, "按【确认】键生成支付二维码");
             int asked = run.Server.Hits("imiuser/player/getMember");
@@ -111,7 +103,6 @@ namespace Game.Tests
         public void FocusKeepsToTheRowsAndComesBackDown()
         {
             using var run = AsGuest();
-            ArOff();
             // Left is refused at the start of the lower row; Up from the world match goes to the children
             // library above it; Up again to the top row and Down back to the children library.
             run.Keys("down left right right up up down ok");
@@ -150,7 +141,6 @@ namespace Game.Tests
             {
                 GlobalGameConfig.Ins.IsLockVIP = true;       // channels that sell no VIP hide that button
                 GlobalGameConfig.Ins.IsOpenServicer = true;  // channels with customer service show theirs
-                ArOff();
             });
             run.Keys("up right ok");
             Shows(run, "常见问题请扫码查看");

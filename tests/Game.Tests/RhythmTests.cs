@@ -5,11 +5,11 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-    // The rhythm (AR) stage, as the launch scene switches it on: account login loads the AR library -> Up on the main menu
-    // -> AR identify page -> the rhythm screen, its points judged by the hands of the phone skeleton -> result -> menu.
+    // The rhythm (AR) stage, as the launch scene switches it on: account login loads the AR library -> Up on the main menu's
+    // top row -> AR identify page -> the rhythm screen, its points judged by the hands of the phone skeleton -> result -> menu.
     public class RhythmTests
     {
-        /// <summary>Logged in, nobody in front of the camera: Up on the main menu; as the AR page's teaching page opens, the
+        /// <summary>Logged in, nobody in front of the camera: Up twice on the main menu; as the AR page's teaching page opens, the
         /// sample dancer (and the second one, if given) steps in, so the recording runs the same against the round every
         /// time; the teaching page closed.</summary>
         static GameRun AtArPage(bool dancer = true, string secondDancer = null)
@@ -17,7 +17,7 @@ namespace Game.Tests
             var run = new GameRun();
             run.UseSkeleton(null);
             run.LoggedIn();
-            run.Press("up");
+            run.Keys("up up");
             run.Until(() => Open<MenuInterLockingIdentify>() && Open<MenuTeaching>(), 30, "AR page with its teaching page");
             if (dancer) run.UseSampleSkeleton(secondDancer);
             run.Press("ok");
@@ -65,7 +65,7 @@ namespace Game.Tests
             run.Press("ok");
             run.Until(() => Open<MenuMainPage>(), 5, "main menu again");
             run.Player.Seconds(1);
-            run.Press("up");
+            run.Keys("up up");
             run.Until(() => Open<MenuInterLockingIdentify>(), 30, "AR page again");
             Assert.Contains("highestScore: " + score, run.Dump());
         }
@@ -83,12 +83,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TwoPlayersReachTheRankingAndAResultWithTwoScorePanels()
+        public void TwoDancersAreBothScoredInTheTwoPlayerRound()
         {
             using var run = AtArPage(secondDancer: "160");
             run.Keys("left left ok right right");              // the players button: two players, then back to start
+            run.Player.Seconds(6);                             // the recording at a point where both dancers meet the round's points
             StartToTheResult(run);
             Assert.True(Open<MenuInterLockingRanking>());
+            Assert.True(InterlockingMgr.Ins.GetScore(0) > 0 && InterlockingMgr.Ins.GetScore(1) > 0,
+                InterlockingMgr.Ins.GetScore(0) + " : " + InterlockingMgr.Ins.GetScore(1));
             run.Until(() => run.Dump().Contains("congratulations"), 3, "the winner");
             run.Press("ok");
             run.Until(() => Open<MenuInterLockingResult>(), 3, "result");
@@ -97,13 +100,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GuestIsAskedToLogInForTheArMode()
+        public void UpReachesTheTopRowThenAsksAGuestToLogInForTheArMode()
         {
             using var run = new GameRun();
             run.AtLoginPage();
             run.Keys("right ok");                              // guest
             run.Until(() => Open<MenuMainPage>(), 30, "main menu");
             run.Player.Seconds(1);
+            run.Press("up");                                   // 舞力全开 -> the top row
+            Assert.Contains("btnUserCenter/focus", run.Dump());
+            Assert.False(Open<MenuPopupBox>());
             run.Press("up");
             run.Until(() => Open<MenuPopupBox>(), 3, "login prompt");
             Assert.Contains("需要微信登录", run.Dump());
