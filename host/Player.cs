@@ -65,6 +65,15 @@ namespace Host
             Frames(3);
         }
 
+        /// <summary>A click on the object at PATH (as the screen dump prints it), as NGUI's UICamera hands it over; false: none is on screen.</summary>
+        public bool Click(string path)
+        {
+            var go = GameObject.Find(path);
+            go?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Frames(1);
+            return go != null;
+        }
+
         /// <summary>Runs one command line; false ends the run.</summary>
         public bool Command(string line, TextWriter output)
         {
@@ -74,10 +83,14 @@ namespace Host
             {
                 case "quit": EngineHost.Quit(); return false;
                 case "wait": Seconds(parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) ? s : 1f); return true;
+                case "click":
+                    string path = line.Trim().Substring(5).Trim();
+                    if (!Click(path)) output.WriteLine("nothing to click at " + path);
+                    return true;
                 case "dump": output.Write(ScreenDump.Dump()); output.Flush(); return true;
                 default:
                     if (Keys.ContainsKey(parts[0])) Press(parts[0]);
-                    else output.WriteLine("unknown command: " + parts[0] + " (up down left right ok back menu, space w s r x rctrl middle, wait N, dump, quit)");
+                    else output.WriteLine("unknown command: " + parts[0] + " (up down left right ok back menu, space w s r x rctrl middle, click PATH, wait N, dump, quit)");
                     return true;
             }
         }

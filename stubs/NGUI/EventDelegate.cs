@@ -9,9 +9,14 @@ public class EventDelegate
 {
     public delegate void Callback();
 
+    // An argument of the method, set in the Inspector: an object of the scene (a GameObject here gives its component of the argument's type).
+    [Serializable]
+    public class Parameter { public UnityEngine.Object obj; }
+
     public MonoBehaviour target;
     public string methodName;
     public bool oneShot;
+    [SerializeField] Parameter[] mParameters;
 
     [NonSerialized] Callback mCallback;
 
@@ -25,11 +30,19 @@ public class EventDelegate
         if (target == null || string.IsNullOrEmpty(methodName)) return false;
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            if (m != null) { m.Invoke(target, null); return true; }
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                var ps = m.GetParameters();
+                if (m.Name != methodName || ps.Length != (mParameters?.Length ?? 0)) continue;
+                m.Invoke(target, Array.ConvertAll(ps, p => Arg(mParameters[p.Position].obj, p.ParameterType)));
+                return true;
+            }
         }
         return false;
     }
+
+    static object Arg(UnityEngine.Object obj, Type type) =>
+        obj is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : obj;
 
     public static void Execute(List<EventDelegate> list)
     {

@@ -33,10 +33,9 @@ namespace Game.Tests
 
             string body = Path.Combine(Application.dataPath, "wudongqingchun_BodyData.txt");
             string events = Path.Combine(Application.dataPath, "zzzDanceTxt", "wudongqingchunEvent.txt");
-            var save = GameObject.Find("DanceToolEditor/UI/btnSave");
-            save.SendMessage("OnClick");
+            run.Player.Click("DanceToolEditor/UI/btnSave");
             int lines = File.ReadAllLines(body).Length;
-            save.SendMessage("OnClick");
+            run.Player.Click("DanceToolEditor/UI/btnSave");
             Assert.Equal(lines, File.ReadAllLines(body).Length);
             Assert.Contains("\"m_Deviation\":\"0.01\"", File.ReadAllText(events));
 
@@ -68,11 +67,11 @@ namespace Game.Tests
                 run.UseSampleSkeleton();
                 run.Start("S_Recorder");
                 run.Player.Seconds(1);
-                GameObject.Find("Recorder/Recorder/input").GetComponent<UIInput>().value = "2";   // two seconds
-                Click("Recorder/Recorder/btnStart");
+                run.Player.Click("Recorder/Recorder/btnStart");
                 run.Until(() => run.Dump().Contains("开始记录数据"), 5, "the countdown over");
-                // The recording runs on the wall clock: frames at their real pace.
-                for (int frame = 0; frame < 150 && !run.Dump().Contains("数据记录结束"); frame++) { run.Player.Frames(1); Thread.Sleep(33); }
+                // The recording runs on the wall clock: two seconds of frames at their real pace.
+                for (int frame = 0; frame < 60; frame++) { run.Player.Frames(1); Thread.Sleep(33); }
+                run.Player.Click("Recorder/Recorder/btnStop");
                 var lines = File.ReadAllLines(Path.Combine(Application.dataPath, "BodyData.txt"));
                 Assert.True(lines.Length >= 5, lines.Length + " lines");
                 Assert.Equal(25, lines[0].Split('#')[1].Split('&').Length);   // time#x,y,z&... of the Kinect's 25 joints
@@ -84,25 +83,16 @@ namespace Game.Tests
             next.Player.Seconds(1);
             var shown = FENRELIO.Recorder.BodyDataShow.instance.m_bodyShow.m_skeleton[3];
             Assert.Equal(Vector3.zero, shown.localPosition);
-            Toggle("Tog_Play");
-            Click("Recorder/Player/btnPlay");
+            next.Player.Click("Recorder/Tog_Play");
+            next.Player.Click("Recorder/Player/btnPlay");
             next.Until(() => next.Dump().Contains("播放结束"), 10, "played to the end");
             Assert.NotEqual(Vector3.zero, shown.localPosition);
-            Click("Recorder/Player/btnStop");
-            Click("Recorder/Player/btnAddEvent");                 // the frame shown last is a comparison point
-            Toggle("Tog_Compare");
-            Click("Recorder/Compareer/btnStart");
+            next.Player.Click("Recorder/Player/btnStop");
+            next.Player.Click("Recorder/Player/btnAddEvent");     // the frame shown last is a comparison point
+            next.Player.Click("Recorder/Tog_Compare");
+            next.Player.Click("Recorder/Compareer/btnStart");
             next.Until(() => !next.Dump().Contains("lbTotal: 得分：0"), 15, "a score");
             Assert.Matches("lbTotal:  得分：[1-9][0-9]", next.Dump());   // one comparison point: 14 to 70
-        }
-
-        static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
-
-        static void Toggle(string name)
-        {
-            var toggle = GameObject.Find("Recorder/" + name).GetComponent<UIToggle>();
-            toggle.value = true;
-            FENRELIO.Recorder.UIOpen.instance.OnToggleValueChange(toggle);
         }
 
         [Fact]
