@@ -44,14 +44,17 @@ public class AndroidRemoveServer
             }
         }
         /// <summary>
-        /// Only the first handle per frame type is kept. Later stream-ready calls for that type are
-        /// dropped and do not invoke the callback.
+        /// Only the first successfully opened handle per frame type is kept. Later stream-ready calls
+        /// for that type are dropped and do not invoke the callback.
         /// </summary>
         void onStreamReady(bool openSuccess, int imiFrameType,int handle)
         {
             if (instance != null && !instance.streamHandles.ContainsKey(imiFrameType))
             {
-                instance.streamHandles.Add(imiFrameType, handle);
+                if (openSuccess)
+                {
+                    instance.streamHandles.Add(imiFrameType, handle);
+                }
                 // Throws if OpenRemoteDeviceStream has not set the callback first.
                 instance.remoteStreamOpenStateCallback(openSuccess, imiFrameType, handle);
             }
