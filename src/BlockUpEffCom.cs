@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class BlockUpEffCom : MonoBehaviour
 {
     public List<GameObject> Blocks;
+    private bool started;
 
     /// <summary>
     /// Spawns 1 or 2 blocks a second from below the screen; each block destroys itself when its
@@ -12,7 +13,14 @@ public class BlockUpEffCom : MonoBehaviour
     /// </summary>
     void Start()
     {
+        started = true;
         StartCoroutine("BlockCoroutine");
+    }
+
+    void OnEnable()
+    {
+        if (started)
+            StartCoroutine("BlockCoroutine");
     }
 
     void OnDisable()
