@@ -42,9 +42,8 @@ public class CameraShake : MonoBehaviour
         else
             currentShakeObj.GetComponent<Animator>().Play("Cam_shake_TB");
 
-        StartCoroutine(WaitShakeFinish());
-
         this.finishCallback = finishCallback;
+        StartCoroutine(WaitShakeFinish());
     }
 
     System.Action finishCallback;
@@ -71,6 +70,7 @@ public class CameraShake : MonoBehaviour
     {
         // normalizedTime passes 1 once the clip has played past its end. It is checked once per
         // frame.
+        yield return 0;
         while (currentShakeObj.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime <= 1)
         {
             yield return 0;
