@@ -40,9 +40,11 @@ namespace FENRELIO
         {
             //得到数据行字符串列表
             string[] strs = DanceStaticFunc.SplitText(boneText, '\n');
-            // Only DataStrs is cleared here. DataTimes and DataPosV keep growing across calls, so
-            // preparing a second asset appends to the first.
+            // DataStrs, DataTimes and DataPosV are all cleared here, so preparing a second asset
+            // replaces the first.
             DanceStaticData.DataStrs.Clear();
+            DanceStaticData.DataTimes.Clear();
+            DanceStaticData.DataPosV.Clear();
             for (int i = 0; i < strs.Length; i++)
             {
                 DanceStaticData.DataStrs.Add(strs[i]);
