@@ -155,10 +155,11 @@ namespace FENRELIO.Recorder
         public void BackPlayer()
         {
             // Pausing first stops FixedUpdate from moving curIndex while stepping. The index is
-            // clamped at 0.
+            // clamped at 0; an empty data set shows nothing.
             FuncPaused();
             curIndex -= frameGap;
             if (curIndex < 0) curIndex = 0;
+            if (curIndex >= GameData.DataLines.Length) return;
             SetDataToShow();
             Debug.LogError("Back  骨骼时间 ：" + curBoneTime + " 视频进度 ： " + MonoSingleton<BodyDataShow>.instance.vixPlayer.time);
         }
@@ -169,8 +170,10 @@ namespace FENRELIO.Recorder
         {
             FuncPaused();
             curIndex += frameGap;
-            // Clamped to the last line. An empty data set leaves -1 here.
+            dataCount = GameData.DataLines.Length;
+            // Clamped to the last line. An empty data set leaves index 0 and shows nothing.
             if (curIndex >= dataCount) curIndex = dataCount - 1;
+            if (curIndex < 0) { curIndex = 0; return; }
             SetDataToShow();
             Debug.LogError("Forward 骨骼时间 ：" + curBoneTime + " 视频进度 ： " + MonoSingleton<BodyDataShow>.instance.vixPlayer.time);
         }
