@@ -381,7 +381,7 @@ public class DanceToolEditor : MonoSingleton<DanceToolEditor>
         List<string> list = new List<string>();
         foreach (var item in bonePos)
         {
-            list.Add(string.Format("{0},{1},{2}", item.x, item.y, item.z));
+            list.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", item.x, item.y, item.z));
         }
         // Line format is time#x,y,z&x,y,z..., e.g. "12.5#0.1,0.2,0.3&0.4,0.5,0.6".
         string str = (mPlayer.curBoneTime) + "#" + string.Join("&", list.ToArray()) ;

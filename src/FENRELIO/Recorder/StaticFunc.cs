@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 namespace FENRELIO.Recorder
@@ -79,7 +80,7 @@ namespace FENRELIO.Recorder
             List<string> points = new List<string>();
             foreach (Vector3 pos in normalized)
             {
-                points.Add(string.Format("{0},{1},{2}", pos.x, pos.y, pos.z));
+                points.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
             }
             string line = timeText + "#" + string.Join("&", points.ToArray());
             WriteAndReadIO.instance.WriteIntoTxt(line);
@@ -135,9 +136,9 @@ namespace FENRELIO.Recorder
                 {
                     return null;
                 }
-                float x = (float)Convert.ToDouble(xyz[0]);
-                float y = (float)Convert.ToDouble(xyz[1]);
-                float z = (float)Convert.ToDouble(xyz[2]);
+                float x = (float)Convert.ToDouble(xyz[0], CultureInfo.InvariantCulture);
+                float y = (float)Convert.ToDouble(xyz[1], CultureInfo.InvariantCulture);
+                float z = (float)Convert.ToDouble(xyz[2], CultureInfo.InvariantCulture);
                 GameData.ReadSkeletonPos.Add(new Vector3(x, y, z));
             }
             return GameData.ReadSkeletonPos;
