@@ -137,6 +137,8 @@ public class GameDataMgr
         for (int index = 0; index < GameManager.MedalMgr.m_MedalListData.count; index++)
         {
             MedalNodeData data = GameManager.MedalMgr.m_MedalListData.MedalNodeDatas[index];
+            if (data == null)
+                return 1f;
             if (data.unlockType == locktype && data.unlockStatus == 1 && data.UserLevel >= 5)
             {
                 return 2f;

@@ -121,7 +121,7 @@ public class MenuMedalPage : BaseUI
 
         for (int i = 0; i < m_Nodes.Count; i++)
         {
-            bool used = i < count;
+            bool used = i < count && medalList.MedalNodeDatas[i] != null;
             m_Nodes[i].gameObject.SetActive(used);
             if (used)
             {

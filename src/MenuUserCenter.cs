@@ -133,7 +133,7 @@ public class MenuUserCenter : BaseUI
         {
             for (int i = 0; i < medalList.MedalNodeDatas.Count; i++)
             {
-                if (medalList.MedalNodeDatas[i].unlockStatus != 0)
+                if (medalList.MedalNodeDatas[i] != null && medalList.MedalNodeDatas[i].unlockStatus != 0)
                 {
                     count++;
                 }
