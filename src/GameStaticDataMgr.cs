@@ -201,16 +201,12 @@ public class GameStaticDataMgr {
 
 
     public int GetARHighestScore(string id, List<string> pageTypes, int diff) {
-        if (id.Equals(GameManager.m_DanceSelect.Id)) {
-            return GameManager.m_DanceSelect.maxScore;
-        }
-
-        foreach (var keyValuePair in DanceConfigs.Keys) {
+        foreach (var keyValuePair in RhythmConfigs.Keys) {
             if (pageTypes.Contains(keyValuePair)) {
-                var danceStaticConfigs = DanceConfigs[keyValuePair];
+                var danceStaticConfigs = RhythmConfigs[keyValuePair];
                 foreach (var item in danceStaticConfigs) {
-                    if (item.Id.Equals(id)) {
-                        return item.maxScore;
+                    if (item.id.Equals(id)) {
+                        return GetARHighestScore(item, diff);
                     }
                 }
             }
