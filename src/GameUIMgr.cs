@@ -32,6 +32,7 @@ public class GameUIMgr {
                 // and a new screen is opened.
                 if (m_UICollect[i].gameObject != null) {
                     m_UICollect[i].Show();
+                    m_UICollect[i].add();
                     return m_UICollect[i] as T;
                 }
                 else {
