@@ -357,7 +357,7 @@ public class GlobalGameConfig : MonoBehaviour
                         updateTip.OpenUpdateTip("您好，已有新版本可以升级，建议您升级到最新版本~", StartUpdateApk, QuitGame, "更新", "退出", 1);
                     }
                 }
-                if (!string.IsNullOrEmpty(DeviceAttr))
+                if (!targetUpdateApk && !string.IsNullOrEmpty(DeviceAttr))
                 {
                     targetUpdateApk = remoteConfig.updatePlayerList.Contains(DeviceAttr);
                     if (targetUpdateApk)
@@ -367,6 +367,24 @@ public class GlobalGameConfig : MonoBehaviour
                 }
             }
         }
+    }
+
+    private static int CompareVersion(string a, string b)
+    {
+        string[] pa = a.Split('.');
+        string[] pb = b.Split('.');
+        for (int k = 0; k < Math.Max(pa.Length, pb.Length); k++)
+        {
+            string sa = k < pa.Length ? pa[k] : "0";
+            string sb = k < pb.Length ? pb[k] : "0";
+            int na, nb;
+            int c = (int.TryParse(sa, out na) && int.TryParse(sb, out nb)) ? na.CompareTo(nb) : string.Compare(sa, sb);
+            if (c != 0)
+            {
+                return Math.Sign(c);
+            }
+        }
+        return 0;
     }
 
     void CheckUpdateSwitch()
@@ -380,7 +398,7 @@ public class GlobalGameConfig : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(remoteConfig.oldestVersion) && !string.IsNullOrEmpty(remoteConfig.lastestVersion))
             {
-                int existVersion = string.Compare(Application.version, remoteConfig.oldestVersion);
+                int existVersion = CompareVersion(Application.version, remoteConfig.oldestVersion);
                 curApkUrl = String.Format(HttpHeader + "://static-files.example/constantURL/keepdance/latest/{0}Channel/keepdance_{0}.apk", UmengName);
 
                 //当前版本已停止维护   强制升级
@@ -393,7 +411,7 @@ public class GlobalGameConfig : MonoBehaviour
                 {
                     HaveToUpdate = false;
                     //有最新版本
-                    if (string.Compare(Application.version, remoteConfig.lastestVersion) == -1)
+                    if (CompareVersion(Application.version, remoteConfig.lastestVersion) == -1)
                     {
                         if (PlayerPrefs.HasKey(SkipVersionKey))
                         {
