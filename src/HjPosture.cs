@@ -266,17 +266,17 @@ public class HjPosture
         return angle;
     }
 
-    // 将最新的角度变化率作为人体某关节的上一帧角度变化率存储起来
+    // 将最新的角度作为人体某关节的上一帧角度存储起来
     private void ChangeLastAngularVelocity()
     {
-        lastAngularVelocity = currentAngularVelocity;
+        lastAngularVelocity += currentAngularVelocity;
     }
 
-    // 将最新的角度变化率以及加速度作为人体某关节的上一帧角度变化率和加速度存储起来
+    // 将最新的角度以及角度变化率作为人体某关节的上一帧角度和角度变化率存储起来
     private void ChangeLastAngularAcceleration()
     {
-        lastAngularVelocityAcc = currentAngularVelocityAcc;
-        lastAngularAcceleration = currentAngularAcceleration;
+        lastAngularVelocityAcc += currentAngularVelocityAcc;
+        lastAngularAcceleration = currentAngularVelocityAcc;
     }
 
     // 通过两个向量计算出来两个向量之间的夹角
