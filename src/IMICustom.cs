@@ -217,10 +217,11 @@ public class IMICustom
                     IMIPlayerManager.Instance.SetMainPlayerId(newMainId);
                     ConstIMI.SetNewMainData(newMainId, nearest.GetPlayerPosition());
                     // When the re-picked main was the sub, the sub slot goes to the first other
-                    // entry in newinfo.
+                    // candidate in newinfo, or is emptied (-2) when there is none.
                     if (newMainId == oldsubId)
                     {
-                        for (int j = 0; j < newinfo.Length; j++)
+                        IMIPlayerManager.Instance.SetSubControlPlayerId(-2);
+                        for (int j = 0; j < num; j++)
                         {
                             if (newMainId != newinfo[j].trackingID)
                             {
@@ -283,7 +284,8 @@ public class IMICustom
 
                     if (newMainId == oldsubId)
                     {
-                        for (int j = 0; j < newinfo.Length; j++)
+                        IMIPlayerManager.Instance.SetSubControlPlayerId(-2);
+                        for (int j = 0; j < num; j++)
                         {
                             if (newMainId != newinfo[j].trackingID)
                             {
@@ -1510,7 +1512,11 @@ public class IMICustom
         int mainId = -1;
         if (GameAreas.Count <= 0)
         {
-            IMIPlayerManager.Instance.SetMainPlayerId(mayDancers[0].player.GetUserId());
+            foreach (var item in mayDancers.Values)
+            {
+                IMIPlayerManager.Instance.SetMainPlayerId(item.player.GetUserId());
+                break;
+            }
             return;
         }
         // The main player is the holder of the lowest-index occupied area. If none is occupied,
