@@ -521,7 +521,8 @@ public class IPlayerInfo
 			}
 			else if (jointInfo.fixFrameCount > 1000 || Mathf.Abs(playerPosition.z - jointInfo.fixPosZ) > 0.2f)
 			{
-				jointInfo.fixFrameCount = 1;
+				jointInfo.fixFrameCount = 0;
+				isOrigFixRec = false;
 			}
 			else if (playerPosition.z > 1.2F && standStraight() && standStill())
 			{
