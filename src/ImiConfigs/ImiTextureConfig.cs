@@ -31,9 +31,9 @@ namespace ImiConfigs
         {
             switch (format)
             {
-                // The 8888 colour format maps to RGB24, so textures built from this result hold
-                // three bytes per pixel rather than four.
-                case HjStream.PixelFormat.IMI_PIXEL_FORMAT_COLOR_RED_GREEN_BLUE_ALPHA_8888: return TextureFormat.RGB24;
+                // The 8888 colour format maps to RGBA32, so textures built from this result hold
+                // four bytes per pixel.
+                case HjStream.PixelFormat.IMI_PIXEL_FORMAT_COLOR_RED_GREEN_BLUE_ALPHA_8888: return TextureFormat.RGBA32;
                 // 16-bit depth samples are stored as RGB565 texels so that each sample keeps its 2
                 // bytes.
                 case HjStream.PixelFormat.IMI_PIXEL_FORMAT_DEPTH_1_MM: return TextureFormat.RGB565;
