@@ -482,7 +482,7 @@ public class ImiDevice_HW : DeviceBase
 
 
             // Refreshing the timestamp keeps Update in its tracked branch for the next second.
-            Instance.lastUpdateTime = Time.time;
+            Instance.AddCallback(() => Instance.lastUpdateTime = Time.time);
         }
     }
 
