@@ -32,12 +32,16 @@ public class ImiMediaPlayer : BaseVideoPlayer
     private CameraClearFlags backgroundVideoCameraFlags = CameraClearFlags.SolidColor;
     private Color backgroundVideoColor = new Color(0, 0, 0, 0);
     /// <summary>
-    /// Camera settings that StopPlay restores. onPrepared overwrites them with the camera's values
+    /// Camera settings that StopPlay restores. SetVideoCamera overwrites them with the camera's values
     /// just before switching it to video mode.
     /// </summary>
     private CameraClearFlags mainCameraFlags = CameraClearFlags.Skybox;
     private Color mainCameraColor = new Color(0, 0, 0, 0);
     private bool startPlay;
+    /// <summary>
+    /// Set by onPrepared on the Java thread; Update switches the camera to video mode on the main thread.
+    /// </summary>
+    private volatile bool prepared;
 
     //单例
     public static ImiMediaPlayer Instance { get; private set; }
@@ -68,6 +72,15 @@ public class ImiMediaPlayer : BaseVideoPlayer
             ApplicationQuit.QuitGame();
         }
 
+        if (prepared)
+        {
+            prepared = false;
+            if (startPlay)
+            {
+                SetVideoCamera();
+            }
+        }
+
         // Playback is driven only by videoUri. A non-empty value starts playback once, and
         // clearing it back to empty stops it. Setting a new URI while already playing does not
         // restart playback.
@@ -85,6 +98,11 @@ public class ImiMediaPlayer : BaseVideoPlayer
                 StopPlay();
             }
         }
+    }
+
+    void OnDestroy()
+    {
+        Destroy();
     }
 
     /// <summary>
@@ -157,9 +175,34 @@ public class ImiMediaPlayer : BaseVideoPlayer
         if (imiMediaPlayer != null)
         {
             imiMediaPlayer.Call("release");
+            imiMediaPlayer.Dispose();
+            imiMediaPlayer = null;
         }
         //标记没在背景播放视频了
         startPlay = false;
+        prepared = false;
+    }
+
+    /// <summary>
+    /// 更改Camera背景方式，显示视频
+    /// </summary>
+    private void SetVideoCamera()
+    {
+        if (mainCamera != null)
+        {
+            if (mainCamera.clearFlags != backgroundVideoCameraFlags
+                || mainCamera.backgroundColor != backgroundVideoColor)
+            {
+                // The camera's current settings are saved before being replaced. This lets
+                // StopPlay put them back. If the camera already matches video mode, the
+                // saved values are left as they were.
+                mainCameraFlags = mainCamera.clearFlags;
+                mainCameraColor = mainCamera.backgroundColor;
+
+                mainCamera.clearFlags = backgroundVideoCameraFlags;
+                mainCamera.backgroundColor = backgroundVideoColor;
+            }
+        }
     }
 
     /// <summary>
@@ -189,29 +232,15 @@ public class ImiMediaPlayer : BaseVideoPlayer
         /// </summary>
         void onPrepared()
         {
-            // Callbacks are dropped when no singleton exists, so the player is never started
-            // without one.
-            if (ImiMediaPlayer.Instance != null)
+            // Callbacks are dropped when no singleton exists, or when StopPlay already released
+            // the player, so the player is never started without one.
+            if (ImiMediaPlayer.Instance != null && ImiMediaPlayer.Instance.imiMediaPlayer != null)
             {
                 //视频信息准备好开始播放
                 ImiMediaPlayer.Instance.imiMediaPlayer.Call("start");
 
-                //更改Camera背景方式，显示视频
-                if (ImiMediaPlayer.Instance.mainCamera != null)
-                {
-                    if (ImiMediaPlayer.Instance.mainCamera.clearFlags != ImiMediaPlayer.Instance.backgroundVideoCameraFlags
-                        || ImiMediaPlayer.Instance.mainCamera.backgroundColor != ImiMediaPlayer.Instance.backgroundVideoColor)
-                    {
-                        // The camera's current settings are saved before being replaced. This lets
-                        // StopPlay put them back. If the camera already matches video mode, the
-                        // saved values are left as they were.
-                        ImiMediaPlayer.Instance.mainCameraFlags = ImiMediaPlayer.Instance.mainCamera.clearFlags;
-                        ImiMediaPlayer.Instance.mainCameraColor = ImiMediaPlayer.Instance.mainCamera.backgroundColor;
-
-                        ImiMediaPlayer.Instance.mainCamera.clearFlags = ImiMediaPlayer.Instance.backgroundVideoCameraFlags;
-                        ImiMediaPlayer.Instance.mainCamera.backgroundColor = ImiMediaPlayer.Instance.backgroundVideoColor;
-                    }
-                }
+                //更改Camera背景方式，显示视频（在主线程的Update中进行）
+                ImiMediaPlayer.Instance.prepared = true;
             }
         }
 
