@@ -140,7 +140,7 @@ public class ImiMediaView : BaseVideoPlayer
     /// </summary>
     private void RegisterVideoExceptionListener()
     {
-        if (GlobalGameConfig.Ins.CurSubChannel != SubChannel.vallanix_mobile)
+        if (GlobalGameConfig.Ins.CurSubChannel != SubChannel.vallanix_mobile && imiMediaView != null)
         {
             OnPlayerInfoListener playerInfoListener = new OnPlayerInfoListener();
             imiMediaView.Call("SetOnPlayerInfoListener", playerInfoListener);
