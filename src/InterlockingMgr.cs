@@ -142,12 +142,20 @@ public class InterlockingMgr : MonoBehaviour
         // The per-hit scores are static and are rebuilt on every call, so AddJudge scores with
         // whatever difficulty and filter were used in the most recent call.
         Rhythm_PointCount = pointCount;
+        if (pointCount == 0)
+        {
+            Single_PerfectScore = 0;
+            Single_GeneralScore = 0;
+            Single_MissScore = 0;
+            Single_ComboScore = 0;
+            return rhythmDataList.RhythmModeDataCls;
+        }
         //理论所有节点的总得分
         int totalThd = GameManager.StaticDataMgr.RhythmGlobalConfig.score_total_judge;
         float pointC = GameManager.StaticDataMgr.RhythmGlobalConfig.monocyclic_coefficient;
         // totalThd / pointCount is integer division, so the remainder is dropped before the float
         // multiply; e.g. 100000 / 30 gives 3333, then times 0.9 gives 2999.7. A pointCount of
-        // zero, from an empty or fully filtered list, throws DivideByZeroException here.
+        // zero, from an empty or fully filtered list, has already set every per-hit score to 0.
         float normalPoint = totalThd / pointCount * pointC;
         RhythmGlobalCls globalCalss = GameStaticDataMgr.GetRhythmGlobalConfig();
         //单个节点理论得分: 
