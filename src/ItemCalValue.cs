@@ -38,7 +38,7 @@ public class ItemCalValue : MonoBehaviour
 
             // The ring grows by m_Speed per frame, e.g. 0.05 from 0 to 1 takes 20 frames, so the
             // speed depends on frame rate.
-            if (m_CalValue.GetComponent<UISprite>().fillAmount < endValue)
+            if (m_CalValue.GetComponent<UISprite>().fillAmount < Mathf.Min(endValue, 1f))
             {
                 m_CalValue.GetComponent<UISprite>().fillAmount += m_Speed;
 
