@@ -258,14 +258,16 @@ public class ItemChildrenPage : MonoBehaviour {
         grid.cellHeight = 274;
         grid.cellWidth = 252;
         grid.transform.localPosition = GridLocalPosition;
-        // Tiles are positioned one frame later, but SetOriPosition runs now, before that
-        // reposition has happened.
+        // Tiles are positioned now so SetOriPosition records the final grid position, and once
+        // more a frame later.
+        grid.Reposition();
         StartCoroutine(DelayGridReposition());
         foreach (var item in danceList) {
             item.SetOriPosition();
         }
 
         InitScrollBar();
+        isInitialized = true;
     }
 
     public DanceStaticConfig GetDanceInfoByIndex(int index) {
@@ -495,10 +497,8 @@ public class ItemChildrenPage : MonoBehaviour {
         if (curSelectIndex < danceCount - 1) {
             danceList[curSelectIndex].Selected(false);
             danceList[curSelectIndex += 1].Selected(true);
-            // Moving right inside the last row of a page, except into the last column, advances a
-            // page.
-            if (curSelectIndex % ColumnLimit != ColumnLimit - 1 &&
-                (curSelectIndex / ColumnLimit) % RowLimit == RowLimit - 1) {
+            // Moving right past the last tile of a page advances a page.
+            if (curSelectIndex % (ColumnLimit * RowLimit) == 0) {
                 CurPageIndex++;
             }
             return curSelectIndex;

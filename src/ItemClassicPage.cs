@@ -228,7 +228,9 @@ public class ItemClassicPage : MonoBehaviour {
         grid.cellHeight = 274;
         grid.cellWidth = 252;
         grid.transform.localPosition = GridLocalPosition;
-        // Layout happens next frame, yet the original positions are recorded immediately.
+        // Tiles are positioned now so SetOriPosition records the final grid position, and once
+        // more a frame later.
+        grid.Reposition();
         StartCoroutine(DelayGridReposition());
         foreach (var item in danceList) {
             item.SetOriPosition();
@@ -428,10 +430,8 @@ public class ItemClassicPage : MonoBehaviour {
         if (curSelectIndex < danceCount - 1) {
             danceList[curSelectIndex].Selected(false);
             danceList[curSelectIndex += 1].Selected(true);
-            // Moving right inside a page's last row, except into the last column, advances the
-            // page.
-            if (curSelectIndex % ColumnLimit != ColumnLimit - 1 &&
-                (curSelectIndex / ColumnLimit) % RowLimit == RowLimit - 1) {
+            // Moving right past the last tile of a page advances a page.
+            if (curSelectIndex % (ColumnLimit * RowLimit) == 0) {
                 CurPageIndex++;
             }
             return curSelectIndex;
