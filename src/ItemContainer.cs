@@ -336,7 +336,7 @@ public class ItemContainer : MonoBehaviour
 			// that the left edge was hit.
 			if (sameRow && num % 4 == 0)
 			{
-				UnSelect(num);
+				UnSelect(selectIndex);
 				return -1;
 			}
 			if (sortType == DanceSortType.DifficultySort)
