@@ -32,6 +32,7 @@ public class ItemDoubleSettle : MonoBehaviour
 
     Action finishAct;
     bool isLeftPlayerWin;
+    int scoreFadeDoneCount;
 
     public void SetGradePanel(DanceStatistics playerData01, DanceStatistics playerData02,Action finishAct = null)
     {
@@ -58,9 +59,10 @@ public class ItemDoubleSettle : MonoBehaviour
         // A tie goes to the left player.
         isLeftPlayerWin = playerData01.m_Score >= playerData02.m_Score ? true : false;
         this.finishAct = finishAct;
+        scoreFadeDoneCount = 0;
 
-        // Both coroutines run at once. Each calls ShowWinner and finishAct when its score fade
-        // ends, so both run twice.
+        // Both coroutines run at once. ShowWinner and finishAct run once, after both score fades
+        // end.
         StartCoroutine(ShowScore(true));
         StartCoroutine(ShowScore(false));
         winIcon01.alpha = 0;
@@ -91,6 +93,7 @@ public class ItemDoubleSettle : MonoBehaviour
                 ).Play().onComplete +=
                 () =>
                 {
+                    if (++scoreFadeDoneCount < 2) return;
                     ShowWinner();
                     if (finishAct != null)
                     {
@@ -116,6 +119,7 @@ public class ItemDoubleSettle : MonoBehaviour
                 ).Play().onComplete +=
                 () =>
                 {
+                    if (++scoreFadeDoneCount < 2) return;
                     ShowWinner();
                     if (finishAct != null)
                     {
