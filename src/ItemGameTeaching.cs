@@ -46,6 +46,10 @@ public class ItemGameTeaching : BaseT<ItemGameTeaching>
         tip.SetActive(false);
         tip.transform.localPosition = new Vector3(0,-440,0);
         // The handle is kept so CloseIt can stop the sequence early.
+        if (effectCor != null)
+        {
+            StopCoroutine(effectCor);
+        }
         effectCor = StartCoroutine(PlayEffect());
     }
 
