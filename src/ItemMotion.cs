@@ -16,13 +16,14 @@ public class ItemMotion : ItemBase
     public Action endAct;
     Action closeAct;
     Texture motionTexture;
+    float mBaseDuration = -1f;
     public void Go(Texture motion, Action eAct)
     {
         endAct = eAct;
         mTexShow.mainTexture = motion;
-        // The duration is divided again on every call, so repeated Go or SetDuration calls on one
-        // item shorten it further.
-        mTweenPos.duration /= GameManager.Ins.VideoSpeedClassic;
+        // The duration is derived from the original tween duration on every call, so repeated Go or
+        // SetDuration calls on one item keep the same length.
+        ApplySpeed();
         mTweenPos.ResetToBeginning();
         mTweenPos.PlayForward();
     }
@@ -51,7 +52,16 @@ public class ItemMotion : ItemBase
 
     public void SetDuration()
     {
-        mTweenPos.duration /= GameManager.Ins.VideoSpeedClassic;
+        ApplySpeed();
+    }
+
+    private void ApplySpeed()
+    {
+        if (mBaseDuration < 0f)
+        {
+            mBaseDuration = mTweenPos.duration;
+        }
+        mTweenPos.duration = mBaseDuration / GameManager.Ins.VideoSpeedClassic;
     }
 
     void ItemMotion_DanceRhythmEvent()
