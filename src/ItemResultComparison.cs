@@ -70,7 +70,7 @@ public class ItemResultComparison : ItemBase {
 				float per = Mathf.Abs(scoreGap)*1.0f/MAX_GAP_SCORE;
 				per = per > 1 ? 1 : per;
 
-				ShowAlpha(per );
+				ShowAlpha(1 - per );
 
 				float crownSize = 1.5f - 0.5f * per;
 				ShowCrown(false, crownSize);
