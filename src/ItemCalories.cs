@@ -55,6 +55,11 @@ public class ItemCalories : MonoBehaviour
            startValue / maxCal,
            endValue / maxCal,
            3.0f
-           );
+           ).SetTarget(this);
+    }
+
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

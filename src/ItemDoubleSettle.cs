@@ -90,7 +90,7 @@ public class ItemDoubleSettle : MonoBehaviour
                     (color) => { playerScore01.color = color; },
                     1.0f,
                     0.8f
-                ).Play().onComplete +=
+                ).SetTarget(this).Play().onComplete +=
                 () =>
                 {
                     if (++scoreFadeDoneCount < 2) return;
@@ -116,7 +116,7 @@ public class ItemDoubleSettle : MonoBehaviour
                     (color) => { playerScore02.color = color; },
                     1.0f,
                     0.8f
-                ).Play().onComplete +=
+                ).SetTarget(this).Play().onComplete +=
                 () =>
                 {
                     if (++scoreFadeDoneCount < 2) return;
@@ -138,7 +138,7 @@ public class ItemDoubleSettle : MonoBehaviour
                     () => new Color(1, 1, 1, 0),
                     (color) => { winIcon01.color = color; },
                     1.0f,
-                    0.8f).Play();
+                    0.8f).SetTarget(this).Play();
         }
         else
         {
@@ -146,7 +146,12 @@ public class ItemDoubleSettle : MonoBehaviour
                     () => new Color(1, 1, 1, 0),
                     (color) => { winIcon02.color = color; },
                     1.0f,
-                    0.8f).Play();
+                    0.8f).SetTarget(this).Play();
         }
+    }
+
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

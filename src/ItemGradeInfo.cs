@@ -36,7 +36,7 @@ public class ItemGradeInfo : MonoBehaviour
             },
             gradeCount,
             ((float)gradeCount / (float)scorePointsCount) * 4
-            ).Play().onComplete +=
+            ).SetTarget(this).Play().onComplete +=
             () =>
             {
                 if (finishAct != null)
@@ -44,5 +44,10 @@ public class ItemGradeInfo : MonoBehaviour
                     finishAct();
                 }
             };
+    }
+
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

@@ -93,7 +93,7 @@ public class ItemScoreCalories : MonoBehaviour
                         star.SetHighestStar(++curStar);
                     }
                 }
-            }, score, 2f).onComplete = () =>
+            }, score, 2f).SetTarget(this).onComplete = () =>
             {   //创造新记录
                 newRecord.SetActive(isNewRecord);
                 roll.CloseAudio();
@@ -112,6 +112,7 @@ public class ItemScoreCalories : MonoBehaviour
     {
         // Closes the ranking popup along with the results panel.
         ItemRankingUp.CloseIt();
+        DOTween.Kill(this);
         if (roll != null)
         {
             roll.CloseAudio();

@@ -55,7 +55,7 @@ public class ItemSingleSettle : MonoBehaviour
         Tween tween = DOTween.To(() => 0, (int value) =>
         {
             playerGradeList[index].text = value.ToString();
-        }, count, count / totalTimes * 4f);
+        }, count, count / totalTimes * 4f).SetTarget(this);
         tween.Play();
         tween.onComplete = () =>
         {
@@ -81,12 +81,17 @@ public class ItemSingleSettle : MonoBehaviour
         DOTween.ToAlpha(() => new Color(0f, 0f, 0f, 0f), (Color color) =>
         {
             playerScore.color = color;
-        }, 1f, 0.8f).Play().onComplete = () =>
+        }, 1f, 0.8f).SetTarget(this).Play().onComplete = () =>
         {
             if (finishAct != null)
             {
                 finishAct();
             }
         };
+    }
+
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

@@ -38,6 +38,9 @@ namespace DG.Tweening
         }
 
         public static Sequence Sequence() => new Sequence();
+
+        // Kills the running tweens whose target is the given object; returns how many.
+        public static int Kill(object target, bool complete = false) => TweenManager.Kill(target, complete);
     }
 
     // Keeps the running top-level tweens and advances them once a frame.
@@ -60,6 +63,13 @@ namespace DG.Tweening
         }
 
         internal static void Remove(Tween t) => tweens.Remove(t);
+
+        internal static int Kill(object target, bool complete)
+        {
+            var hit = tweens.FindAll(t => t.target is not null && ReferenceEquals(t.target, target));
+            foreach (var t in hit) t.DoKill(complete);
+            return hit.Count;
+        }
 
         static void Clear()
         {

@@ -14,6 +14,8 @@ namespace DG.Tweening
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target as UnityEngine.Object; return t; }
+
         public static Sequence Append(this Sequence s, Tween t) { s.Add(t); return s; }
     }
 
