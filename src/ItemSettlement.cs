@@ -111,6 +111,10 @@ public class ItemSettlement : MonoBehaviour
                 }
                 else
                 {   //本地课程
+                    if (GameManager.Ins.CurDeviceType == DeviceType.YDMode)
+                    {
+                        Device_YD.Instance.FinishDance(this.curMaxScore);
+                    }
                     IsUpdatedRank = true;
                 }
             }
@@ -163,6 +167,7 @@ public class ItemSettlement : MonoBehaviour
 
             // Saved so the next dance today carries the total forward.
             PlayerPrefs.SetInt("CurDayCal", startCalorie);
+            PlayerPrefs.SetString("LastGameDateKey", curTime);
             PlayerPrefs.Save();
             IsUpdatedRank = true;
         }
