@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Plays the reference skeleton and the timed marks from the event data alongside the video, keeps
@@ -743,9 +744,7 @@ public class DanceComparer : MonoBehaviour
             string[] time_bstrs = bstr.Split('#');
             if (time_bstrs.Length == 2)
             {
-                // Convert.ToSingle follows the current culture, so the decimal separator must
-                // match it.
-                float time = Convert.ToSingle(time_bstrs[0]);
+                float time = Convert.ToSingle(time_bstrs[0], CultureInfo.InvariantCulture);
                 string[] bones_bstrs = time_bstrs[1].Split('&');
                 if (bones_bstrs.Length > 0)
                 {
@@ -778,9 +777,9 @@ public class DanceComparer : MonoBehaviour
         string[] splits = str.Split(',');
         if (splits.Length >= 3)
         {
-            float x = Convert.ToSingle(splits[0]);
-            float y = Convert.ToSingle(splits[1]);
-            float z = Convert.ToSingle(splits[2]);
+            float x = Convert.ToSingle(splits[0], CultureInfo.InvariantCulture);
+            float y = Convert.ToSingle(splits[1], CultureInfo.InvariantCulture);
+            float z = Convert.ToSingle(splits[2], CultureInfo.InvariantCulture);
             return new Vector3(x, y, z);
         }
 

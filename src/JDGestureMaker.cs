@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +82,7 @@ public class JDGestureMaker : MonoBehaviour
         for (int i = 0; i < 20; i++)
         {
             var posStrs = bonePos[i].Split(',');
-            Vector3 pos = new Vector3(Convert.ToSingle(posStrs[0]), Convert.ToSingle(posStrs[1]), Convert.ToSingle(posStrs[2]));
+            Vector3 pos = new Vector3(Convert.ToSingle(posStrs[0], CultureInfo.InvariantCulture), Convert.ToSingle(posStrs[1], CultureInfo.InvariantCulture), Convert.ToSingle(posStrs[2], CultureInfo.InvariantCulture));
             posList.Add(pos);
         }
         com.roleModel.SetElurAngle(posList);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace FENRELIO
@@ -56,7 +57,7 @@ namespace FENRELIO
                 if (strone.Length == 2)
                 {
                     //获取当前行数据对应的时间值
-                    float timei = System.Convert.ToSingle(strone[0]);
+                    float timei = System.Convert.ToSingle(strone[0], CultureInfo.InvariantCulture);
                     string[] cors = strone[1].Split('&');
                     //获取当前行对应的骨骼列表
                     if (cors.Length > 0)
@@ -91,9 +92,9 @@ namespace FENRELIO
             string[] cors = str.Split(',');
             if (cors.Length >= 3)
             {
-                float x = System.Convert.ToSingle(cors[0]);
-                float y = System.Convert.ToSingle(cors[1]);
-                float z = System.Convert.ToSingle(cors[2]);
+                float x = System.Convert.ToSingle(cors[0], CultureInfo.InvariantCulture);
+                float y = System.Convert.ToSingle(cors[1], CultureInfo.InvariantCulture);
+                float z = System.Convert.ToSingle(cors[2], CultureInfo.InvariantCulture);
                 return new Vector3(x, y, z);
             }
             return Vector3.zero;
