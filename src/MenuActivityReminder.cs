@@ -57,14 +57,14 @@ public class MenuActivityReminder : BaseUI
     }
 
     public void SetData() {
-        // notice_id values other than 0 and 1 leave both roots as they were. reminderPolicy is
-        // read here before the null check below.
-        if (GameManager.Ins.AccountMgr.reminderPolicy.notice_id == 0)
+        // notice_id values other than 0 and 1 leave both roots as they were. reminderPolicy may be
+        // null until it has been loaded.
+        if (GameManager.Ins.AccountMgr.reminderPolicy != null && GameManager.Ins.AccountMgr.reminderPolicy.notice_id == 0)
         {
             root01.SetActive(true);
             root02.SetActive(false);
         }
-        else if (GameManager.Ins.AccountMgr.reminderPolicy.notice_id == 1) {
+        else if (GameManager.Ins.AccountMgr.reminderPolicy != null && GameManager.Ins.AccountMgr.reminderPolicy.notice_id == 1) {
             root01.SetActive(false);
             root02.SetActive(true);
         }
@@ -79,10 +79,13 @@ public class MenuActivityReminder : BaseUI
             QrIcon01.mainTexture = GameManager.Ins.AccountMgr.serviceQr.QrIcon;
             QrIcon02.mainTexture = GameManager.Ins.AccountMgr.serviceQr.QrIcon;
         }
-        LbMain01.text= GameManager.Ins.AccountMgr.reminderPolicy.notice_Main_Text;
-        LbMain02.text = GameManager.Ins.AccountMgr.reminderPolicy.notice_Main_Text;
+        if (GameManager.Ins.AccountMgr.reminderPolicy != null)
+        {
+            LbMain01.text= GameManager.Ins.AccountMgr.reminderPolicy.notice_Main_Text;
+            LbMain02.text = GameManager.Ins.AccountMgr.reminderPolicy.notice_Main_Text;
 
-        LbSub01.text = GameManager.Ins.AccountMgr.reminderPolicy.notice_Sub_Text;
+            LbSub01.text = GameManager.Ins.AccountMgr.reminderPolicy.notice_Sub_Text;
+        }
     }
 
     public override void NextPage()
