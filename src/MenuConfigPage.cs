@@ -191,15 +191,15 @@ public class MenuConfigPage : BaseUI
 
     private void ShowSelectTipByIndex(int index)
     {
-        // On decoders that support H.265 only index 101 gets a tip. On other decoders every index
-        // except 101 gets a stutter warning.
+        // On decoders that support H.265 only CommonQualityIndex gets a tip. On other decoders every index
+        // except CommonQualityIndex gets a stutter warning.
         if (decorderType == MediaDecorderType.H265Support)
         {
-            ShowSelectTip(index == 101, "如果您的视频播放流程无卡顿，无需勾选[FFFF00FF]通用画质[-]！");
+            ShowSelectTip(index == CommonQualityIndex, "如果您的视频播放流程无卡顿，无需勾选[FFFF00FF]通用画质[-]！");
         }
         else
         {
-            if (index != 101)
+            if (index != CommonQualityIndex)
             {
                 string des = null;
                 // Indexes other than 0, 1 and 2 leave des null, so the warning shows without a
