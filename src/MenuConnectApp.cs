@@ -60,7 +60,7 @@ public class MenuConnectApp : BaseUI
 
     /// <summary>
     /// Setting this switches between the connecting and connected views. Setting it to true also
-    /// starts entering the dance, and it is not guarded against repeat calls.
+    /// starts entering the dance, which runs the callback at most once.
     /// </summary>
     public bool IsConnect
     {
@@ -97,12 +97,15 @@ public class MenuConnectApp : BaseUI
         }
     }
 
+    private bool isEnteringDance;
+
     IEnumerator DelayEnterDance()
     {
         isClosing = true;
         // With no callback, the page is marked closing but never proceeds into the dance.
-        if (connectSucAct != null)
+        if (connectSucAct != null && !isEnteringDance)
         {
+            isEnteringDance = true;
             // Short pause so the connected animation and title can be seen before the dance
             // starts.
             yield return new WaitForSeconds(1.2f);
