@@ -48,6 +48,7 @@ public class MenuCustscenes : MonoBehaviour {
     
     void Init(Action nextAct, float showTime, bool isCheckNet=false, float hideTime=0.8f) {
         ins = this;
+        CancelInvoke("MenuShowEnd");
         this.m_EndAction = nextAct;
         this.m_ShowTime = showTime;
         // Reset first so a result left over from an earlier use cannot end a reused screen at
