@@ -25,6 +25,9 @@ using UnityEngine;
         private void Init(System.Action nextAct, float showTime, float hideTime = 0.8f)
         {
             ins = this;
+            CancelInvoke("MenuShowEnd");
+            m_EndAction = nextAct;
+            m_ShowTime = showTime;
             Invoke("MenuShowEnd", m_ShowTime);
         }
 
