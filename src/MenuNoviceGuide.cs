@@ -605,7 +605,9 @@ public class MenuNoviceGuide : BaseUI
                 // after.
                 if (updatePageIndex)
                 {
+                    focusLayer = layer;
                     CurPageIndex = curPageIndex;
+                    return;
                 }
                 break;
             case 2:
