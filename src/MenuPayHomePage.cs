@@ -124,12 +124,13 @@ public class MenuPayHomePage : BaseUI
     {
         if (m_pageId > 0)
         {
-            // Mirrors the down-scroll window. For m_pageId 5 the panel moves to y 560 before the
+            // Mirrors the down-scroll window. For m_pageId 5 the panel moves to y 280 before the
             // index becomes 4.
-            if (m_pageId < m_ListData.Count - 2)
+            if (m_pageId > 3 && m_pageId < m_ListData.Count - 1)
             {
-                m_ScrollView.transform.localPosition = new Vector3(-378, (m_pageId - 1) * 140, 0);
-                m_ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(0, -140 * (m_pageId - 1));
+                int _y = m_pageId > 4 ? (m_pageId - 3) * 140 : 0;
+                m_ScrollView.transform.localPosition = new Vector3(-378, _y, 0);
+                m_ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(0, -_y);
             }
             m_pageId--;
         }
