@@ -26,7 +26,7 @@ public class MenuPopupError : BaseUI
         GameManager.UIMgr.awakeLayer = layer;
 
         btnOK.gameObject.SetActive(true);
-        btnOK.onClick.Add(new EventDelegate(CloseIt));
+        btnOK.onClick.Add(new EventDelegate(NextPage));
 
         if (GameManager.Ins.IsHandMouseVersion)
         {
