@@ -751,7 +751,7 @@ public class MenuTodayChallenges : BaseUI
                     GameManager.StaticDataMgr.ClassicLibDict.Add(subTag, _data.DanceStaticConfig);
                 }
             }
-            else {
+            else if (!GameManager.StaticDataMgr.ClassicLibDict.ContainsKey(subTag)) {
                 // A null reply still stores an empty list, so the page shows an empty tab instead
                 // of a missing key.
                 GameManager.StaticDataMgr.ClassicLibDict.Add(subTag, new List<DanceStaticConfig>());
@@ -795,7 +795,7 @@ public class MenuTodayChallenges : BaseUI
                     GameManager.StaticDataMgr.ClassicLibDict.Add(subTag, _data.DanceStaticConfig);
                 }
             }
-            else {
+            else if (!GameManager.StaticDataMgr.ClassicLibDict.ContainsKey(subTag)) {
                 GameManager.StaticDataMgr.ClassicLibDict.Add(subTag, new List<DanceStaticConfig>());
             }
         }
