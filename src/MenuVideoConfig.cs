@@ -384,7 +384,7 @@ public class MenuVideoConfig : BaseUI
     {
         // The first non-normal speed raises a one-time warning. During init it is put off to when
         // the speed pane opens; on a user pick the highlight moves only on confirm, and the chosen
-        // speed does not change on that call.
+        // speed change too, on confirm.
         if (!hasRemindedSpeed && index != NormalSpeedIndex)
         {
             hasRemindedSpeed = true;
@@ -398,6 +398,8 @@ public class MenuVideoConfig : BaseUI
                 {
                     btnList[SpeedMenuLayer].BtnList[curSelectIndexList[SpeedMenuLayer]].Select(false);
                     btnList[SpeedMenuLayer].BtnList[curSelectIndexList[SpeedMenuLayer] = index].Select(true);
+                    btnList[SpeedMenuLayer].BtnList[curSpeedIndex].BeChosen(false);
+                    btnList[SpeedMenuLayer].BtnList[curSpeedIndex = index].BeChosen(true);
                 }, null, "确定", "取消", 3070, true);
                 return;
             }
