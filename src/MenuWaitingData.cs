@@ -30,11 +30,14 @@ public class MenuWaitingData : BaseUI
     
     
     /// <summary>
-    /// Show calls Init again so oldLayer is read again before input is blocked.
+    /// Show calls Init again when the overlay is hidden so oldLayer is read again before input is blocked.
     /// </summary>
     public void Show()
     {
-        Init();
+        if (!this.gameObject.activeSelf)
+        {
+            Init();
+        }
         this.gameObject.SetActive(true);
     }
     public void Hide()
