@@ -80,12 +80,20 @@ public class NodeUiManager : MonoBehaviour {
     /// </summary>
     public void setLogicData(DanceLogicNode datas)
     {
-        datas.m_GroupID = int.Parse(m_Group.value);
-        datas.m_Time = m_Time.value;
-        // The front time is the current time minus the window. The back time is the current time
-        // plus the window. For example, current 12.5 and window 0.3 give 12.2 and 12.8.
-        datas.m_FrontTime = "" + (float.Parse(datas.m_CurrentTime) - float.Parse(m_Time.value));
-        datas.m_BackTime = "" + (float.Parse(datas.m_CurrentTime) + float.Parse(m_Time.value));
+        int groupId;
+        if (int.TryParse(m_Group.value, out groupId))
+        {
+            datas.m_GroupID = groupId;
+        }
+        float window;
+        if (float.TryParse(m_Time.value, out window))
+        {
+            datas.m_Time = m_Time.value;
+            // The front time is the current time minus the window. The back time is the current time
+            // plus the window. For example, current 12.5 and window 0.3 give 12.2 and 12.8.
+            datas.m_FrontTime = "" + (float.Parse(datas.m_CurrentTime) - window);
+            datas.m_BackTime = "" + (float.Parse(datas.m_CurrentTime) + window);
+        }
 
         if (datas.m_AngleLimits == null)
         {
@@ -139,6 +147,14 @@ public class NodeUiManager : MonoBehaviour {
         m_Time.value = datas.m_Time;
         m_FrontTime.text = datas.m_FrontTime;
         m_BackTime.text = datas.m_BackTime;
+        for (int i = 0; i < m_inputAngleLimit.Count; i++)
+        {
+            m_inputAngleLimit[i].value = "";
+        }
+        for (int i = 0; i < m_inputWeight.Count; i++)
+        {
+            m_inputWeight[i].value = "";
+        }
         if (datas.m_AngleLimits != null)
         {
             for (int i = 0; i < datas.m_AngleLimits.Count; i++)
