@@ -166,7 +166,7 @@ public class S_TestSensor : MonoBehaviour {
 				Vector3 _acc = (Vector3)accObjs[i];
 				Vector3 _Gra = (Vector3)graObjs[i];
 				float _len = _acc.magnitude;
-				if(_len<0.06f) return;
+				if(_len<0.06f) continue;
 				float _angle = Vector3.Angle(_Gra, _acc);
 		        if (_angle < 22.5f)
 		        {
@@ -193,8 +193,8 @@ public class S_TestSensor : MonoBehaviour {
             }
         }
         // The band with the most samples wins; on a tie the lower index is kept because the test
-        // is strictly greater, so with no samples the result is band 0.
-        int C1=-1,C2=-1;
+        // is strictly greater, so with no samples no band is chosen.
+        int C1=0,C2=-1;
         for (int i = 0; i < Dirs.Length; i++) {
 			Debug.LogError(i+" times was "+Dirs[i]);
 			if(Dirs[i] > C1){
