@@ -51,7 +51,7 @@ public class TranEffCom : MonoBehaviour
 		endAct = _endAct;
 		m_MV3 = _moveDir;
 		moveDis = _moveDis;
-		startPos = base.transform.position;
+		startPos = base.transform.localPosition;
 	}
 
 	private void FixedUpdate()
