@@ -168,12 +168,14 @@ public class USBCameraDetecter : MonoBehaviour
 
         private void onAttached(int cameraNum)
         {
-            if (Instance.IsDetectedCamera)
+            lock (Instance.ConnectActList)
             {
-                lock (Instance.ConnectActList)
-                {
-                    Instance.ConnectActList.Add(() => { Messenger.Broadcast(MessageId.Device_CameraConnectState.ToString(), true); });
-                }
+                Instance.ConnectActList.Add(() =>
+                    {
+                        if (Instance.IsDetectedCamera)
+                            Messenger.Broadcast(MessageId.Device_CameraConnectState.ToString(), true);
+                    }
+                   );
             }
         }
 
