@@ -30,6 +30,10 @@ public class UtilRhythmShows : MonoBehaviour
         {
             // lstCheckTime holds the previous frame's time, so each beat fires on the frame that
             // crosses it, not on every later frame.
+            while (showGap > 0 && lstCheckTime > showStartTime + showGap * value - aheadTime)
+            {
+                value++;
+            }
             if (curTime >= showStartTime + showGap * value - aheadTime && lstCheckTime <= showStartTime + showGap * value - aheadTime)
             {
                 ts.ResetToBeginning();
