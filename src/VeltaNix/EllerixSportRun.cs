@@ -247,10 +247,10 @@ namespace VeltaNix
                                     }
                                     else if (iLeftKneeForwardRun == 0)
                                     {
-                                        // Unlike the other branches, the first alternative accepts
-                                        // a pure hand swing on y without any knee condition. Only
-                                        // the second alternative needs the right knee to advance.
-                                        if ((jointsPos[11].y - lastSegRightHandPositionRun.y > 0.05f && lastSegLeftHandPositionRun.y - jointsPos[7].y > 0.05f)
+                                        // Both alternatives need the right knee to advance, with the
+                                        // hands swinging opposite ways on z or on y.
+                                        if ((jointsPos[11].z - lastSegRightHandPositionRun.z > 0.05f && lastSegLeftHandPositionRun.z - jointsPos[7].z > 0.05f
+                                             && lastSegRightKneePositionRun.z - jointsPos[17].z > 0.05f)
                                             || (jointsPos[7].y - lastSegLeftHandPositionRun.y > 0.05f && lastSegRightHandPositionRun.y - jointsPos[11].y > 0.05f
                                              && lastSegRightKneePositionRun.z - jointsPos[17].z > 0.05f)
                                             )
