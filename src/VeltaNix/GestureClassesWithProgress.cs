@@ -68,7 +68,7 @@ namespace VeltaNix
             if (playerJoints[(int)JointIndex.LeftHand] && playerJoints[(int)JointIndex.LeftElbow] &&
                 playerJoints[(int)JointIndex.HipCenter] && playerJoints[(int)JointIndex.RightHand] &&
                 playerJoints[(int)JointIndex.RightElbow] && playerJointsPos[(int)JointIndex.LeftHand].x < playerJointsPos[(int)JointIndex.LeftElbow].x &&
-                playerJointsPos[(int)JointIndex.LeftHand].y - playerJointsPos[(int)JointIndex.HipCenter].x > 0.1f &&
+                playerJointsPos[(int)JointIndex.LeftHand].y - playerJointsPos[(int)JointIndex.HipCenter].y > 0.1f &&
                 playerJointsPos[(int)JointIndex.RightHand].y - playerJointsPos[(int)JointIndex.HipCenter].y < -0.0f)
             {
                 return true;
@@ -129,7 +129,7 @@ namespace VeltaNix
             if (playerJoints[(int)JointIndex.LeftHand] && playerJoints[(int)JointIndex.LeftElbow] &&
                 playerJoints[(int)JointIndex.HipCenter] && playerJoints[(int)JointIndex.RightHand] &&
                 playerJoints[(int)JointIndex.RightElbow] && playerJointsPos[(int)JointIndex.RightHand].x > playerJointsPos[(int)JointIndex.RightElbow].x &&
-                playerJointsPos[(int)JointIndex.RightHand].y - playerJointsPos[(int)JointIndex.HipCenter].x > 0.1f &&
+                playerJointsPos[(int)JointIndex.RightHand].y - playerJointsPos[(int)JointIndex.HipCenter].y > 0.1f &&
                 playerJointsPos[(int)JointIndex.LeftHand].y - playerJointsPos[(int)JointIndex.HipCenter].y < -0.0f)
             {
                 return true;
@@ -460,14 +460,13 @@ namespace VeltaNix
                                     direction = Direction.JumpLeft;
                                 }
                             }
-                            // For the right side, the value stored is the smaller of the two knee
-                            // speeds. That means the slower-right knee, not the faster one, is
-                            // recorded.
+                            // For the right side, the value stored is the larger of the two knee
+                            // speeds. That means the faster-right knee is recorded.
                             if (direction != Direction.JumpLeft)
                             {
                                 if (jointSpeed[(int)JointIndex.LeftKnee].x > kneeSpdX && jointSpeed[(int)JointIndex.RightKnee].x > kneeSpdX && kneeSpdX >= 0f)
                                 {
-                                    if (jointSpeed[(int)JointIndex.LeftKnee].x < jointSpeed[(int)JointIndex.RightKnee].x)
+                                    if (jointSpeed[(int)JointIndex.LeftKnee].x > jointSpeed[(int)JointIndex.RightKnee].x)
                                     {
                                         kneeSpdX = jointSpeed[(int)JointIndex.LeftKnee].x;
                                     }
