@@ -72,7 +72,7 @@ public class WebCamPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// The NatCam path pauses here, but RestartWebCam only resumes the Unity camera.
+    /// The NatCam path pauses here, and RestartWebCam resumes it.
     /// </summary>
     public void PauseWebCam()
     {
@@ -98,6 +98,10 @@ public class WebCamPlayer : MonoBehaviour
                 
                 webCamTex.Play();
             }
+        }
+        else if (NatCam.Camera && !NatCam.IsPlaying)
+        {
+            NatCam.Play();
         }
     }
 
@@ -385,13 +389,13 @@ public class WebCamPlayer : MonoBehaviour
             if (!NatCam.Camera)
             {
                 // The flag is set from which lookup succeeded, before the fallback is tried.
-                isFrontCamera = false;
+                isFrontCamera = true;
                 NatCam.Camera = DeviceCamera.FrontCamera; //获取前置
                 Debug.Log("NatCam  frontCamera ");
             }
             else
             {
-                isFrontCamera = true;
+                isFrontCamera = false;
                 Debug.Log("NatCam  rearCamera ");
             }
 
@@ -430,6 +434,7 @@ public class WebCamPlayer : MonoBehaviour
         NatCam.Camera.SetFramerate(FrameratePreset.Default);
         NatCam.Play();  
         // The handler is attached after Play, so it only fires if the start event comes later.
+        NatCam.OnStart -= OnStart;
         NatCam.OnStart += OnStart;
         
         
@@ -605,14 +610,23 @@ public class WebCamPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Main-thread path: copies the full frame into handleCamData and packs it as RGBA bytes, 4 per
-    /// pixel.
+    /// Main-thread path: copies the full frame into handleCamData (or uses the worker's downscaled
+    /// copy when data handling is on) and packs it as RGBA bytes, 4 per pixel.
     /// </summary>
     private void WebCamCalculateSkeleton()
     {
         if (webCamWidth > 0)
         {
+            if (needHandleData)
+            {
+                webCamDataRwl.EnterWriteLock();
+            }
             webCamData = webCamTex.GetPixels32();
+            if (needHandleData)
+            {
+                webCamDataRwl.ExitWriteLock();
+                handleDataRwl.EnterReadLock();
+            }
             if (handleBuff == null || handleBuff.Length==0)
             {
                 // Buffers are sized once from handle size; a later size change is not picked up.
@@ -620,7 +634,10 @@ public class WebCamPlayer : MonoBehaviour
                 handleCamData = new Color32[handleHeight * handleWidth]; //大约是 38万字节/frame
                 handleBuff = new byte[byteLength];
             }
-            webCamData.CopyTo(handleCamData, 0);
+            if (!needHandleData)
+            {
+                webCamData.CopyTo(handleCamData, 0);
+            }
             // The array is pinned so Marshal.Copy can read it as raw memory; Free in finally
             // always unpins it.
             GCHandle Handle = GCHandle.Alloc(handleCamData, GCHandleType.Pinned);
@@ -635,6 +652,10 @@ public class WebCamPlayer : MonoBehaviour
             finally
             {
                 Handle.Free();
+                if (needHandleData)
+                {
+                    handleDataRwl.ExitReadLock();
+                }
             }
 
 
