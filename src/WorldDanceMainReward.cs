@@ -76,9 +76,8 @@ public class WorldDanceMainReward : MonoBehaviour
 
     private void UpDateCloseTime()
     {
-        // Subtracts a fixed 0.05 each frame, not real time, so the actual wait depends on frame
-        // rate: 140 frames, about 2.3 s at 60 fps.
-        m_CloseTime -= 0.05f;
+        // Subtracts the elapsed frame time, so the wait is about 7 s at any frame rate.
+        m_CloseTime -= Time.deltaTime;
         if (m_CloseTime <= 0)
         {
             m_CloseTime = 0;
