@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Tab popup with the same frame-counted countdown as the reward popup. init does nothing.
+/// Tab popup with a seconds-based countdown like the reward popup. init does nothing.
 /// </summary>
 public class WorldDanceMainTab : MonoBehaviour {
 
@@ -29,8 +29,8 @@ public class WorldDanceMainTab : MonoBehaviour {
 
     private void UpDateCloseTime()
     {
-        // 0.05 per frame, so 7 lasts 140 frames, not 7 seconds.
-        m_CloseTime -= 0.05f;
+        // Elapsed time per frame, so 7 lasts 7 seconds.
+        m_CloseTime -= Time.deltaTime;
         if (m_CloseTime <= 0)
         {
             m_CloseTime = 0;
