@@ -383,8 +383,8 @@ public class MenuVideoConfig : BaseUI
     void SetSpeed(int index, bool isInitSet = false)
     {
         // The first non-normal speed raises a one-time warning. During init it is put off to when
-        // the speed pane opens; on a user pick the highlight moves only on confirm, and the chosen
-        // speed change too, on confirm.
+        // the speed pane opens; on a user pick the highlight and the chosen speed move only on
+        // confirm.
         if (!hasRemindedSpeed && index != NormalSpeedIndex)
         {
             hasRemindedSpeed = true;
