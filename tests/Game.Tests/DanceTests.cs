@@ -41,6 +41,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeavingTheSettlementDuringTheScoreRoll_LogsNoNullReference()
+        {
+            using var run = new GameRun();
+            run.UseSampleSkeleton();
+            run.AtClassicLibrary(account: false);
+            run.DanceToTheSettlement();
+            var errors = new System.Collections.Generic.List<string>();
+            Action<string, string, UnityEngine.LogType> logged = (message, stack, type) => { if (type != UnityEngine.LogType.Log) errors.Add(message + stack); };
+            UnityEngine.Debug.MessageLogged += logged;
+            try
+            {
+                run.Player.Seconds(1.5f);                     // the score rolls from 1 s to 3 s
+                run.Press("ok");                              // leave mid-roll
+                run.Player.Seconds(5);
+            }
+            finally { UnityEngine.Debug.MessageLogged -= logged; }
+            Assert.True(Open<MenuClassicDance>(), "left for the library");
+            Assert.DoesNotContain(errors, e => e.Contains("NullReference"));
+        }
+
+        [Fact]
         public void TwoDancersPlayTheDuoDanceToATwoScoreSettlement()
         {
             using var run = new GameRun();
