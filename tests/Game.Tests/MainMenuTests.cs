@@ -110,6 +110,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RightInsideTheBottomRowKeepsTheChildrenPage()
+        {
+            using var run = AsGuest();
+            var dances = GameManager.StaticDataMgr.ChildrenLibDict["type_children"];
+            while (dances.Count < 12) dances.Add(dances[0]);
+            run.Keys("right ok");
+            run.Player.Seconds(1);
+            run.Keys("down down right");                                  // tile 9, bottom row of page 0
+            var page = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemChildrenPage>(), p => p.SubTagNo == "type_children");
+            Assert.Equal(0, page.CurPageIndex);
+        }
+
+        [Fact]
         public void BackAsksToQuitCancelKeepsTheMenuOkQuits()
         {
             using var run = AsGuest();
