@@ -43,6 +43,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ConfirmingTheSpeedWarningChoosesTheSpeed()
+        {
+            using var run = new GameRun();
+            run.AtReadyPage(account: true);
+            OpenSettings(run);
+            run.Keys("down right down ok ok back back");       // speed, 1.25倍, ok its warning, leave
+            run.Until(() => !Open<MenuVideoConfig>(), 2, "settings closed");
+            Assert.Contains("danceDetail/speed: 1.25倍", run.Dump());
+        }
+
+        [Fact]
         public void MembersOnlyQualityIsRefused()
         {
             using var run = new GameRun();
