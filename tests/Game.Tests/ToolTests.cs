@@ -96,6 +96,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRecordPlayerStepsWithNothingRecorded()
+        {
+            var exceptions = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Action<string, string, LogType> logged = (message, _, type) => { if (type == LogType.Exception) exceptions.Enqueue(message); };
+            Debug.MessageLogged += logged;
+            try
+            {
+                using var run = new GameRun().Start("S_Recorder");    // a fresh data folder: no BodyData.txt
+                run.Player.Seconds(1);
+                run.Player.Click("Recorder/Tog_Play");
+                run.Player.Click("Recorder/Player/btnForward");
+                run.Player.Click("Recorder/Player/btnBack");
+                Assert.Empty(exceptions);                           // a click's exception is only logged
+            }
+            finally { Debug.MessageLogged -= logged; }
+        }
+
+        [Fact]
         public void MenuMarksTheLogAndTheNextStartUploadsIt()
         {
             string folder;
