@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LeavingTheSettlementDuringTheScoreRoll_LogsNoNullReference()
+        public void LeavingTheSettlementDuringTheScoreRollLogsNoNullReference()
         {
             using var run = new GameRun();
             run.UseSampleSkeleton();

@@ -98,8 +98,8 @@ namespace Game.Tests
         [Fact]
         public void TheRecordPlayerStepsWithNothingRecorded()
         {
-            var exceptions = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            Action<string, string, LogType> logged = (message, _, type) => { if (type == LogType.Exception) exceptions.Enqueue(message); };
+            var exceptions = new System.Collections.Generic.List<string>();
+            Action<string, string, LogType> logged = (message, _, type) => { if (type == LogType.Exception) exceptions.Add(message); };
             Debug.MessageLogged += logged;
             try
             {
