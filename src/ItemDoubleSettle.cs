@@ -32,6 +32,7 @@ public class ItemDoubleSettle : MonoBehaviour
 
     Action finishAct;
     bool isLeftPlayerWin;
+    int scoreFadeDoneCount;
 
     public void SetGradePanel(DanceStatistics playerData01, DanceStatistics playerData02,Action finishAct = null)
     {
@@ -58,9 +59,10 @@ public class ItemDoubleSettle : MonoBehaviour
         // A tie goes to the left player.
         isLeftPlayerWin = playerData01.m_Score >= playerData02.m_Score ? true : false;
         this.finishAct = finishAct;
+        scoreFadeDoneCount = 0;
 
-        // Both coroutines run at once. Each calls ShowWinner and finishAct when its score fade
-        // ends, so both run twice.
+        // Both coroutines run at once. ShowWinner and finishAct run once, after both score fades
+        // end.
         StartCoroutine(ShowScore(true));
         StartCoroutine(ShowScore(false));
         winIcon01.alpha = 0;
@@ -88,9 +90,10 @@ public class ItemDoubleSettle : MonoBehaviour
                     (color) => { playerScore01.color = color; },
                     1.0f,
                     0.8f
-                ).Play().onComplete +=
+                ).SetTarget(this).Play().onComplete +=
                 () =>
                 {
+                    if (++scoreFadeDoneCount < 2) return;
                     ShowWinner();
                     if (finishAct != null)
                     {
@@ -113,9 +116,10 @@ public class ItemDoubleSettle : MonoBehaviour
                     (color) => { playerScore02.color = color; },
                     1.0f,
                     0.8f
-                ).Play().onComplete +=
+                ).SetTarget(this).Play().onComplete +=
                 () =>
                 {
+                    if (++scoreFadeDoneCount < 2) return;
                     ShowWinner();
                     if (finishAct != null)
                     {
@@ -134,7 +138,7 @@ public class ItemDoubleSettle : MonoBehaviour
                     () => new Color(1, 1, 1, 0),
                     (color) => { winIcon01.color = color; },
                     1.0f,
-                    0.8f).Play();
+                    0.8f).SetTarget(this).Play();
         }
         else
         {
@@ -142,7 +146,12 @@ public class ItemDoubleSettle : MonoBehaviour
                     () => new Color(1, 1, 1, 0),
                     (color) => { winIcon02.color = color; },
                     1.0f,
-                    0.8f).Play();
+                    0.8f).SetTarget(this).Play();
         }
+    }
+
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

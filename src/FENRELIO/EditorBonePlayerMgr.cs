@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace FENRELIO
@@ -40,9 +41,11 @@ namespace FENRELIO
         {
             //得到数据行字符串列表
             string[] strs = DanceStaticFunc.SplitText(boneText, '\n');
-            // Only DataStrs is cleared here. DataTimes and DataPosV keep growing across calls, so
-            // preparing a second asset appends to the first.
+            // DataStrs, DataTimes and DataPosV are all cleared here, so preparing a second asset
+            // replaces the first.
             DanceStaticData.DataStrs.Clear();
+            DanceStaticData.DataTimes.Clear();
+            DanceStaticData.DataPosV.Clear();
             for (int i = 0; i < strs.Length; i++)
             {
                 DanceStaticData.DataStrs.Add(strs[i]);
@@ -54,7 +57,7 @@ namespace FENRELIO
                 if (strone.Length == 2)
                 {
                     //获取当前行数据对应的时间值
-                    float timei = System.Convert.ToSingle(strone[0]);
+                    float timei = System.Convert.ToSingle(strone[0], CultureInfo.InvariantCulture);
                     string[] cors = strone[1].Split('&');
                     //获取当前行对应的骨骼列表
                     if (cors.Length > 0)
@@ -89,9 +92,9 @@ namespace FENRELIO
             string[] cors = str.Split(',');
             if (cors.Length >= 3)
             {
-                float x = System.Convert.ToSingle(cors[0]);
-                float y = System.Convert.ToSingle(cors[1]);
-                float z = System.Convert.ToSingle(cors[2]);
+                float x = System.Convert.ToSingle(cors[0], CultureInfo.InvariantCulture);
+                float y = System.Convert.ToSingle(cors[1], CultureInfo.InvariantCulture);
+                float z = System.Convert.ToSingle(cors[2], CultureInfo.InvariantCulture);
                 return new Vector3(x, y, z);
             }
             return Vector3.zero;
