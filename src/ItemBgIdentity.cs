@@ -96,14 +96,14 @@ public class ItemBgIdentity : MonoBehaviour
 		flag = this.LoadTexture(this.uiBg, "bg_" + bgConfig.BgName, EAssetType.DanceBanner);
 		if (!flag)
 		{
-			int num2 = UnityEngine.Random.Range(1, 5);
+			int bgIndex = UnityEngine.Random.Range(1, 5);
 			if (GameManager.Ins.CurDanceLibrary == DanceLibrary.Children)
 			{
-				this.LoadTexture(this.uiBg, "bg_child0" + num2, EAssetType.DanceBanner);
+				this.LoadTexture(this.uiBg, "bg_child0" + bgIndex, EAssetType.DanceBanner);
 			}
 			else
 			{
-				this.LoadTexture(this.uiBg, "bg_adult0" + num2, EAssetType.DanceBanner);
+				this.LoadTexture(this.uiBg, "bg_adult0" + bgIndex, EAssetType.DanceBanner);
 			}
 		}
 	}

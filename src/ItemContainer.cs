@@ -583,18 +583,18 @@ public class ItemContainer : MonoBehaviour
 
 	private void ShowCorrectInfo(int selectId)
 	{
-		int num = selectId / 4;
-		int num2 = (num + 1) * 4;
-		for (int i = num2; i < items.Count; i++)
+		int row = selectId / 4;
+		int nextRowStart = (row + 1) * 4;
+		for (int i = nextRowStart; i < items.Count; i++)
 		{
 		}
 	}
 
 	private void HideCorrectInfo(int selectId)
 	{
-		int num = selectId / 4;
-		int num2 = (num + 1) * 4;
-		for (int i = num2; i < items.Count; i++)
+		int row = selectId / 4;
+		int nextRowStart = (row + 1) * 4;
+		for (int i = nextRowStart; i < items.Count; i++)
 		{
 		}
 	}

@@ -55,15 +55,15 @@ public class ItemLoadingTip : MonoBehaviour
 			{
 				array[i] = i;
 			}
-			int num;
-			int num2;
+			int swapIndex;
+			int temp;
 			// Swaps each slot with a random one to produce a random display order.
 			for (int i = 0; i < tipCount; i++)
 			{
-				num = UnityEngine.Random.Range(0, tipCount);
-				num2 = array[i];
-				array[i] = array[num];
-				array[num] = num2;
+				swapIndex = UnityEngine.Random.Range(0, tipCount);
+				temp = array[i];
+				array[i] = array[swapIndex];
+				array[swapIndex] = temp;
 			}
 			sort = array;
 		}

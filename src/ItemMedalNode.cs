@@ -144,14 +144,14 @@ public class ItemMedalNode : MonoBehaviour
 			{
 				// Expected form is a prefix, a colon, then comma-separated effect names; only the
 				// part after the first colon is used.
-				string[] array2 = MedalNodeDatas.specialResource.Split(new char[1] { ':' });
-				if (array2.Length > 1)
+				string[] parts = MedalNodeDatas.specialResource.Split(new char[1] { ':' });
+				if (parts.Length > 1)
 				{
-					string[] array3 = array2[1].Split(new char[1] { ',' });
-					for (int j = 0; j < array3.Length; j++)
+					string[] effectNames = parts[1].Split(new char[1] { ',' });
+					for (int j = 0; j < effectNames.Length; j++)
 					{
-						Debug.Log(array3[j]);
-						GameObject gameObject = GameAssetMgr.LoadAsset<GameObject>(EAssetType.Effect, array3[j]);
+						Debug.Log(effectNames[j]);
+						GameObject gameObject = GameAssetMgr.LoadAsset<GameObject>(EAssetType.Effect, effectNames[j]);
 						if (gameObject == null)
 						{
 							Debug.LogWarning("勋章特效数据有问题！！！！！！");

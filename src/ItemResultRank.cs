@@ -105,8 +105,8 @@ public class ItemResultRank : MonoBehaviour
 		{
 			// Floors so the label only shows whole numbers while the tween passes through
 			// fractions.
-			double num2 = Math.Floor((double)value);
-			this.m_LbScore.text = num2 + string.Empty;
+			double wholeScore = Math.Floor((double)value);
+			this.m_LbScore.text = wholeScore + string.Empty;
 		}, (float)num, (float)this.m_score, this.rollTime);
 		DG.Tweening.Tweener tweener = DOTween.To(delegate(float value)
 		{

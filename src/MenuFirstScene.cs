@@ -567,32 +567,32 @@ public class MenuFirstScene : BaseUI
 		// Each Find may return null, so each result is checked.
 		UpdateManagerInfo.Instance.DownloadType = 1;
 		GameManager.UIMgr.ClearAll();
-		GameObject gameObject = GameObject.Find("EllerixUser");
-		if (gameObject != null)
+		GameObject ellerixUser = GameObject.Find("EllerixUser");
+		if (ellerixUser != null)
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			UnityEngine.Object.Destroy(ellerixUser);
 		}
-		GameObject gameObject2 = GameObject.Find("MGR");
-		if (gameObject2 != null)
+		GameObject mgr = GameObject.Find("MGR");
+		if (mgr != null)
 		{
-			UnityEngine.Object.Destroy(gameObject2);
+			UnityEngine.Object.Destroy(mgr);
 		}
-		GameObject gameObject3 = GameObject.Find("Telecontroller");
-		if (gameObject3 != null)
+		GameObject telecontroller = GameObject.Find("Telecontroller");
+		if (telecontroller != null)
 		{
-			UnityEngine.Object.Destroy(gameObject3);
+			UnityEngine.Object.Destroy(telecontroller);
 		}
 		// Bundles are unloaded through ResourceManager before its object is destroyed.
 		ResourceManager.Instance.assetBundleLoader.UnloadAllAssetBundle();
-		GameObject gameObject4 = GameObject.Find("ResourceManager");
-		if (gameObject4 != null)
+		GameObject resourceManager = GameObject.Find("ResourceManager");
+		if (resourceManager != null)
 		{
-			UnityEngine.Object.Destroy(gameObject4);
+			UnityEngine.Object.Destroy(resourceManager);
 		}
-		GameObject gameObject5 = GameObject.Find("BGMusic");
-		if (gameObject5 != null)
+		GameObject bgMusic = GameObject.Find("BGMusic");
+		if (bgMusic != null)
 		{
-			UnityEngine.Object.Destroy(gameObject5);
+			UnityEngine.Object.Destroy(bgMusic);
 		}
 		base.gameObject.SetActive(false);
 		SceneManager.LoadScene("DownLoad");

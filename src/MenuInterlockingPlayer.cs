@@ -474,9 +474,9 @@ public class MenuInterLockingPlayer : BaseUI
             //生成物体
             if (InterlockingMgr.Ins.TypeDic.ContainsKey(curDatas[i].type))
             {
-                float num1 = curDatas[i].appearTime;
-                float num2 = InterlockingMgr.Ins.TypeDic[curDatas[i].type].tipTime;
-                float num3 = InterlockingMgr.Ins.TypeDic[curDatas[i].type].judgeTime;
+                float appearTime = curDatas[i].appearTime;
+                float tipTime = InterlockingMgr.Ins.TypeDic[curDatas[i].type].tipTime;
+                float judgeTime = InterlockingMgr.Ins.TypeDic[curDatas[i].type].judgeTime;
                 int slideDir = curDatas[i].slideDir;
                 int shiftPointNum = curDatas[i].targetPoint;
                 switch (InterlockingMgr.Ins.TypeDic[curDatas[i].type].prefabName)
@@ -488,14 +488,14 @@ public class MenuInterLockingPlayer : BaseUI
                         RhythmTapCom tapCom = m_ObjMemoryPoolsTapCom.GetObjAndAdd().GetComponent<RhythmTapCom>();
                         tapCom.OpenIt(0, 0,GetBirthPointCom(SpawnPoint), handComs, m_ObjMemoryPoolsTapCom);
                         //显示Tap节奏点及路径
-                        tapCom.ShowRhythmPoint(num1, num2, num3);
+                        tapCom.ShowRhythmPoint(appearTime, tipTime, judgeTime);
                         break;
                     case "RhythmHoldCom":
                         //创建一个Hold及位置
                         RhythmHoldCom holdCom = m_ObjMemoryPoolsHoldCom.GetObjAndAdd().GetComponent<RhythmHoldCom>();
                         holdCom.OpenIt(0, 0,GetBirthPointCom(SpawnPoint), handComs, m_ObjMemoryPoolsHoldCom);
                         //显示Hold节奏点及路径
-                        holdCom.ShowRhythmPoint(num1, num2,curDatas[i].holdTime);
+                        holdCom.ShowRhythmPoint(appearTime, tipTime,curDatas[i].holdTime);
                         break;
                     case "RhythmSlideCom":
                         //创建一个Slide及位置
@@ -504,7 +504,7 @@ public class MenuInterLockingPlayer : BaseUI
                         // types look up a birth point by its m_Id through GetBirthPointCom.
                         slideCom.OpenIt(0, 0,m_TranRingPlaces[SpawnPoint], handComs, m_ObjMemoryPoolsSlideCom);
                         //显示Slide节奏点及路径
-                        slideCom.ShowRhythmPoint(num1, num2, num3, slideDir);
+                        slideCom.ShowRhythmPoint(appearTime, tipTime, judgeTime, slideDir);
                         break;
                     case "RhythmShiftCom":
                         // A shift target is created only when its target point is non-negative and
@@ -516,7 +516,7 @@ public class MenuInterLockingPlayer : BaseUI
                             RhythmShiftCom shiftCom = m_ObjMemoryPoolsShiftCom.GetObjAndAdd().GetComponent<RhythmShiftCom>();
                             shiftCom.OpenIt(0,0, GetBirthPointCom(SpawnPoint), m_TranRingPlaces[shiftPointNum], handComs, m_ObjMemoryPoolsShiftCom);
                             //显示Shift节奏点及路径
-                            shiftCom.ShowRhythmPoint(num1, num2, curDatas[i].shiftTime);
+                            shiftCom.ShowRhythmPoint(appearTime, tipTime, curDatas[i].shiftTime);
                         }
                         break;
                 }

@@ -59,8 +59,8 @@ public class SimpleVideoMgr : MonoBehaviour
 		case 2:
 			if (mVideoPlayer == null)
 			{
-				GameObject gameObject2 = new GameObject("VixVideoPlayer");
-				mVideoPlayer = NGUITools.AddMissingComponent<VixVideoPlayer>(gameObject2);
+				GameObject playerObject = new GameObject("VixVideoPlayer");
+				mVideoPlayer = NGUITools.AddMissingComponent<VixVideoPlayer>(playerObject);
 			}
 			break;
 		}
