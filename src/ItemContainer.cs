@@ -467,10 +467,10 @@ public class ItemContainer : MonoBehaviour
 			}
 			CurRow = num;
 			m_TweenPos.from = m_TweenPos.transform.localPosition;
-			m_TweenPos.to = Vector3.up * (float)num * GameManager.Ins.MenuUnSelectHeight;
+			m_TweenPos.to = Vector3.up * num * GameManager.Ins.MenuUnSelectHeight;
 			m_TweenPos.ResetToBeginning();
 			m_TweenPos.PlayForward();
-			v_TargetPosition = Vector3.up * (float)num * GameManager.Ins.MenuSelectedHeight;
+			v_TargetPosition = Vector3.up * num * GameManager.Ins.MenuSelectedHeight;
 			CurRowSelected = num;
 		}
 	}
@@ -574,10 +574,10 @@ public class ItemContainer : MonoBehaviour
 		int num = selectId / 4;
 		CurRow = num;
 		m_TweenPos.from = m_TweenPos.transform.localPosition;
-		m_TweenPos.to = Vector3.up * (float)num * GameManager.Ins.MenuUnSelectHeight;
+		m_TweenPos.to = Vector3.up * num * GameManager.Ins.MenuUnSelectHeight;
 		m_TweenPos.ResetToBeginning();
 		m_TweenPos.PlayForward();
-		v_TargetPosition = Vector3.up * (float)num * GameManager.Ins.MenuSelectedHeight;
+		v_TargetPosition = Vector3.up * num * GameManager.Ins.MenuSelectedHeight;
 		CurRowSelected = num;
 	}
 

@@ -100,18 +100,16 @@ public class ItemResultRank : MonoBehaviour
 
 	private void AddNumAndTipFill()
 	{
-		int num = 0;
 		DG.Tweening.Tweener t = DOTween.To(delegate(float value)
 		{
 			// Floors so the label only shows whole numbers while the tween passes through
 			// fractions.
-			double wholeScore = Math.Floor((double)value);
+			double wholeScore = Math.Floor(value);
 			this.m_LbScore.text = wholeScore + string.Empty;
-		}, (float)num, (float)this.m_score, this.rollTime);
+		}, 0, this.m_score, this.rollTime);
 		DG.Tweening.Tweener tweener = DOTween.To(delegate(float value)
 		{
-			float fillAmount = value;
-			this.m_nothingTip.fillAmount = fillAmount;
+			this.m_nothingTip.fillAmount = value;
 		}, this.m_TipMinFill, this.targetFillValue, this.rollTime);
 		this.mScoreSequence.Append(t);
 		this.mTipSequence.Append(tweener);
