@@ -31,12 +31,12 @@ public class ItemLoadingTip : MonoBehaviour
 		if (GameManager.StaticDataMgr.LoadingTipsList == null)
 		{
 			GameManager.StaticDataMgr.LoadingTipsList = At.Table.StaticConfigure.ReadTable<LoadingTipsConfigList>("LuaTable/", "LoadingTipsConfig");
-		}
-		// Removes index 2 from the cached shared list itself, so every call on these channels
-		// removes another entry.
-		if (GlobalGameConfig.Ins.CurSubChannel == SubChannel.YDOTT || GlobalGameConfig.Ins.CurSubChannel == SubChannel.vallanix_YDAI)
-		{
-			GameManager.StaticDataMgr.LoadingTipsList.LoadingTipsConfig.RemoveAt(2);
+			// Index 2 is removed from the cached shared list once, when the table is read, on these
+			// channels.
+			if (GlobalGameConfig.Ins.CurSubChannel == SubChannel.YDOTT || GlobalGameConfig.Ins.CurSubChannel == SubChannel.vallanix_YDAI)
+			{
+				GameManager.StaticDataMgr.LoadingTipsList.LoadingTipsConfig.RemoveAt(2);
+			}
 		}
 		// Init runs again even when the overlay already exists, reshuffling the tips and starting
 		// another coroutine.
