@@ -35,6 +35,9 @@ public class MenuResultRanking : BaseUI
 		// 卡路里开始
 		int calories = (int)GameManager.CaloriesMgr.GetCurCalories();
         int duringTime = Convert.ToInt32(GameManager.m_DanceSelect.mvPeriod);
+        MyUnityWebRequest.Instance.InitHttp("reSendUpdateCal");
+        DanceNetwork.Post_SendCalories(calories, duringTime, GameManager.Ins.MODEL_CLASSIS, RecvCaloriesResult);
+        MyUnityWebRequest.Instance.SendServer();
         isNext = false;
         BuryingPointMgr.BuryingPointMenu("UiEvent", "UiDEndA");
         Debug.LogWarning("有数据结算开始设置控制规则！！！！！！！！！！！！！");
@@ -46,7 +49,7 @@ public class MenuResultRanking : BaseUI
         // false.
         m_AutoEnterLabel.StartCountDown(5, NextPage);
         m_BtnNext.onClick.Add(new EventDelegate(NextPage));
-        // Nothing in Init waits for a network reply, so the page can be left at once.
+        // Init does not wait for the calorie reply, so the page can be left at once.
         isNext = true;
     }
     /// <summary>
