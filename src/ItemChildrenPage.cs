@@ -198,6 +198,7 @@ public class ItemChildrenPage : MonoBehaviour {
         // isInitialized becomes true only here, which releases DelaySelectDance and the Select*
         // methods.
         isInitialized = true;
+        createCor = null;
         finishAct?.Invoke();
     }
 

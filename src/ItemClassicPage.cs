@@ -176,6 +176,7 @@ public class ItemClassicPage : MonoBehaviour {
         ShowMask(false);
         // Set only after the mask fade-out starts; selection input is ignored until then.
         isInitialized = true;
+        createCor = null;
         finishAct?.Invoke();
     }
 
