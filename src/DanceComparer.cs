@@ -659,6 +659,7 @@ public class DanceComparer : MonoBehaviour
         if (string.IsNullOrEmpty(m_EventData))
         {
             Debug.LogError("Error: EventData was Null ");
+            return;
         }
         data = LitJson.JsonMapper.ToObject<DanceLogicData>(m_EventData);
 
