@@ -62,9 +62,7 @@ public class TranEffCom : MonoBehaviour
 		}
 		if (IsMoveIt)
 		{
-			// The step grows with Time.time, not deltaTime, so the object speeds up the longer the
-			// game has been running.
-			base.transform.Translate(m_MV3 * Time.time * 0.01f);
+			base.transform.Translate(m_MV3 * Time.deltaTime * 10f);
 			if (Vector3.Distance(base.transform.localPosition, startPos) > moveDis && endAct != null)
 			{
 				endAct();
