@@ -193,9 +193,8 @@ public class HjPosture
 
     /// <summary>
     /// Second difference: the step (angle - stored angle) minus the stored step, divided by
-    /// fixedTime once, not squared. Example: stored angle 10, stored step 0, new angle 14 gives a
-    /// step of 4 and returns 4/fixedTime. The history is shared by all joints, like the velocity
-    /// history.
+    /// fixedTime squared. Example: stored angle 10, stored step 0, new angle 14 gives a step of 4
+    /// and returns 4/fixedTime². The history is shared by all joints, like the velocity history.
     /// </summary>
     public float ComputeJointAngularAcceleration(JointIndex Index, float fixedTime, List<Vector3> skeletonPos)
     {
@@ -207,7 +206,7 @@ public class HjPosture
 
         ChangeLastAngularAcceleration();
 
-        return FloatAbs(currentAngularAcceleration / fixedTime);
+        return FloatAbs(currentAngularAcceleration / (fixedTime * fixedTime));
     }
 
     /// <summary>
