@@ -111,8 +111,8 @@ public class AndroidPlugin
     }
 
     /// <summary>
-    /// Each call appends to the cached list without clearing it, so calling twice duplicates every
-    /// entry. Returns null when the Java helper cannot be created.
+    /// Each call refills the cached list with the connected sensors. Returns null when the Java
+    /// helper cannot be created.
     /// </summary>
     public List<HjDeviceAttribute> GetHjDeviceList()
     {
@@ -123,6 +123,7 @@ public class AndroidPlugin
              {
                  deviceList = new List<HjDeviceAttribute>();
              }
+             deviceList.Clear();
             for (var i = 0; i < deviceNum; ++i)
             {
                 String dev = helper.Call<string>("getConnectedSensorAttr", i);
@@ -141,8 +142,8 @@ public class AndroidPlugin
     }
 
     /// <summary>
-    /// Same append-without-clear behaviour as GetHjDeviceList. Only vid and pid are parsed from
-    /// each entry.
+    /// Refills the cached list as GetHjDeviceList does. Only vid and pid are parsed from each
+    /// entry.
     /// </summary>
     public List<HjCameraAttribute> GetHjCameraList()
     {
@@ -153,6 +154,7 @@ public class AndroidPlugin
              {
                  cameraList = new List<HjCameraAttribute>();
              }
+             cameraList.Clear();
             for (var i = 0; i < deviceNum; ++i)
             {
                 String dev = helper.Call<string>("getConnectedCameraAttr", i);
